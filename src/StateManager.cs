@@ -1,0 +1,49 @@
+using UnityEngine;
+using Assets.Code.States;
+
+/// <summary>
+/// Holds the active state on "GameManager". One instance lives through every scene load; the copy a
+/// reloaded Splash Screen brings is removed.
+/// </summary>
+public class StateManager : MonoBehaviour
+{
+	private static StateManager instanceRef;
+	private IStateBase activeState;
+
+	void Awake ()
+	{
+		if (instanceRef == null) {
+			instanceRef = this;
+			DontDestroyOnLoad(gameObject);
+		} else {
+			DestroyImmediate(gameObject);
+		}
+	}
+
+	void Start ()
+	{
+		activeState = new SplashScreen(this);
+	}
+
+	void Update ()
+	{
+		if (activeState != null)
+			activeState.StateUpdate();
+	}
+
+	void OnGUI ()
+	{
+		if (activeState != null)
+			activeState.ShowIt();
+	}
+
+	public void SwitchState (IStateBase newState)
+	{
+		activeState = newState;
+	}
+
+	public void Restart ()
+	{
+		Application.LoadLevel("Play State");
+	}
+}

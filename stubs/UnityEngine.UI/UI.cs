@@ -1,0 +1,50 @@
+// Stand-in for Unity's UI (UnityEngine.UI, UnityEngine.Events): Text, Image and Button hold their
+// values; a Button's onClick runs its listeners when the host presses it. Nothing is drawn.
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public class UnityEvent
+    {
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+        public void AddListener(UnityAction call) => listeners.Add(call);
+        public void RemoveAllListeners() => listeners.Clear();
+        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : MonoBehaviour
+    {
+        public Color color { get; set; } = Color.white;
+    }
+
+    public class Text : Graphic
+    {
+        public string text { get; set; } = "";
+    }
+
+    public class Image : Graphic { }
+
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable { get; set; } = true;
+    }
+
+    public class Button : Selectable
+    {
+        public UnityEvent onClick { get; set; } = new UnityEvent();
+
+        /// <summary>Host: a press, which Unity's event system sends only to an enabled, interactable button.</summary>
+        public bool Press()
+        {
+            if (!isActiveAndEnabled || !interactable) return false;
+            onClick.Invoke();
+            return true;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Test helpers: a fresh install or a relaunch of the game through the host.</summary>
+public static class Game
+{
+    /// <summary>First launch on a fresh install: no saved values.</summary>
+    public static void FreshInstall()
+    {
+        PlayerPrefs.DeleteAll();
+        Host.Launch();
+    }
+
+    public static void Do(params string[] commands)
+    {
+        foreach (string c in commands) Assert.True(Host.Execute(c), c);
+    }
+
+    public static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
+}
