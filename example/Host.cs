@@ -41,6 +41,30 @@ public static class Host
                 Input.PressKey(arg);
                 Engine.Frame();
                 return true;
+            case "tap":
+                Touch(TouchPhase.Began, Vector2.zero);
+                Touch(TouchPhase.Ended, Vector2.zero);
+                return true;
+            case "hold":
+                Touch(TouchPhase.Began, Vector2.zero);
+                for (int i = (int)Math.Round(float.Parse(arg, CultureInfo.InvariantCulture) / Engine.FrameTime); i > 0; i--)
+                    Touch(TouchPhase.Stationary, Vector2.zero);
+                Touch(TouchPhase.Ended, Vector2.zero);
+                return true;
+            case "swipe":
+                Vector2 step;
+                switch (arg)
+                {
+                    case "up": step = Vector2.up; break;
+                    case "down": step = Vector2.down; break;
+                    case "left": step = Vector2.left; break;
+                    case "right": step = Vector2.right; break;
+                    default: Console.WriteLine("swipe up, down, left or right"); return false;
+                }
+                Touch(TouchPhase.Began, Vector2.zero);
+                for (int i = 0; i < SwipeFrames; i++) Touch(TouchPhase.Moved, step * SwipeStep);
+                Touch(TouchPhase.Ended, Vector2.zero);
+                return true;
             case "wait":
                 Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
                 return true;
@@ -51,6 +75,20 @@ public static class Host
                 Console.WriteLine("unknown command: " + line);
                 return false;
         }
+    }
+
+    /// <summary>A swipe: the finger moves SwipeStep pixels a frame for SwipeFrames frames.</summary>
+    const float SwipeStep = 60f;
+    const int SwipeFrames = 4;
+    static Vector2 finger;
+
+    /// <summary>One frame with one finger on the screen, from its centre.</summary>
+    static void Touch(TouchPhase phase, Vector2 delta)
+    {
+        if (phase == TouchPhase.Began) finger = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        finger += delta;
+        Input.SetTouch(new Touch { fingerId = 0, position = finger, deltaPosition = delta, phase = phase });
+        Engine.Frame();
     }
 
     /// <summary>Prints the loaded scene and every active text, by object name.</summary>

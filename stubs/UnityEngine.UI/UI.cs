@@ -20,15 +20,23 @@ namespace UnityEngine.UI
 {
     public class Graphic : MonoBehaviour
     {
+        Material material_;
         public Color color { get; set; } = Color.white;
+        public Material material { get => material_ ??= new Material(); set => material_ = value; }
     }
 
     public class Text : Graphic
     {
         public string text { get; set; } = "";
+        public int fontSize { get; set; } = 14;
+        public float lineSpacing { get; set; } = 1f;
+        public TextAnchor alignment { get; set; }
     }
 
-    public class Image : Graphic { }
+    public class Image : Graphic
+    {
+        public Sprite sprite { get; set; }
+    }
 
     public class Selectable : MonoBehaviour
     {

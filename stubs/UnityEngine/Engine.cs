@@ -25,8 +25,6 @@ namespace UnityEngine
 
         /// <summary>Runs each frame after the coroutines: the tweens and MEC hook in here.</summary>
         public static event Action AfterUpdate;
-        /// <summary>Runs once per fixed step after FixedUpdate: the physics hook in here.</summary>
-        public static event Action FixedStep;
         /// <summary>Runs on Reset: the replacements clear their own state.</summary>
         public static event Action OnReset;
         public static int Errors { get; private set; }
@@ -43,6 +41,7 @@ namespace UnityEngine
             pendingLoad = null; loading = 0; fixedTime = 0; Errors = 0; FrameCount = 0;
             Time.Reset();
             Input.Reset();
+            Physics.Reset();
             Application.loadedLevelName = "";
             OnReset?.Invoke();
         }
@@ -155,7 +154,7 @@ namespace UnityEngine
             {
                 fixedTime -= Time.fixedDeltaTime;
                 Message("FixedUpdate");
-                FixedStep?.Invoke();
+                Physics.Step();
             }
             foreach (var b in Live())
                 if (b.live && !b.started && !Pending(b)) { b.started = true; Call(b, "Start"); }
@@ -346,11 +345,14 @@ namespace UnityEngine
             Step(c);
             return c;
         }
-        internal static void StopCoroutines(MonoBehaviour b) { foreach (var c in coroutines) if (c.owner == b) c.done = true; }
+        internal static void StopCoroutines(MonoBehaviour b, string name = null)
+        {
+            foreach (var c in coroutines) if (c.owner == b && (name == null || c.methodName == name)) c.done = true;
+        }
 
         static void RunCoroutines()
         {
-            foreach (var c in coroutines.ToList()) if (c.wakeAt <= Time.time + 1e-6f && FrameCount >= c.wakeFrame) Step(c);
+            foreach (var c in coroutines.ToList()) if (c.wakeAt <= Time.time + 1e-6f && FrameCount >= c.wakeFrame && !(c.routine.Current is YieldInstruction y && y.KeepWaiting)) Step(c);
             coroutines.RemoveAll(c => c.done);
         }
 

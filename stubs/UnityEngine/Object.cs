@@ -177,12 +177,21 @@ namespace UnityEngine
         public bool IsInvoking(string method) => Engine.IsInvoking(this, method);
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+        public Coroutine StartCoroutine(string methodName)
+        {
+            Coroutine c = Engine.StartCoroutine(this, (IEnumerator)Engine.Find(GetType(), methodName).Invoke(this, null));
+            c.methodName = methodName;
+            return c;
+        }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
+        public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, methodName);
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
-    public class Coroutine
+    public class Coroutine : YieldInstruction
     {
+        internal string methodName;
+        protected internal override bool KeepWaiting => !done;
         internal MonoBehaviour owner;
         internal IEnumerator routine;
         internal float wakeAt;
@@ -190,7 +199,11 @@ namespace UnityEngine
         internal bool done;
     }
 
-    public class YieldInstruction { }
+    public class YieldInstruction
+    {
+        /// <summary>A coroutine that yields this waits while it is true.</summary>
+        protected internal virtual bool KeepWaiting => false;
+    }
 
     public class WaitForSeconds : YieldInstruction
     {

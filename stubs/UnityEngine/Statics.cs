@@ -30,9 +30,26 @@ namespace UnityEngine
         }
     }
 
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
     public static class Input
     {
         static readonly HashSet<string> down = new HashSet<string>(), held = new HashSet<string>(), up = new HashSet<string>();
+        static readonly List<Touch> touchList = new List<Touch>();
+
+        /// <summary>Host: a touch for this frame.</summary>
+        public static void SetTouch(Touch touch) => touchList.Add(touch);
+        public static int touchCount => touchList.Count;
+        public static Touch GetTouch(int index) => touchList[index];
+        public static Touch[] touches => touchList.ToArray();
 
         /// <summary>Host: the key is pressed this frame and released at its end.</summary>
         public static void PressKey(string key) { down.Add(key.ToLowerInvariant()); held.Add(key.ToLowerInvariant()); }
@@ -45,11 +62,12 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
+            touchList.Clear();
             up.Clear();
             foreach (var k in down) { held.Remove(k); up.Add(k); }
             down.Clear();
         }
-        internal static void Reset() { down.Clear(); held.Clear(); up.Clear(); }
+        internal static void Reset() { down.Clear(); held.Clear(); up.Clear(); touchList.Clear(); }
     }
 
     public static class PlayerPrefs
@@ -98,6 +116,7 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer, WindowsPlayer, LinuxPlayer }
@@ -115,5 +134,20 @@ namespace UnityEngine
     public static class GUI
     {
         public static bool Button(Rect position, string text) => false;
+        public static void Label(Rect position, string text, GUIStyle style) { }
+    }
+
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+    public class GUIStyleState
+    {
+        public Color textColor { get; set; }
+    }
+
+    public class GUIStyle
+    {
+        public TextAnchor alignment { get; set; }
+        public int fontSize { get; set; }
+        public GUIStyleState normal { get; } = new GUIStyleState();
     }
 }
