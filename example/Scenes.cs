@@ -6,14 +6,14 @@ using UnityEngine.UI;
 /// The scenes, as their scene files would lay them out: each builder makes the objects the scene's
 /// scripts look up, sets their inspector fields and wires the UI buttons. Missing art is left blank.
 /// </summary>
-public static class Scenes
+public static partial class Scenes
 {
     public static void Register()
     {
         Engine.RegisterScene("Splash Screen", SplashScreen);
-        Engine.RegisterScene("Start Screen", () => { });
-        Engine.RegisterScene("Setup State", () => { });
-        Engine.RegisterScene("Play State", () => { });
+        Engine.RegisterScene("Start Screen", StartScreen);
+        Engine.RegisterScene("Setup State", SetupState);
+        Engine.RegisterScene("Play State", PlayState);
     }
 
     // ---- helpers ----------------------------------------------------------------------------

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static void PlayState() { }
+}
