@@ -51,6 +51,7 @@ public static partial class Scenes
         GameObject manager = Make("GameManager");
         manager.AddComponent<StateManager>();
         manager.AddComponent<GameData>();
+        manager.AddComponent<Leaderboard>();
 
         Make("Camera").AddComponent<SplashScreenUI>();
 

@@ -36,7 +36,7 @@ namespace DG.Tweening
         public static int KillAll(bool complete = false)
         {
             int n = active.Count(t => !t.killed);
-            foreach (var t in active.ToList()) t.Kill(complete);
+            foreach (var t in active.ToList()) t.KillTween(complete);
             return n;
         }
 
@@ -87,7 +87,7 @@ namespace DG.Tweening
         protected virtual void Begin() { }
         internal abstract void Apply(float progress, bool done);
 
-        public void Kill(bool complete = false)
+        internal void KillTween(bool complete)
         {
             if (killed) return;
             if (complete) Goto(delay + duration * Math.Max(loops, 1));
@@ -239,6 +239,9 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
+        /// <summary>Kills the tween; a null tween (one never made) is let be, as DOTween does.</summary>
+        public static void Kill(this Tween t, bool complete = false) => t?.KillTween(complete);
+
         /// <summary>For a Unity coroutine: waits until the tween is complete or killed.</summary>
         public static YieldInstruction WaitForCompletion(this Tween t) => new WaitUntilDone(t);
 

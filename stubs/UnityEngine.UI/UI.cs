@@ -12,7 +12,15 @@ namespace UnityEngine.Events
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+        /// <summary>Runs the listeners; an exception is logged, as Unity's event system does.</summary>
+        public void Invoke()
+        {
+            foreach (var l in listeners.ToArray())
+            {
+                try { l(); }
+                catch (System.Exception ex) { Engine.LogException(ex); }
+            }
+        }
     }
 }
 

@@ -268,7 +268,7 @@ namespace UnityEngine
             foreach (var c in src.components.Skip(1))
             {
                 var cc = (Component)Activator.CreateInstance(c.GetType());
-                cc.gameObject = g; cc.name = g.name;
+                cc.gameObject = g;
                 if (c is Behaviour b) ((Behaviour)cc).enabledField = b.enabledField;
                 g.components.Add(cc);
                 map[c] = cc;

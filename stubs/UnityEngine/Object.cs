@@ -10,7 +10,8 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        public string name { get; set; }
+        string nameField;
+        public virtual string name { get => nameField; set => nameField = value; }
 
         public override string ToString() => name + " (" + GetType().Name + ")";
 
@@ -81,7 +82,6 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(t);
             c.gameObject = this;
-            c.name = name;
             if (c is Transform tr && components.Count > 0)
             {
                 // A RectTransform takes the place of the plain Transform, as in Unity.
@@ -141,6 +141,7 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
         public Transform transform => gameObject.transform;
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public bool CompareTag(string t) => gameObject.tag == t;
