@@ -10,6 +10,7 @@ public static partial class Scenes
 {
     public static void Register()
     {
+        Layers();
         Engine.RegisterScene("Splash Screen", SplashScreen);
         Engine.RegisterScene("Start Screen", StartScreen);
         Engine.RegisterScene("Setup State", SetupState);

@@ -19,4 +19,13 @@ public static class Game
     }
 
     public static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
+
+    /// <summary>A fresh install whose player is named, straight into a run (a key on the splash).</summary>
+    public static HeroControl Play(string playerName = "Ada")
+    {
+        FreshInstall();
+        PlayerPrefs.SetString("PlayerName", playerName);
+        Do("key space");
+        return Find<HeroControl>("Hero");
+    }
 }

@@ -93,9 +93,7 @@ namespace DG.Tweening
             if (complete) Goto(delay + duration * Math.Max(loops, 1));
             killed = true;
         }
-        public void Pause() => playing = false;
-        public void Play() { if (!killed) playing = true; }
-        public void Restart(bool includeDelay = true, float changeDelayTo = -1)
+        internal void Restart(bool includeDelay, float changeDelayTo)
         {
             if (killed) return;
             if (changeDelayTo >= 0) delay = changeDelayTo;
@@ -103,15 +101,13 @@ namespace DG.Tweening
             ResetState();
             Goto(0);
         }
-        public void Rewind(bool includeDelay = true)
+        internal void Rewind()
         {
             elapsed = 0;
             ResetState();
             Goto(delay);
             playing = false;
         }
-        public bool IsActive() => !killed;
-        public bool IsPlaying() => !killed && playing;
     }
 
     public class Tweener : Tween
@@ -239,8 +235,12 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        /// <summary>Kills the tween; a null tween (one never made) is let be, as DOTween does.</summary>
+        // As in DOTween, these are extensions: a null tween (one never made) is let be.
         public static void Kill(this Tween t, bool complete = false) => t?.KillTween(complete);
+        public static void Pause(this Tween t) { if (t != null) t.playing = false; }
+        public static void Play(this Tween t) { if (t != null && !t.killed) t.playing = true; }
+        public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1) => t?.Restart(includeDelay, changeDelayTo);
+        public static void Rewind(this Tween t, bool includeDelay = true) => t?.Rewind();
 
         /// <summary>For a Unity coroutine: waits until the tween is complete or killed.</summary>
         public static YieldInstruction WaitForCompletion(this Tween t) => new WaitUntilDone(t);

@@ -1,9 +1,9 @@
 // Stand-in for the global ObjectPool package (ObjectPool, ObjectPoolExtensions): a pool of
 // instances per prefab. Spawn reuses a recycled instance of the prefab or makes a new one, places it
 // at the root at the position and rotation and activates it, so OnEnable runs on every reuse.
-// Recycle detaches and deactivates it and gives it back. Free instances wait under one inactive
-// holder kept with DontDestroyOnLoad, so the pools outlive a scene change; a spawned instance belongs
-// to the scene until it is recycled. Engine.Reset empties them.
+// Recycle detaches and deactivates it and gives it back. The pools outlive a scene change; their
+// instances belong to the scene that made them (free ones wait under an inactive holder there), so a
+// reloaded scene's CreatePool makes fresh ones that know the new scene. Engine.Reset empties them.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -56,8 +56,7 @@ public static class ObjectPool
 		return obj;
 	}
 
-	/// <summary>Gives a spawned instance back to its pool: detached, inactive, kept through scene loads
-	/// under the pool's holder.
+	/// <summary>Gives a spawned instance back to its pool: detached, inactive, under the pool's holder.
 	/// Recycling it again does nothing more. An object that did not come from a pool is destroyed.</summary>
 	public static void Recycle(GameObject obj)
 	{
@@ -78,7 +77,6 @@ public static class ObjectPool
 		{
 			nursery = new GameObject("ObjectPool");
 			nursery.SetActive(false);
-			Object.DontDestroyOnLoad(nursery);
 		}
 		return nursery;
 	}

@@ -40,6 +40,7 @@ namespace UnityEngine
             builders.Clear();
             pendingLoad = null; loading = 0; fixedTime = 0; Errors = 0; FrameCount = 0;
             Time.Reset();
+            Random.InitState(0);
             Input.Reset();
             Physics.Reset();
             Application.loadedLevelName = "";
@@ -55,10 +56,26 @@ namespace UnityEngine
             try { return build(); } finally { buildingPrefab = false; }
         }
 
-        internal static void Register(GameObject g) { if (!g.prefab) objects.Add(g); }
+        internal static void Register(GameObject g) { if (!g.prefab) { objects.Add(g); Changed(); } }
+
+        // What is active changes only through the calls that bump this; the lists below are kept
+        // until it changes.
+        static int version, objectsVersion = -1, liveVersion = -1;
+        static List<GameObject> activeObjects;
+        static List<Behaviour> liveBehaviours;
+        internal static int Version => version;
+        internal static void Changed() => version++;
 
         /// <summary>The active objects of the loaded scenes, in creation order.</summary>
-        public static IEnumerable<GameObject> Objects() => objects.Where(g => g.activeInHierarchy).ToList();
+        public static IReadOnlyList<GameObject> Objects()
+        {
+            if (objectsVersion != version)
+            {
+                activeObjects = objects.Where(g => g.activeInHierarchy).ToList();
+                objectsVersion = version;
+            }
+            return activeObjects;
+        }
 
         /// <summary>Loads a scene now: every root object not kept is destroyed, then the builder runs.</summary>
         public static void LoadScene(string name)
@@ -83,6 +100,7 @@ namespace UnityEngine
 
         internal static void SyncTree(GameObject g)
         {
+            Changed();
             if (loading > 0 || g.prefab) return;
             foreach (var t in g.transform.SelfAndDescendants().ToList())
                 foreach (var c in t.gameObject.components.ToList()) Sync(c);
@@ -90,6 +108,7 @@ namespace UnityEngine
 
         internal static void Sync(Component c)
         {
+            Changed();
             if (!(c is Behaviour b) || loading > 0 || b.destroyed) return;
             GameObject g = b.gameObject;
             if (g.prefab) return;
@@ -131,8 +150,15 @@ namespace UnityEngine
             Console.WriteLine("Exception: " + ex);
         }
 
-        static IEnumerable<Behaviour> Live() =>
-            objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Behaviour>().Where(b => b.live).ToList();
+        static List<Behaviour> Live()
+        {
+            if (liveVersion != version)
+            {
+                liveBehaviours = Objects().SelectMany(g => g.components).OfType<Behaviour>().Where(b => b.live).ToList();
+                liveVersion = version;
+            }
+            return liveBehaviours;
+        }
 
         static void Message(string name)
         {
@@ -158,6 +184,7 @@ namespace UnityEngine
             }
             foreach (var b in Live())
                 if (b.live && !b.started && !Pending(b)) { b.started = true; Call(b, "Start"); }
+           
             Message("Update");
             RunCoroutines();
             RunInvokes();
@@ -204,6 +231,7 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (obj.destroyed) return;
+            Changed();
             if (obj is GameObject g)
             {
                 foreach (var t in g.transform.SelfAndDescendants().Reverse().ToList())
@@ -290,16 +318,37 @@ namespace UnityEngine
             for (Type t = from.GetType(); t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
             {
                 // The engine's own components (renderers, colliders, UI) keep their state in public members.
-                bool engine = t.Assembly == typeof(Engine).Assembly;
+                bool engine = IsEngineType(t);
                 foreach (var f in t.GetFields(all))
                     if ((f.IsPublic || !engine && f.GetCustomAttribute<SerializeField>() != null) && !f.IsInitOnly
                         && f.GetCustomAttribute<NonSerializedAttribute>() == null)
                         f.SetValue(to, CopyValue(f.GetValue(from), map));
+                // Their values are auto-properties; a computed one (Rigidbody.position) is not state.
                 if (engine)
                     foreach (var p in t.GetProperties(all))
-                        if (p.GetMethod?.IsPublic == true && p.SetMethod?.IsPublic == true && p.GetIndexParameters().Length == 0)
+                        if (p.SetMethod?.IsPublic == true && t.GetField("<" + p.Name + ">k__BackingField", all) != null)
                             p.SetValue(to, CopyValue(p.GetValue(from), map));
             }
+        }
+
+        /// <summary>Unity's own components (renderers, colliders, UI), as against scripts.</summary>
+        static bool IsEngineType(Type t) => t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
+
+        /// <summary>As Unity's serializer does for a script's serialized fields: a list, an array or a
+        /// [Serializable] class left null is made empty.</summary>
+        internal static void Serialize(Component c)
+        {
+            if (IsEngineType(c.GetType())) return;
+            for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.IsInitOnly || f.GetValue(c) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)
+                        || ft.IsClass && ft.GetCustomAttribute<SerializableAttribute>() != null && !typeof(Object).IsAssignableFrom(ft) && ft != typeof(string) && !typeof(Delegate).IsAssignableFrom(ft))
+                        f.SetValue(c, Activator.CreateInstance(ft));
+                }
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map)

@@ -94,6 +94,7 @@ namespace UnityEngine
                 return tr;
             }
             components.Add(c);
+            Engine.Serialize(c);
             Engine.Sync(c);
             return c;
         }

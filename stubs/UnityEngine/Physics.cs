@@ -116,12 +116,23 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         const float ContactMargin = 0.01f;
         static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
+        static readonly bool[,] layersIgnored = new bool[32, 32];
         static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
         internal static void Reset()
         {
             ignored.Clear(); contacts.Clear(); gravity = new Vector3(0, -9.81f, 0);
+            Array.Clear(layersIgnored);
         }
+
+        /// <summary>The project's layer collision matrix: objects on the two layers pass through each other.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            layersIgnored[layer1, layer2] = layersIgnored[layer2, layer1] = ignore;
+        }
+
+        static bool Ignored(Collider a, Collider b) =>
+            ignored.Contains((a, b)) || layersIgnored[a.gameObject.layer, b.gameObject.layer];
 
         public static void IgnoreCollision(Collider a, Collider b) => IgnoreCollision(a, b, true);
         public static void IgnoreCollision(Collider a, Collider b, bool ignore)
@@ -131,8 +142,19 @@ namespace UnityEngine
             else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
         }
 
-        static List<Collider> Colliders() =>
-            Engine.Objects().SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled).ToList();
+        static int collidersVersion = -1;
+        static List<Collider> colliders;
+
+        /// <summary>The colliders of the active objects, kept until what is active changes.</summary>
+        static List<Collider> Colliders()
+        {
+            if (collidersVersion != Engine.Version)
+            {
+                colliders = Engine.Objects().SelectMany(g => g.components).OfType<Collider>().ToList();
+                collidersVersion = Engine.Version;
+            }
+            return colliders;
+        }
 
         // ---- Raycast ----------------------------------------------------------------------------
 
@@ -151,7 +173,7 @@ namespace UnityEngine
             float best = float.PositiveInfinity;
             foreach (var c in Colliders())
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 float t = Enter(c.bounds, origin, d, out Vector3 normal);
                 if (t >= 0 && t <= maxDistance && t < best)
                 {
@@ -190,25 +212,28 @@ namespace UnityEngine
 
         // ---- the fixed step ---------------------------------------------------------------------
 
+        class Box { public Collider c; public Rigidbody body; public Bounds b; }
+
         internal static void Step()
         {
             float dt = Time.fixedDeltaTime;
-            var colliders = Colliders();
+            var boxes = Colliders().Where(c => c.enabled).Select(c => new Box { c = c, body = c.attachedRigidbody, b = c.bounds }).ToList();
             foreach (var body in Engine.Objects().Select(g => g.GetComponent<Rigidbody>()).Where(r => r != null && !r.isKinematic).ToList())
             {
                 if (body.useGravity) body.velocity += gravity * dt;
                 body.transform.position += body.velocity * dt;
                 if (body.angularVelocity != Vector3.zero) body.transform.Rotate(body.angularVelocity * Mathf.Rad2Deg * dt, Space.World);
-                PushOut(body, colliders);
+                var own = boxes.Where(x => x.body == body).ToList();
+                foreach (var x in own) x.b = x.c.bounds;
+                PushOut(body, own, boxes);
             }
             var now = new HashSet<(Collider, Collider)>();
-            var sorted = colliders.Select(c => (c, b: c.bounds)).OrderBy(x => x.b.min.x).ToList();
+            var sorted = boxes.OrderBy(x => x.b.min.x).ToList();
             for (int i = 0; i < sorted.Count; i++)
                 for (int j = i + 1; j < sorted.Count && sorted[j].b.min.x <= sorted[i].b.max.x + ContactMargin; j++)
                 {
-                    var (a, ab) = sorted[i];
-                    var (b, bb) = sorted[j];
-                    if (Interacts(a, b) && ab.Overlaps(bb, a.isTrigger || b.isTrigger ? 0 : ContactMargin)) now.Add(Key(a, b));
+                    Box a = sorted[i], b = sorted[j];
+                    if (Interacts(a, b) && a.b.Overlaps(b.b, a.c.isTrigger || b.c.isTrigger ? 0 : ContactMargin)) now.Add(Key(a.c, b.c));
                 }
             var old = contacts;
             contacts = now;
@@ -219,26 +244,27 @@ namespace UnityEngine
         static (Collider, Collider) Key(Collider a, Collider b) =>
             a.GetHashCode() < b.GetHashCode() ? (a, b) : (b, a);
 
-        static bool Interacts(Collider a, Collider b)
+        static bool Interacts(Box a, Box b)
         {
-            Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-            if (ra == null && rb == null || ra != null && ra == rb || ignored.Contains((a, b))) return false;
-            if (a.isTrigger || b.isTrigger) return true;
-            return ra != null && !ra.isKinematic || rb != null && !rb.isKinematic;
+            if (a.body == null && b.body == null || a.body != null && a.body == b.body || Ignored(a.c, b.c)) return false;
+            if (a.c.isTrigger || b.c.isTrigger) return true;
+            return a.body != null && !a.body.isKinematic || b.body != null && !b.body.isKinematic;
         }
 
-        static void PushOut(Rigidbody body, List<Collider> colliders)
+        static void PushOut(Rigidbody body, List<Box> own, List<Box> boxes)
         {
-            var own = colliders.Where(c => !c.isTrigger && c.attachedRigidbody == body).ToList();
             foreach (var mine in own)
-                foreach (var other in colliders)
+            {
+                if (mine.c.isTrigger) continue;
+                foreach (var other in boxes)
                 {
-                    if (other.isTrigger || other.attachedRigidbody == body || ignored.Contains((mine, other))) continue;
-                    Bounds a = mine.bounds, b = other.bounds;
+                    if (other.c.isTrigger || other.body == body || Ignored(mine.c, other.c)) continue;
+                    Bounds a = mine.b, b = other.b;
                     if (!a.Overlaps(b, 0)) continue;
                     int axis = 0;
                     float best = float.PositiveInfinity, push = 0;
-                    for (int i = 0; i < 3; i++)
+                    // The game is side-on: bodies are pushed out in x or y, never off the plane.
+                    for (int i = 0; i < 2; i++)
                     {
                         float up = b.max[i] - a.min[i], down = a.max[i] - b.min[i];
                         float depth = Math.Min(up, down);
@@ -247,9 +273,11 @@ namespace UnityEngine
                     Vector3 move = Vector3.zero;
                     move[axis] = push;
                     body.transform.position += move;
+                    foreach (var x in own) x.b = new Bounds(x.b.center + move, x.b.size);
                     Vector3 v = body.velocity;
                     if (Math.Sign(v[axis]) == -Math.Sign(push)) { v[axis] = 0; body.velocity = v; }
                 }
+            }
         }
 
         static void Send(Collider a, Collider b, bool enter)
