@@ -82,12 +82,11 @@ public static partial class Scenes
     /// which no script names.</summary>
     const int HeroLayer = 10, PickupLayer = 17, AssistLayer = 18, HeroShotLayer = 11;
 
-    /// <summary>The project's collision matrix: the hero's shots pass through him, each other, his
-    /// assists (whose OnTriggerEnter take any "Bullet" tag as a hit) and anything on Default (where
-    /// a dying enemy goes to take no more hits).</summary>
+    /// <summary>The project's collision matrix: the hero's shots pass through him, each other and his
+    /// assists (whose OnTriggerEnter take any "Bullet" tag as a hit).</summary>
     static void Layers()
     {
-        foreach (int layer in new[] { 0, HeroLayer, HeroShotLayer, PickupLayer, AssistLayer })
+        foreach (int layer in new[] { HeroLayer, HeroShotLayer, PickupLayer, AssistLayer })
             Physics.IgnoreLayerCollision(HeroShotLayer, layer);
     }
 
@@ -137,7 +136,7 @@ public static partial class Scenes
         HeroFuel fuel = UI("Fuel Bar", canvas).AddComponent<Image>().gameObject.AddComponent<HeroFuel>();
         Image healthShadow = UI("Health Shadow", canvas).AddComponent<Image>();
         Image fuelShadow = UI("Fuel Shadow", canvas).AddComponent<Image>();
-        BossHealth bossBar = UI("Boss Health Bar", canvas).AddComponent<Image>().gameObject.AddComponent<BossHealth>();
+        BossHealth bossBar = UI("Boss Health", canvas).AddComponent<Image>().gameObject.AddComponent<BossHealth>();
         Image baseBottom = UI("Base Bottom", canvas).AddComponent<Image>();
 
         GameObject frenzy = Part("Frenzy FX Particle", null, "Untagged", 0, Body.None, false);

@@ -109,9 +109,11 @@ public static partial class Scenes
         FoeShot("EnemyFloatFire", "Enemy Float Fire", "BulletEnemy", Body.Kinematic, 0.2f, typeof(EnemyFireMidFast));
         for (int n = 1; n <= 3; n++)
             FoeShot("CannonFire" + n, "Cannon Fire " + n, "BulletEnemy", Body.Kinematic, 0.3f, typeof(EnemyFire1NoRigid));
-        FoeShot("EnemyFloatFireFollow", "Enemy Float Fire Follow", "BulletEnemy", Body.Kinematic, 0.2f, typeof(FollowFireEnemyController));
+        // Homing shots burn out after 2 s, as the assist drone's does (the homing package's own end is not here).
+        FoeShot("EnemyFloatFireFollow", "Enemy Float Fire Follow", "BulletEnemy", Body.Kinematic, 0.2f,
+            typeof(FollowFireEnemyController), typeof(ParticleDestroyLong));
         // HeroControl takes 3 for this name, so its tag adds no "Bullet" hit on top.
-        FoeShot("Missile", "Enemy Missile", "Untagged", Body.Kinematic, 0.3f, typeof(FollowFireEnemyController));
+        FoeShot("Missile", "Enemy Missile", "Untagged", Body.Kinematic, 0.3f, typeof(FollowFireEnemyController), typeof(ParticleDestroyLong));
         // Pushed off by a force, falls and bursts on the ground.
         FoeShot("GroundFire", "Ground Fire", "BulletEnemy", Body.Dynamic, 0.3f, typeof(EnemyFireGround));
         // Thrown from inside the grenadier: no "Bullet" in its tag, or it would hurt him.
