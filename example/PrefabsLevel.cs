@@ -141,7 +141,6 @@ public static partial class Scenes
 
     // ---- the hero's shots -------------------------------------------------------------------
 
-
     /// <summary>
     /// The hero's shots: kinematic triggers tagged with their damage. They are spawned 0.5 ahead of
     /// the hero, so their box starts there and reaches forward, clear of the hero.

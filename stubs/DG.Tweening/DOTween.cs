@@ -53,7 +53,6 @@ namespace DG.Tweening
         internal TweenCallback onComplete;
         internal UnityEngine.Object target;
         internal bool hasTarget;
-        public float Duration() => duration;
         internal float duration;
 
         protected Tween() { DOTween.Add(this); }

@@ -20,7 +20,6 @@ namespace MovementEffects
             Engine.OnReset += () => { routines.Clear(); localTime = 0; };
         }
 
-        public static float LocalTime => localTime;
         public static float WaitForOneFrame => float.NegativeInfinity;
         public static float WaitForSeconds(float seconds) => localTime + seconds;
 

@@ -19,10 +19,8 @@ namespace UnityEngine
             foreach (var p in source.vectors) vectors[p.Key] = p.Value;
         }
         public void SetFloat(string property, float value) => floats[property] = value;
-        public float GetFloat(string property) => floats.TryGetValue(property, out float v) ? v : 0;
         public void SetVector(string property, Vector4 value) => vectors[property] = value;
         public Vector4 GetVector(string property) => vectors.TryGetValue(property, out var v) ? v : default;
-        public void SetColor(string property, Color value) => vectors[property] = value;
     }
 
     public class MaterialPropertyBlock
@@ -74,7 +72,6 @@ namespace UnityEngine
         public void SetInteger(string name, int value) => parameters[name] = value;
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetFloat(string name, float value) => parameters[name] = value;
-        public void SetTrigger(string name) => parameters[name] = true;
         string state = "";
         public void Play(string stateName, int layer = -1, float normalizedTime = 0) => state = stateName;
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0)
@@ -82,9 +79,6 @@ namespace UnityEngine
             if (stateNameHash != state.GetHashCode()) state = "#" + stateNameHash;
         }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo(state);
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) ? (int)v : 0;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && (bool)v;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) ? (float)v : 0;
     }
 
     public class ParticleSystem : Component
@@ -92,9 +86,6 @@ namespace UnityEngine
         public float startLifetime { get; set; } = 5f;
         public bool enableEmission { get; set; } = true;
         public float emissionRate { get; set; } = 10f;
-        public bool isPlaying { get; private set; } = true;
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
         public void Clear() { }
     }
 

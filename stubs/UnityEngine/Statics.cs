@@ -42,32 +42,29 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly HashSet<string> down = new HashSet<string>(), held = new HashSet<string>(), up = new HashSet<string>();
+        static readonly HashSet<string> down = new HashSet<string>(), up = new HashSet<string>();
         static readonly List<Touch> touchList = new List<Touch>();
 
         /// <summary>Host: a touch for this frame.</summary>
         public static void SetTouch(Touch touch) => touchList.Add(touch);
         public static int touchCount => touchList.Count;
         public static Touch GetTouch(int index) => touchList[index];
-        public static Touch[] touches => touchList.ToArray();
 
         /// <summary>Host: the key is pressed this frame and released at its end.</summary>
-        public static void PressKey(string key) { down.Add(key.ToLowerInvariant()); held.Add(key.ToLowerInvariant()); }
+        public static void PressKey(string key) => down.Add(key.ToLowerInvariant());
 
         public static bool anyKeyDown => down.Count > 0;
-        public static bool anyKey => held.Count > 0;
         public static bool GetKeyDown(string key) => down.Contains(key);
-        public static bool GetKey(string key) => held.Contains(key);
         public static bool GetKeyUp(string key) => up.Contains(key);
 
         internal static void EndFrame()
         {
             touchList.Clear();
             up.Clear();
-            foreach (var k in down) { held.Remove(k); up.Add(k); }
+            up.UnionWith(down);
             down.Clear();
         }
-        internal static void Reset() { down.Clear(); held.Clear(); up.Clear(); touchList.Clear(); }
+        internal static void Reset() { down.Clear(); up.Clear(); touchList.Clear(); }
     }
 
     public static class PlayerPrefs
@@ -88,7 +85,6 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key, int defaultValue = 0) =>
             Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number && v.TryGetInt32(out int i) ? i : defaultValue;
@@ -114,7 +110,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }

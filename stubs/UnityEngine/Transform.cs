@@ -54,7 +54,6 @@ namespace UnityEngine
                 if ((t = t.children.FirstOrDefault(c => c.name == part)) == null) return null;
             return t;
         }
-        public bool IsChildOf(Transform p) => this == p || (parentField != null && parentField.IsChildOf(p));
 
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
         static Vector3 InvScale(Vector3 v, Vector3 s) => new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
@@ -69,7 +68,6 @@ namespace UnityEngine
             Vector3 inParent = parentField == null ? p : parentField.InverseTransformPoint(p);
             return InvScale(Quaternion.Inverse(localRotation) * (inParent - localPosition), localScale);
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
         public Vector3 position
         {
@@ -86,7 +84,6 @@ namespace UnityEngine
         public Vector3 lossyScale => parentField == null ? localScale : Vector3.Scale(parentField.lossyScale, localScale);
         public Vector3 right { get => rotation * Vector3.right; set => rotation = FromTo(Vector3.right, value); }
         public Vector3 up { get => rotation * Vector3.up; set => rotation = FromTo(Vector3.up, value); }
-        public Vector3 forward => rotation * Vector3.forward;
 
         static Quaternion FromTo(Vector3 from, Vector3 to)
         {
@@ -96,10 +93,7 @@ namespace UnityEngine
         }
 
         public void Translate(Vector3 v) => Translate(v, Space.Self);
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
         public void Translate(Vector3 v, Space space) => position += space == Space.Self ? rotation * v : v;
-        public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
         public void Rotate(Vector3 euler, Space space)
         {
             Quaternion q = Quaternion.Euler(euler);
