@@ -1,0 +1,151 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PickupTests
+{
+    static AllObjectPool Pool => Game.Find<AllObjectPool>("All Object Pool");
+    static WarpBar Warp => Game.Find<WarpBar>("Warp Bar/Warp Fill");
+    static GameData Data => Game.Find<GameData>("GameManager");
+
+    /// <summary>Names of the objects that became active while the commands ran.</summary>
+    static List<string> Spawned(params string[] commands)
+    {
+        HashSet<GameObject> before = Engine.Objects().Where(g => g.activeInHierarchy).ToHashSet();
+        Game.Do(commands);
+        return Engine.Objects().Where(g => g.activeInHierarchy && !before.Contains(g)).Select(g => g.name).ToList();
+    }
+
+    static int Active(string name) => Engine.Objects().Count(g => g.activeInHierarchy && g.name == name);
+
+    /// <summary>A run of half a second, the hero on the start ground at y 4.</summary>
+    static HeroControl Run()
+    {
+        HeroControl hero = Game.Play();
+        Game.Do("wait 0.5");
+        return hero;
+    }
+
+    [Fact]
+    public void AWeaponPickupShowsItsNameAndSwitchesTheWeaponTheTapFires()
+    {
+        HeroControl hero = Run();
+        HeroFirePickUp pickup = Pool.HeroFirePickUp.Spawn(hero.transform.position + Vector3.right * 1.5f, Quaternion.identity)
+            .GetComponent<HeroFirePickUp>();
+        int weapon = pickup.firePickupNo;
+        Game.Do("wait 1");
+
+        Assert.False(pickup.gameObject.activeSelf);
+        FirePickUpTextFX label = Engine.Objects().Single(g => g.name == "Hero Fire Text FX(Clone)").GetComponent<FirePickUpTextFX>();
+        var labels = new Dictionary<int, Sprite> {
+            [1] = label.FireBasicTextSprite, [3] = label.FireVTextSprite, [5] = label.FireShortTextSprite,
+            [7] = label.FireLaserTextSprite, [9] = label.FireDoubleTextSprite, [11] = label.FireWideTextSprite };
+        Assert.Same(labels[weapon], label.GetComponent<SpriteRenderer>().sprite);
+        var shots = new Dictionary<int, string> {
+            [1] = "Hero Fire Basic(Clone)", [3] = "Hero Fire V(Clone)", [5] = "Hero Fire Short(Clone)",
+            [7] = "Hero Fire Laser(Clone)", [9] = "Hero Fire Double(Clone)", [11] = "Hero Fire Wide(Clone)" };
+        Assert.Contains(shots[weapon], Spawned("tap"));
+    }
+
+    [Fact]
+    public void EachWeaponFiresItsOwnShotsAndItsProShotsInFrenzy()
+    {
+        HeroControl hero = Run();
+        var shots = new Dictionary<int, string[]> {
+            [1] = new[] { "Hero Fire Basic" }, [3] = new[] { "Hero Fire V", "Hero Fire Basic" },
+            [5] = new[] { "Hero Fire Short" }, [7] = new[] { "Hero Fire Laser" },
+            [9] = new[] { "Hero Fire Double", "Hero Fire Double Children", "Hero Fire Double Children" },
+            [11] = new[] { "Hero Fire Wide" } };
+        var proShots = new Dictionary<int, string[]> {
+            [1] = new[] { "Hero Fire Basic Pro" }, [3] = new[] { "Hero Fire VPro", "Hero Fire Basic Pro" },
+            [5] = new[] { "Hero Fire Short Pro" }, [7] = new[] { "Hero Fire Laser Pro" },
+            [9] = new[] { "Hero Fire Double Pro", "Hero Fire Double Pro Children", "Hero Fire Double Pro Children" },
+            [11] = new[] { "Hero Fire Wide Pro" } };
+        foreach (var table in new[] { shots, proShots })
+        {
+            if (table == proShots) Warp.PickUpCoins(100);
+            foreach (var (weapon, names) in table)
+            {
+                hero.SwitchFire(weapon);
+                Game.Do("wait 0.3");
+                List<string> fired = Spawned("tap").Where(n => n.StartsWith("Hero Fire")).Select(n => n.Replace("(Clone)", "")).ToList();
+                Assert.Equal(names.OrderBy(n => n), fired.OrderBy(n => n));
+            }
+        }
+    }
+
+    /// <summary>A column of eight tiles placed ahead of the hero; its tile in row 4 is at his height.</summary>
+    static Transform Column(HeroControl hero, float ahead)
+    {
+        Transform column = Pool.GroundT8.Spawn(new Vector3(Mathf.Round(hero.transform.position.x + ahead), 0, 0), Quaternion.identity).transform;
+        Game.Do("wait 0.05");
+        return column;
+    }
+
+    static GameObject Prefab(string field) => (GameObject)typeof(AllObjectPool).GetField(field).GetValue(Pool);
+
+    [Fact]
+    public void TappedShotsBreakTheTileAheadAtZeroLife()
+    {
+        HeroControl hero = Run();
+        Platform tile = Column(hero, 4).GetChild(4).GetComponent<Platform>();
+
+        Game.Do("tap", "wait 0.3", "tap", "wait 0.3");
+        Assert.True(tile.gameObject.activeSelf);
+        Assert.Equal(2.4f - 2 * Data.HeroAttack, tile.platformLife, 3);
+        Assert.Contains("Green Explosion(Clone)", Spawned("tap", "wait 0.3"));
+        Assert.False(tile.gameObject.activeSelf);
+    }
+
+    [Theory]
+    [InlineData("HeroFireBasic", 1f, 0f)]
+    [InlineData("HeroFireBasicPro", 1.5f, 0f)]
+    [InlineData("HeroFireShort", 2f, 0f)]
+    [InlineData("HeroFireShortPro", 2.5f, 0f)]
+    [InlineData("HeroFire2", 3f, 0f)]
+    [InlineData("HeroFireLaser", 0f, 3f)]
+    [InlineData("DashAttack", 0f, 5f)]
+    [InlineData("AssistLaserFire", 0f, 1f)]
+    public void ATileLosesTheHeroAttackTimesItsShotsFactor(string shot, float factor, float flat)
+    {
+        HeroControl hero = Run();
+        Platform tile = Column(hero, 6).GetChild(4).GetComponent<Platform>();
+        tile.platformLife = 100;
+
+        Prefab(shot).Spawn(tile.transform.position + Vector3.left * 0.3f, Quaternion.identity);
+        Game.Do("wait 0.02");
+        Assert.Equal(100 - factor * Data.HeroAttack - flat, tile.platformLife, 3);
+    }
+
+    [Theory]
+    [InlineData("HeroFireBasic", 1f)]
+    [InlineData("HeroFireLaser", 3f)]
+    [InlineData("DashAttack", 6f)]
+    public void AChestLosesOneAShotThreeALaserAndSixADash(string shot, float damage)
+    {
+        HeroControl hero = Run();
+        Chest chest = Pool.Chest.Spawn(new Vector3(Mathf.Round(hero.transform.position.x + 6), 4, 0), Quaternion.identity).GetComponent<Chest>();
+        Game.Do("wait 0.05");
+        chest.platformLife = 100;
+
+        Prefab(shot).Spawn(chest.transform.position + Vector3.left * 0.3f, Quaternion.identity);
+        Game.Do("wait 0.02");
+        Assert.Equal(100 - damage, chest.platformLife, 3);
+    }
+
+    [Fact]
+    public void ABrokenChestSpillsTenCoinsAndFiveBigCoins()
+    {
+        HeroControl hero = Run();
+        Chest chest = Pool.Chest.Spawn(new Vector3(Mathf.Round(hero.transform.position.x + 6), 4, 0), Quaternion.identity).GetComponent<Chest>();
+        Game.Do("wait 0.05");
+        chest.platformLife = 0.5f;
+
+        Pool.HeroFireBasic.Spawn(chest.transform.position + Vector3.left * 0.3f, Quaternion.identity);
+        List<string> spilled = Spawned("wait 0.02");
+        Assert.False(chest.gameObject.activeSelf);
+        Assert.Equal(10, spilled.Count(n => n == "Gold Coin(Clone)"));
+        Assert.Equal(5, spilled.Count(n => n == "Gold Coin Big(Clone)"));
+    }
+}
