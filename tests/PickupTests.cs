@@ -9,15 +9,21 @@ public class PickupTests
     static WarpBar Warp => Game.Find<WarpBar>("Warp Bar/Warp Fill");
     static GameData Data => Game.Find<GameData>("GameManager");
 
-    /// <summary>Names of the objects that became active while the commands ran.</summary>
+    /// <summary>Names of the objects that became active in any frame while the commands ran.</summary>
     static List<string> Spawned(params string[] commands)
     {
-        HashSet<GameObject> before = Engine.Objects().Where(g => g.activeInHierarchy).ToHashSet();
-        Game.Do(commands);
-        return Engine.Objects().Where(g => g.activeInHierarchy && !before.Contains(g)).Select(g => g.name).ToList();
+        HashSet<GameObject> seen = Engine.Objects().Where(g => g.activeInHierarchy).ToHashSet();
+        List<string> names = new List<string>();
+        void Look()
+        {
+            foreach (GameObject g in Engine.Objects())
+                if (g.activeInHierarchy && seen.Add(g)) names.Add(g.name);
+        }
+        Engine.AfterUpdate += Look;
+        try { Game.Do(commands); Look(); }
+        finally { Engine.AfterUpdate -= Look; }
+        return names;
     }
-
-    static int Active(string name) => Engine.Objects().Count(g => g.activeInHierarchy && g.name == name);
 
     /// <summary>A run of half a second, the hero on the start ground at y 4.</summary>
     static HeroControl Run()
@@ -147,5 +153,136 @@ public class PickupTests
         Assert.False(chest.gameObject.activeSelf);
         Assert.Equal(10, spilled.Count(n => n == "Gold Coin(Clone)"));
         Assert.Equal(5, spilled.Count(n => n == "Gold Coin Big(Clone)"));
+    }
+
+    [Fact]
+    public void CoinsOnTheGroundAheadAreTakenAndFillTheWarpBarOneOrFiveEach()
+    {
+        HeroControl hero = Run();
+        GameObject[] coins = new[] { Pool.GoldCoin, Pool.GoldCoin, Pool.GoldCoinBig }.Select((prefab, i) =>
+            prefab.Spawn(hero.transform.position + new Vector3(2 + i * 0.5f, -0.2f, -0.5f), Quaternion.identity)).ToArray();
+        // Landed: the burst each coin gets on appearing is spent.
+        foreach (GameObject coin in coins) coin.GetComponent<Rigidbody>().velocity = Vector3.zero;
+
+        Game.Do("wait 1.5");
+        Assert.Equal(7, Warp.PowerCount);
+        Assert.All(coins, c => Assert.False(c.activeSelf));
+    }
+
+    [Fact]
+    public void AFullWarpBarStartsFrenzyWhereCoinsCountTripleUntilItDrainsAndTheStatsReturn()
+    {
+        HeroControl hero = Run();
+        float attack = Data.HeroAttack;
+        Warp.PowerCount = 99;
+        Warp.PickUpCoins(1);
+        Game.Do("wait 0.1");
+
+        Assert.True(hero.IsFrenzy);
+        Assert.Equal(4f, Data.HeroSpeed);
+        Assert.Equal(attack * 1.5f, Data.HeroAttack, 4);
+        float count = Warp.PowerCount;
+        Warp.PickUpCoins(5);
+        Assert.Equal(count + 15, Warp.PowerCount);
+        float health = hero.HeroHealthPointRef = 1;
+        Game.Do("wait 1");
+        Assert.True(hero.HeroHealthPointRef > health + 0.15f);
+
+        Warp.PowerCount = 10;
+        Game.Do("wait 1");
+        Assert.False(hero.IsFrenzy);
+        Assert.Equal(2.5f, Data.HeroSpeed);
+        Assert.Equal(attack, Data.HeroAttack, 4);
+    }
+
+    [Fact]
+    public void TheSkillButtonEmptiesTheBarAndTeleportsTheHeroOntoGroundAhead()
+    {
+        HeroControl hero = Run();
+        Warp.PowerCount = 30;
+        float x = hero.transform.position.x;
+
+        Game.Do("click Skill", "wait 0.5");
+        Assert.Equal(0, Warp.PowerCount);
+        Assert.True(hero.transform.position.x > x + 3);
+        Game.Do("wait 1");
+        Assert.True(Physics.Raycast(hero.transform.position, Vector3.down, out RaycastHit hit, 1f));
+        Assert.Equal("Platform", hit.collider.tag);
+    }
+
+    [Fact]
+    public void AnAssistJoinsTheHeroShootsHomingShotsAtAnEnemyAndBreaksUpAfterTwoHits()
+    {
+        HeroControl hero = Run();
+        GameObject drone = Pool.AssistDrone.Spawn(hero.transform.position + new Vector3(1.5f, 0.2f, 0), Quaternion.identity);
+        Game.Do("wait 1");
+        Assert.Equal(18, drone.layer);
+        Vector3 offset = drone.transform.position - hero.transform.position;
+        Game.Do("wait 1");
+        Assert.Equal(offset, drone.transform.position - hero.transform.position, new VectorNear(0.3f));
+
+        Pool.EnemyHuman.Spawn(hero.transform.position + new Vector3(6, 0, 0), Quaternion.identity);
+        TwoDHomingMissiles.FollowFireController shot = null;
+        for (int i = 0; i < 100 && shot == null; i++)
+        {
+            Game.Do("wait 0.1");
+            shot = Engine.Objects().FirstOrDefault(g => g.activeInHierarchy && g.name == "Assist Drone Fire(Clone)")
+                ?.GetComponent<TwoDHomingMissiles.FollowFireController>();
+        }
+        Assert.Equal("Enemy", shot.target.tag);
+        float distance = Vector3.Distance(shot.transform.position, shot.target.transform.position);
+        Game.Do("wait 0.2");
+        Assert.True(Vector3.Distance(shot.transform.position, shot.target.transform.position) < distance);
+
+        for (int hit = 0; hit < 2; hit++)
+        {
+            Pool.EnemyFire.Spawn(drone.transform.position, Quaternion.identity);
+            Game.Do("wait 0.2");
+        }
+        Assert.True(drone.activeSelf);
+        List<string> pieces = Spawned("wait 1");
+        Assert.False(drone.activeSelf);
+        Assert.Equal(4, pieces.Count(n => n.StartsWith("Assist Body")));
+    }
+
+    [Fact]
+    public void AssistsTakeSlotsOneToNineThenZeroAndShareTheLastWhenAllAreTaken()
+    {
+        HeroControl hero = Run();
+        Vector3[] slots = hero.AssistPos;
+        int[] order = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 0, 0 };
+        Assert.Equal(order.Select(i => slots[i]), order.Select(_ => hero.AssistCheck()));
+    }
+
+    [Fact]
+    public void TheShieldSendsAnEnemyShotBackAndTheHeroKeepsHisHealth()
+    {
+        HeroControl hero = Run();
+        float health = hero.HeroHealthPointRef;
+        GameObject enemyShot = Pool.EnemyFire.Spawn(hero.transform.position + Vector3.right * 2.3f, Quaternion.identity);
+
+        List<string> spawned = Spawned("hold 0.5");
+        Assert.False(enemyShot.activeSelf);
+        Assert.Contains("Reflected Fire(Clone)", spawned);
+        Assert.Equal(health, hero.HeroHealthPointRef, 3);
+    }
+
+    [Fact]
+    public void APlatformFallingOntoTheHeroBreaks()
+    {
+        HeroControl hero = Run();
+        Platform falling = Pool.GroundMid.Spawn(hero.transform.position + new Vector3(1f, 2.2f, 0), Quaternion.identity)
+            .GetComponent<Platform>();
+
+        Assert.Contains("Green Explosion(Clone)", Spawned("wait 0.5"));
+        Assert.False(falling.gameObject.activeSelf);
+    }
+
+    class VectorNear : IEqualityComparer<Vector3>
+    {
+        readonly float tolerance;
+        public VectorNear(float tolerance) => this.tolerance = tolerance;
+        public bool Equals(Vector3 a, Vector3 b) => Vector3.Distance(a, b) <= tolerance;
+        public int GetHashCode(Vector3 v) => 0;
     }
 }

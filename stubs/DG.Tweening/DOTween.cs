@@ -134,7 +134,8 @@ namespace DG.Tweening
         public Tweener ChangeEndValue(object newEnd, bool snapStartValue)
         {
             end = newEnd;
-            if (snapStartValue) { start = getter(); started = true; }
+            // Before its start the tween takes its start value (and a speed-based duration) then.
+            if (snapStartValue && started) start = getter();
             return this;
         }
 

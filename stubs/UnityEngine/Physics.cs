@@ -270,6 +270,8 @@ namespace UnityEngine
                     move[axis] = push;
                     body.transform.position += move;
                     foreach (var x in own) x.b = new Bounds(x.b.center + move, x.b.size);
+                    // A lighter body on its way gives way rather than stopping it (a tile falling on the hero).
+                    if (other.body != null && !other.body.isKinematic && other.body.mass < body.mass) continue;
                     Vector3 v = body.velocity;
                     if (Math.Sign(v[axis]) == -Math.Sign(push)) { v[axis] = 0; body.velocity = v; }
                 }
