@@ -173,8 +173,8 @@ public static partial class Scenes
             else BoxSize(shot, new Vector3(0.5f, 0.25f, 1), new Vector3(0.25f, 0, 0));
             aliases[script.Name + ".Particle"] = "HeroFireParticle";
         }
-        // A short burst with a second, longer one riding on it (HeroFireShortChild recycles its parent).
-        PrefabPart("Hero Fire 2 Child", named["HeroFire2"], "Untagged", 0, Body.None, false, typeof(HeroFireShortChild));
+        // The short burst with a second, longer one riding on it (HeroFireShortChild recycles its parent).
+        PrefabPart("Hero Fire Short Child", named["HeroFireShort"], "Untagged", 0, Body.None, false, typeof(HeroFireShortChild));
         aliases["HeroFireShortChild.Particle"] = "HeroFireParticle";
 
         // Emitters: two straight shots at once.

@@ -60,22 +60,21 @@ public class PickupTests
         HeroControl hero = Run();
         var shots = new Dictionary<int, string[]> {
             [1] = new[] { "Hero Fire Basic" }, [3] = new[] { "Hero Fire V", "Hero Fire Basic" },
-            [5] = new[] { "Hero Fire Short" }, [7] = new[] { "Hero Fire Laser" },
+            [5] = new[] { "Hero Fire Short", "Hero Fire Short Child" }, [7] = new[] { "Hero Fire Laser" },
             [9] = new[] { "Hero Fire Double", "Hero Fire Double Children", "Hero Fire Double Children" },
-            [11] = new[] { "Hero Fire Wide" } };
+            [11] = new[] { "Hero Fire Wide", "Hero Fire Wide Children", "Hero Fire Wide Children" } };
         var proShots = new Dictionary<int, string[]> {
             [1] = new[] { "Hero Fire Basic Pro" }, [3] = new[] { "Hero Fire VPro", "Hero Fire Basic Pro" },
             [5] = new[] { "Hero Fire Short Pro" }, [7] = new[] { "Hero Fire Laser Pro" },
             [9] = new[] { "Hero Fire Double Pro", "Hero Fire Double Pro Children", "Hero Fire Double Pro Children" },
-            [11] = new[] { "Hero Fire Wide Pro" } };
+            [11] = new[] { "Hero Fire Wide Pro" }.Concat(Enumerable.Repeat("Hero Fire Wide Pro Children", 4)).ToArray() };
         foreach (var table in new[] { shots, proShots })
         {
             if (table == proShots) Warp.PickUpCoins(100);
             foreach (var (weapon, names) in table)
             {
                 hero.SwitchFire(weapon);
-                Game.Do("wait 0.3");
-                List<string> fired = Spawned("tap").Where(n => n.StartsWith("Hero Fire")).Select(n => n.Replace("(Clone)", "")).ToList();
+                List<string> fired = Spawned("tap", "wait 0.3").Where(n => n.StartsWith("Hero Fire") && !n.Contains("Particle")).Select(n => n.Replace("(Clone)", "")).ToList();
                 Assert.Equal(names.OrderBy(n => n), fired.OrderBy(n => n));
             }
         }
@@ -208,6 +207,17 @@ public class PickupTests
         Game.Do("wait 1");
         Assert.True(Physics.Raycast(hero.transform.position, Vector3.down, out RaycastHit hit, 1f));
         Assert.Equal("Platform", hit.collider.tag);
+    }
+
+    [Fact]
+    public void LifeAndFuelDropsFlyIntoTheHeroAndAreAbsorbed()
+    {
+        HeroControl hero = Run();
+        GameObject[] drops = new[] { Pool.GameLife, Pool.GameFuelBig }.Select(prefab =>
+            prefab.Spawn(hero.transform.position + new Vector3(3, 2, -0.5f), Quaternion.identity)).ToArray();
+
+        Game.Do("wait 0.5");
+        Assert.All(drops, d => Assert.False(d.activeSelf));
     }
 
     [Fact]
