@@ -121,7 +121,11 @@ public static partial class Scenes
         FoeShot("DropperFire", "Dropper Fire", "BulletEnemy", Body.Kinematic, 0.5f, typeof(BossDropperFire));
         FoeShot("FireWallChild", "Fire Wall Child", "BulletEnemy", Body.Kinematic, 0.5f, typeof(BossFireWallChild));
         Def("WallFire", "Wall Fire", "Untagged", 0, Body.None, false, typeof(BossFireWall));
-        FoeShot("BurningFire", "Burning Fire", "BulletCommon", Body.Kinematic, 1, typeof(BurningFire));
+        // A fire trap's flame burns along its local z (left or up) from clear of the trap to 3 from
+        // its nozzle, and down to the head of the hero on the ground.
+        GameObject flame = FoeShot("BurningFire", "Burning Fire", "BulletCommon", Body.Kinematic, 1, typeof(BurningFire));
+        flame.GetComponent<BoxCollider>().center = new Vector3(0, -0.5f, 1.875f);
+        flame.GetComponent<BoxCollider>().size = new Vector3(1, 1.5f, 2.25f);
         FoeShot("WarriorSlash", "Warrior Slash", "BulletSlash", Body.Kinematic, 1, typeof(ParticleDestroy));
         FoeShot("LaserBlade", "Laser Blade", "BulletSlash", Body.Kinematic, 1);
 
@@ -195,11 +199,14 @@ public static partial class Scenes
             GameObject trap = Def(key, FoeName(key), "Untagged", FoeLayer, Body.None, false);
             PrefabPart(FoeName(key) + " Sprite", trap, "Untagged", FoeLayer, Body.None, false);
             GameObject body = PrefabPart(FoeName(key) + " Body", trap, "Enemy", FoeLayer, Body.Kinematic, true, script);
+            // Its box reaches down to the shots of the hero on the ground beside it, below its own shots.
+            body.GetComponent<BoxCollider>().center = new Vector3(0, -0.25f, 0);
             if (script == typeof(NeedleTrap)) PrefabPart("Needle Tip", body, "BulletCommon", FoeShotLayer, Body.None, true);
         }
 
         Def("LaserBarrier", "Laser Barrier", "Untagged", 0, Body.None, false, typeof(LaserBarrier));
-        BoxOf(Def("LaserBarrierChild", "Laser Barrier Child", "Enemy", FoeLayer, Body.Kinematic, true,
+        // An emitter is solid, as a drone is: it blocks the way until shot, and lands when it falls.
+        BoxOf(Def("LaserBarrierChild", "Laser Barrier Child", "Enemy", FoeLayer, Body.Kinematic, false,
             typeof(LaserBarrierChild), typeof(ParticleCustom)), 0.6f, 0.6f);
 
         // A meteor crushes what it lands on (solid box) and hits the hero (trigger, a little larger).

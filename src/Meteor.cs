@@ -73,7 +73,7 @@ public class Meteor : MonoBehaviour
     /// Health is checked on every trigger, but only bullets lower it, by HeroAttack per hit.
     /// </summary>
     private void OnTriggerEnter(Collider other) {
-        if(other.CompareTag("Bullet"))
+        if(other.tag.Contains("Bullet"))
         {
             Timing.RunCoroutine(SpriteFlash().CancelWith(gameObject));
             enemyLife -= gameDataRef.HeroAttack;

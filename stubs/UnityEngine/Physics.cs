@@ -1,5 +1,6 @@
 // Stand-in for Unity's 3D physics (UnityEngine), plain and axis-aligned: each collider is a box from
-// its bounds times the lossy scale, rotation ignored. A non-kinematic Rigidbody moves by its velocity
+// its bounds times the lossy scale, its sides turned to the nearest world axes (a quarter turn stands
+// a beam up; smaller turns are ignored). A non-kinematic Rigidbody moves by its velocity
 // and gravity each fixed step and is pushed out of solid colliders; collision and trigger messages go
 // to both sides when an overlap begins or ends; Raycast finds the nearest box along the ray.
 using System;
@@ -37,7 +38,20 @@ namespace UnityEngine
                 Bounds l = Local;
                 Vector3 s = transform.lossyScale;
                 s = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
-                return new Bounds(transform.TransformPoint(l.center), Vector3.Scale(l.size, s));
+                Vector3 size = Vector3.Scale(l.size, s), turned = Vector3.zero;
+                var taken = new bool[3];
+                for (int i = 0; i < 3; i++)
+                {
+                    Vector3 axis = Vector3.zero;
+                    axis[i] = 1;
+                    Vector3 d = transform.rotation * axis;
+                    int k = -1;
+                    for (int j = 0; j < 3; j++)
+                        if (!taken[j] && (k < 0 || Math.Abs(d[j]) > Math.Abs(d[k]))) k = j;
+                    taken[k] = true;
+                    turned[k] = size[i];
+                }
+                return new Bounds(transform.TransformPoint(l.center), turned);
             }
         }
     }
