@@ -1,18 +1,67 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
+/// <summary>The boss fight at the 1000 m mark, and the traps the spawner lays.</summary>
 public class BossTests
 {
+    static PlatformSpawner Spawner => Game.Find<PlatformSpawner>("Platform Spawner");
+    static AllObjectPool Pools => Game.Find<AllObjectPool>("All Object Pool");
+    static CameraView View => Game.Find<CameraView>("Main Camera");
+    static HeroControl Hero => Game.Find<HeroControl>("Hero");
+    static string Metres => Game.Find<Text>("Canvas/Game Time").text;
+    static RectTransform Bar => Game.Find<RectTransform>("Canvas/Boss Health");
+
     /// <summary>A boss put into the run, built from its parts.</summary>
     static BossParent Boss()
     {
         Game.Play();
         Game.Do("wait 0.5");
-        GameObject prefab = Game.Find<PlatformSpawner>("Platform Spawner").Boss;
+        GameObject prefab = Spawner.Boss;
         BossParent boss = prefab.Spawn(new Vector3(8, 6, -0.3f), Quaternion.identity).GetComponent<BossParent>();
         Game.Do("wait 0.1");
         return boss;
+    }
+
+    /// <summary>A run set just short of the 975 m mark, played until the spawner brings the boss.</summary>
+    static BossParent Fight()
+    {
+        Game.Play();
+        Game.Do("wait 0.5");
+        Spawner.GameTime = 974;
+        for (int i = 0; i < 30; i++)
+        {
+            Game.Do("wait 0.5");
+            BossParent boss = Engine.Objects().Select(g => g.GetComponent<BossParent>()).FirstOrDefault(b => b != null);
+            if (boss != null) return boss;
+        }
+        throw new Exception("no boss at " + Metres);
+    }
+
+    static List<Transform> Parts(BossParent boss) =>
+        Enumerable.Range(0, boss.transform.childCount).Select(boss.transform.GetChild).ToList();
+
+    /// <summary>The part's own script, the one that keeps its life.</summary>
+    static MonoBehaviour Script(Component part) =>
+        part.GetComponents<MonoBehaviour>().First(b => b.GetType().GetField("enemyLife") != null);
+
+    static float Life(Component part) => (float)Script(part).GetType().GetField("enemyLife").GetValue(Script(part));
+
+    /// <summary>A basic hero shot fired from just in front of the target.</summary>
+    static void Shoot(Transform target)
+    {
+        Pools.HeroFireBasic.Spawn(target.position + Vector3.left * 0.6f, Quaternion.identity);
+        Game.Do("wait 0.05");
+    }
+
+    /// <summary>Hero shots at the target until it leaves the scene (at most 40).</summary>
+    static void ShootDown(Transform target)
+    {
+        for (int i = 0; i < 40 && target.gameObject.activeInHierarchy; i++) Shoot(target);
+        Assert.False(target.gameObject.activeInHierarchy);
     }
 
     [Fact]
@@ -29,5 +78,205 @@ public class BossTests
         Assert.NotSame(boss.transform, side.transform.parent);
         Assert.False(side.gameObject.activeInHierarchy);
         Assert.Equal(parts - 1, boss.transform.childCount);
+    }
+
+    [Fact]
+    public void AtTheMarkTheSpawnerLaysBossGroundBringsTheBarAndTheBossIsBuiltFromItsParts()
+    {
+        BossParent boss = Fight();
+
+        Assert.Equal("1000m", Metres);
+        Assert.Equal(new Vector2(1050, -320), Bar.anchoredPosition);
+        List<Transform> parts = Parts(boss);
+        Assert.Equal(4, parts.Count);
+        Assert.True(parts[0].GetComponent<BossBodyCee>() != null || parts[0].GetComponent<BossBodyRectangle>() != null);
+        foreach (Transform side in parts.Skip(1).Take(2))
+            Assert.True(side.GetComponent<BossSideLaser>() != null || side.GetComponent<BossSideTurret>() != null);
+        Assert.True(parts[3].GetComponent<BossOuterStone>() != null || parts[3].GetComponent<BossOuterDropper>() != null);
+        Assert.True(View.IsFightingBoss);
+        Assert.Equal(1.5f, View.CamHeroGap);
+
+        Game.Do("wait 1");
+        Assert.Equal("1000m", Metres);
+        // Ahead of the camera lies only boss ground: columns 1 to 3 high, no foes.
+        float ahead = View.transform.position.x + 4;
+        GameObject[] ground = Engine.Objects().Where(g => g.name.StartsWith("Ground T") && g.name.EndsWith("(Clone)") && g.transform.position.x > ahead).ToArray();
+        Assert.NotEmpty(ground);
+        Assert.All(ground, g => Assert.Contains(g.name, new[] { "Ground T1(Clone)", "Ground T2(Clone)", "Ground T3(Clone)" }));
+        Assert.DoesNotContain(GameObject.FindGameObjectsWithTag("Enemy"), g => g.transform.position.x > ahead && g.transform.parent != boss.transform);
+    }
+
+    [Fact]
+    public void ThePartsFadeInThenAttackAndTheirShotsHurtTheHero()
+    {
+        BossParent boss = Fight();
+        List<Transform> parts = Parts(boss);
+        Assert.All(parts, p => Assert.False(p.GetComponent<BoxCollider>().enabled));
+        Game.Do("wait 3");
+        Assert.All(parts, p => Assert.True(p.GetComponent<BoxCollider>().enabled));
+
+        float life = Hero.HeroHealthPointRef;
+        for (int i = 0; i < 30 && Hero.HeroHealthPointRef == life; i++) Game.Do("wait 0.5");
+        Assert.True(Hero.HeroHealthPointRef < life);
+        Assert.True(boss.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void HeroFireKillsThePartsAndTheBodyEndsTheFightWithLoot()
+    {
+        BossParent boss = Fight();
+        Game.Do("wait 3");
+        List<Transform> parts = Parts(boss);
+        Transform body = parts[0];
+        foreach (Transform part in parts)
+        {
+            float life = Life(part);
+            Shoot(part);
+            Assert.True(Life(part) < life, part.name);
+        }
+        Game.Do("wait 1");
+        float fullLife = 20, bar = -1f * (-.61f / fullLife) * Life(body) - .91f;
+        Assert.Equal(bar, Bar.GetComponent<Image>().material.GetVector("_Coord").z, 2);
+
+        ShootDown(parts[1]);
+        Assert.Equal(3, boss.transform.childCount);
+        for (int i = 0; i < 40 && Life(body) > 0; i++) Shoot(body);
+        Assert.False(parts[2].gameObject.activeInHierarchy);
+        Assert.False(parts[3].gameObject.activeInHierarchy);
+
+        Game.Do("wait 3.4");
+        Assert.Contains(Engine.Objects(), g => g.name == "Gold Coin Big(Clone)" && g.activeInHierarchy);
+        Game.Do("wait 1.5");
+        Assert.False(boss.gameObject.activeInHierarchy);
+        Assert.Equal(2f, View.CamHeroGap);
+        Assert.Equal(new Vector2(1050, 1000), Bar.anchoredPosition);
+        Game.Do("wait 2.5");
+        Assert.False(View.IsFightingBoss);
+        // Past the mark, and counted again (to the hundredth, as the run counts).
+        Assert.Matches(@"^10\d\d\.\d\dm$", Metres);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TheFightEndsOnlyWhenEveryPartHasLeftTheBoss(bool aPartStays)
+    {
+        BossParent boss = Fight();
+        Game.Do("wait 3");
+        if (aPartStays) new GameObject("Stuck Part").transform.SetParent(boss.transform);
+        Transform body = Parts(boss)[0];
+        for (int i = 0; i < 40 && Life(body) > 0; i++) Shoot(body);
+
+        Game.Do("wait 8");
+        Assert.Equal(2f, View.CamHeroGap);
+        Assert.Equal(aPartStays, boss.gameObject.activeInHierarchy);
+        Assert.Equal(aPartStays, Metres == "1000m");
+    }
+
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    public void AKilledLaserEmitterDropsTheBeamAndTheOtherEmitterFalls(int killed)
+    {
+        Game.Play();
+        Game.Do("wait 0.5");
+        LaserBarrier barrier = Spawner.LaserBarrier.Spawn(new Vector3(Hero.transform.position.x + 5, 6, -0.3f), Quaternion.identity)
+            .GetComponent<LaserBarrier>();
+        barrier.SpawnBarrierChild(1, 4);
+        Transform dead = barrier.transform.GetChild(killed), other = barrier.transform.GetChild(1 - killed);
+        Assert.True(barrier.laserRef.activeInHierarchy);
+
+        ShootDown(dead);
+        Assert.False(barrier.laserRef.activeInHierarchy);
+        Assert.Same(barrier.transform, other.parent);
+        Assert.Equal(0.5f, other.GetComponent<LaserBarrierChild>().enemyLife);
+        Rigidbody fall = other.GetComponent<Rigidbody>();
+        Assert.True(fall.useGravity && !fall.isKinematic);
+        Shoot(other);
+        Assert.False(other.gameObject.activeInHierarchy);
+    }
+
+    /// <summary>What a hit of each tag takes from a trap: times the hero's attack, plus a flat amount.</summary>
+    [Theory]
+    [InlineData("BulletHero1.0", 1, 0)]
+    [InlineData("BulletHero1.5", 1.5f, 0)]
+    [InlineData("BulletHero2.0", 2, 0)]
+    [InlineData("BulletHero2.5", 2.5f, 0)]
+    [InlineData("BulletHero3.0", 3, 0)]
+    [InlineData("BulletFollow", 0, 1)]
+    [InlineData("BulletCommon", 0, 1)]
+    [InlineData("BulletEnemy", 0, 1)]
+    [InlineData("BulletDash", 0, 10)]
+    public void ATrapTakesItsDamageByTheTagOfWhatHitsIt(string tag, float timesAttack, float flat)
+    {
+        Game.Play();
+        Game.Do("wait 0.5");
+        GameObject trap = Spawner.NeedleTrap.Spawn(new Vector3(Hero.transform.position.x + 6, 5, -0.3f), Quaternion.identity);
+        NeedleTrap needle = trap.GetComponentInChildren<NeedleTrap>();
+        float life = needle.platformLife;
+
+        GameObject hit = new GameObject("Hit");
+        hit.tag = tag;
+        hit.AddComponent<BoxCollider>().isTrigger = true;
+        hit.AddComponent<Rigidbody>().isKinematic = true;
+        hit.GetComponent<BoxCollider>().size = Vector3.one * 0.1f;
+        // On the body, below its needle's tip (the tip's hits count for the body too).
+        hit.transform.position = needle.transform.position + Vector3.down * 0.65f;
+        Game.Do("wait 0.1");
+
+        float attack = Game.Find<GameData>("GameManager").HeroAttack;
+        Assert.Equal(life - timesAttack * attack - flat, needle.platformLife, 3);
+    }
+
+    static readonly Dictionary<string, Func<GameObject>> traps = new Dictionary<string, Func<GameObject>>
+    {
+        ["NeedleTrap"] = () => Spawner.NeedleTrap,
+        ["CannonTrap"] = () => Spawner.CannonTrap,
+        ["FireTrap"] = () => Spawner.FireTrap,
+        ["Meteor"] = () => Spawner.Meteor,
+        ["BombCrate"] = () => Pools.BombCrate,
+        ["BombDrop"] = () => Pools.BombDrop,
+        ["LaserBarrier"] = () => Spawner.LaserBarrier,
+    };
+
+    /// <summary>A trap laid ahead of the hero, as the spawner lays it on the starting ground (4 high).</summary>
+    static GameObject Lay(string key, float ahead, float y)
+    {
+        Game.Play();
+        Game.Do("wait 0.5");
+        GameObject trap = traps[key]().Spawn(new Vector3(Hero.transform.position.x + ahead, y, -0.3f), Quaternion.identity);
+        trap.GetComponent<BombDrop>()?.DropObject();
+        // Upright, from the ground (the spawner's other way is across, above the ground).
+        trap.GetComponent<LaserBarrier>()?.SpawnBarrierChild(2, 4);
+        return trap;
+    }
+
+    [Theory]
+    [InlineData("NeedleTrap", 6, 5)]
+    [InlineData("FireTrap", 8, 5)]
+    [InlineData("BombDrop", 1.5f, 7)]
+    [InlineData("Meteor", 3, 9)]
+    [InlineData("LaserBarrier", 4, 4)]
+    public void ATrapHurtsTheHeroWhoRunsIntoIt(string key, float ahead, float y)
+    {
+        Lay(key, ahead, y);
+        float life = Hero.HeroHealthPointRef;
+        // Stopped by the barrier's lower emitter, he jumps into its beam.
+        for (int i = 0; i < 8 && Hero.HeroHealthPointRef == life; i++) Game.Do("wait 0.5", key == "LaserBarrier" ? "swipe up" : "wait 0");
+        Assert.True(Hero.HeroHealthPointRef < life);
+    }
+
+    [Theory]
+    [InlineData("NeedleTrap", 5)]
+    [InlineData("CannonTrap", 5)]
+    [InlineData("FireTrap", 5)]
+    [InlineData("BombCrate", 4)]
+    [InlineData("BombDrop", 4.3f)]
+    [InlineData("Meteor", 4.5f)]
+    public void HeroFireBreaksATrap(string key, float y)
+    {
+        GameObject trap = Lay(key, 4, y);
+        for (int i = 0; i < 10 && trap.activeInHierarchy; i++) Game.Do("tap", "wait 0.15");
+        Assert.False(trap.activeInHierarchy);
     }
 }

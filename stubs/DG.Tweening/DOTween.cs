@@ -134,7 +134,8 @@ namespace DG.Tweening
         public Tweener ChangeEndValue(object newEnd, bool snapStartValue)
         {
             end = newEnd;
-            if (snapStartValue) { start = getter(); started = true; }
+            // A tween not started yet starts here (a speed-based one gets its duration from the new end).
+            if (snapStartValue) { start = getter(); if (!started) { started = true; Begin(); } }
             return this;
         }
 
