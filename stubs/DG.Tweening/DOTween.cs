@@ -134,8 +134,8 @@ namespace DG.Tweening
         public Tweener ChangeEndValue(object newEnd, bool snapStartValue)
         {
             end = newEnd;
-            // Before its start the tween takes its start value (and a speed-based duration) then.
-            if (snapStartValue && started) start = getter();
+            // A tween not started yet starts here (a speed-based one gets its duration from the new end).
+            if (snapStartValue) { start = getter(); if (!started) { started = true; Begin(); } }
             return this;
         }
 
