@@ -88,6 +88,8 @@ public static partial class Scenes
     {
         foreach (int layer in new[] { HeroLayer, HeroShotLayer, PickupLayer, AssistLayer })
             Physics.IgnoreLayerCollision(HeroShotLayer, layer);
+        // The float rises from under the run through the ground (layer 9).
+        Physics.IgnoreLayerCollision(FloatLayer, 9);
     }
 
     /// <summary>The prefabs HeroControl spawns itself: the shield, the warp and frenzy effects.</summary>
@@ -153,6 +155,11 @@ public static partial class Scenes
         CapsuleCollider capsule = hero.AddComponent<CapsuleCollider>();
         capsule.radius = 0.3f;
         capsule.height = 1f;
+        // His reach, a trigger a little larger than his body: what ignores his capsule (enemies,
+        // coins, pickups) meets him here, and a shot enters it a step before the capsule.
+        BoxCollider reach = hero.AddComponent<BoxCollider>();
+        reach.isTrigger = true;
+        reach.size = new Vector3(1.2f, 1.2f, 1);
         hero.transform.position = new Vector3(0, 4, 0);
         Part("Hero Gun", hero.transform, "Hero", 0, Body.None, false, typeof(HeroGun));
         Part("Hero Hands", hero.transform, "Hero", 0, Body.None, false, typeof(HeroHands));
@@ -222,6 +229,8 @@ public static partial class Scenes
         fx.NextScreenFXRef = UI("Next Screen", canvas).AddComponent<Image>().gameObject;
 
         foreach (GameObject g in new[] { pools.gameObject, hero, spawner.gameObject, warp.gameObject, overlay }) Wire(g);
+        // The senior's missile is fired with no target: its pooled template homes on the hero.
+        named["Missile"].GetComponent<TwoDHomingMissiles.FollowFireEnemyController>().mainTarget = hero;
     }
 
     /// <summary>A placed copy of a prefab, as a scene file holds prefab instances.</summary>

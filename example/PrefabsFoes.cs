@@ -9,6 +9,9 @@ public static partial class Scenes
     /// <summary>Live enemies, traps and boss parts (EnemyDrone puts itself on 13 too; dying parts go to 0).</summary>
     const int FoeLayer = 13;
 
+    /// <summary>The float's own layer, off the ground's.</summary>
+    const int FloatLayer = 14;
+
     /// <summary>Ignore Raycast: shots, blasts and debris stay out of the ground probes that use no mask.</summary>
     const int FoeShotLayer = 2;
 
@@ -168,8 +171,9 @@ public static partial class Scenes
         Flyer("EnemyDroneCarrier", "Enemy Drone Carrier", 0.8f, 0.6f, typeof(EnemyDroneCarrier), typeof(ParticleCustom));
         PrefabPart("Senior Jet", Flyer("EnemyHumanSenior", "Enemy Human Senior", 1, 1, typeof(EnemyHumanSenior), typeof(ParticleCustom)),
             "Untagged", FoeLayer, Body.None, false);
-        PrefabPart("Float Hull", Flyer("EnemyFloat", "Enemy Float", 0.5f, 0.5f, typeof(EnemyFloat), typeof(ParticleCustom)),
-            "Untagged", FoeLayer, Body.None, false);
+        GameObject floatShip = Flyer("EnemyFloat", "Enemy Float", 0.5f, 0.5f, typeof(EnemyFloat), typeof(ParticleCustom));
+        floatShip.layer = FloatLayer;
+        PrefabPart("Float Hull", floatShip, "Untagged", FloatLayer, Body.None, false);
 
         // No script in src: the tile is found by name and hit by tag (PowerUpGem), the spider by name.
         Def("EnemyTile", "Enemy Tile", "EnemyTile", FoeLayer, Body.Kinematic, true);

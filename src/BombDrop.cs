@@ -46,6 +46,8 @@ public class BombDrop : MonoBehaviour {
 			thisRigid.isKinematic = false;
 			thisRigid.useGravity = true;
 			puff.Spawn (transform.position + new Vector3(0,0.4f,0), Quaternion.Euler (0, 0, 0));
+			// Released from the carrier, as a dropped stack is, so it is not pooled with it.
+			transform.parent = null;
 			canDrop = false;
 		}
 	}

@@ -54,9 +54,9 @@ public class EnemyHumanSenior : MonoBehaviour
 		// when the enemy dies.
 		GameObject SmokeTrailRef = ObjectPoolExtensions.Spawn (SmokeFX, new Vector3 (gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z), Quaternion.Euler (0f, 0f, 0f));
 		SmokeTrailRef.transform.SetParent (gameObject.transform);
-		// The smoke trail spawned just above is taken as child index 1, so index 0 must be another
-		// child already on the prefab. DestroyOutofScreen also relies on this order.
-		SmokeFXChild = gameObject.transform.GetChild (1).gameObject;
+		// DestroyOutofScreen takes the smoke as child index 1, so index 0 must be another child
+		// already on the prefab.
+		SmokeFXChild = SmokeTrailRef;
 		SmokeFXChild.gameObject.GetComponent<ParticleSystem>().enableEmission = false;
 		SmokeFXChild.GetComponent<ParticleSystem>().startLifetime = 1f;
 				

@@ -1,5 +1,5 @@
 // Replacement for the TwoDHomingMissiles package: a projectile that turns toward its target each
-// frame and flies ahead at its speed.
+// frame and flies ahead at its speed; the enemies' kind is spent on reaching its target.
 using UnityEngine;
 
 namespace TwoDHomingMissiles
@@ -32,5 +32,11 @@ namespace TwoDHomingMissiles
         public GameObject mainTarget;
 
         void Update() => Steer(mainTarget);
+
+        // The missile is spent on reaching its target.
+        void OnTriggerEnter(Collider other)
+        {
+            if (other.gameObject == mainTarget) gameObject.Recycle();
+        }
     }
 }

@@ -1,0 +1,216 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The enemies in the run: placed by the spawner, their shots, hero fire and contact, their drops.</summary>
+public class EnemyTests
+{
+    static PlatformSpawner Spawner => Game.Find<PlatformSpawner>("Platform Spawner");
+
+    /// <summary>A run half a second in, the hero on the ground.</summary>
+    static HeroControl Run()
+    {
+        HeroControl hero = Game.Play();
+        Game.Do("wait 0.5");
+        return hero;
+    }
+
+    /// <summary>An enemy from the spawner's field at x ahead of the hero, facing him as the spawner places it.</summary>
+    static GameObject Spawn(GameObject prefab, float ahead, float y) =>
+        prefab.Spawn(new Vector3(GameObject.Find("Hero").transform.position.x + ahead, y, -0.3f), Quaternion.Euler(0, 180, 0));
+
+    /// <summary>A shot with this tag meets the enemy: a small trigger on it, on the hero shots' layer, for two frames.</summary>
+    static void Hit(GameObject enemy, string tag)
+    {
+        GameObject shot = new GameObject("Shot");
+        shot.tag = tag;
+        shot.layer = 11;
+        shot.AddComponent<Rigidbody>().isKinematic = true;
+        BoxCollider box = shot.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = Vector3.one * 0.2f;
+        shot.transform.position = enemy.transform.position;
+        Game.Do("wait 0.03");
+        Object.Destroy(shot);
+        Engine.Frame();
+    }
+
+    static int Count(string name) => Engine.Objects().Count(g => g.name == name);
+
+    // ---- jobs -------------------------------------------------------------------------------
+
+    [Fact]
+    public void TheRunPlacesSoldiersOnTheGroundAheadAndNoneOfTheLaterKindsBeforeTheirDistance()
+    {
+        HeroControl hero = Run();
+        Game.Do("wait 6");
+        Assert.True(Spawner.GameTime < 100);
+
+        GameObject[] soldiers = Engine.Objects().Where(g => g.GetComponent<EnemyHuman>() || g.GetComponent<EnemyHumanUnarmed>()).ToArray();
+        Assert.NotEmpty(soldiers);
+        foreach (GameObject soldier in soldiers)
+        {
+            Assert.True(soldier.transform.position.x > hero.transform.position.x);
+            Assert.True(Physics.Raycast(soldier.transform.position, Vector3.down, out RaycastHit ground, 0.6f, 1 << 9), soldier.name);
+            Assert.Equal("Platform", ground.collider.tag);
+        }
+        Assert.DoesNotContain(Engine.Objects(), g => g.GetComponent<EnemyHumanGrenadier>() || g.GetComponent<EnemyHumanWarrior>()
+            || g.GetComponent<EnemyHumanSenior>() || g.GetComponent<EnemyDroneCarrier>() || g.GetComponent<EnemyFloat>());
+    }
+
+    /// <summary>A soldier's shot at the hero, fired as EnemyHuman fires it, 4 units ahead.</summary>
+    static GameObject SoldiersShot(HeroControl hero) =>
+        Spawner.EnemyHuman.GetComponent<EnemyHuman>().Fire1.Spawn(hero.transform.position + new Vector3(4 - 0.85f, -0.08f, -0.3f), Quaternion.Euler(0, 180, 0));
+
+    [Fact]
+    public void ASoldiersShotCostsTheHeroOneAndTheSeniorsMissileThree()
+    {
+        HeroControl hero = Run();
+        float health = hero.HeroHealthPointRef;
+        GameObject shot = SoldiersShot(hero);
+        Game.Do("wait 0.6");
+        Assert.Equal(health - 1, hero.HeroHealthPointRef);
+        Assert.False(shot.activeSelf);
+
+        Game.Do("wait 1");
+        health = hero.HeroHealthPointRef;
+        GameObject missile = Spawner.EnemyHumanSenior.GetComponent<EnemyHumanSenior>().Missile
+            .Spawn(hero.transform.position + new Vector3(3, 2, 0), Quaternion.identity);
+        Game.Do("wait 2");
+        Assert.Equal(health - 3, hero.HeroHealthPointRef);
+        Assert.False(missile.activeSelf);
+    }
+
+    [Fact]
+    public void WithTheShieldUpASoldiersShotIsReflectedAndCostsNothing()
+    {
+        HeroControl hero = Run();
+        float health = hero.HeroHealthPointRef;
+        GameObject shot = SoldiersShot(hero);
+        Game.Do("hold 0.9");
+        Assert.False(shot.activeSelf);
+        Assert.Equal(health, hero.HeroHealthPointRef);
+        Assert.Contains(Engine.Objects(), g => g.GetComponent<HeroFireReflect>());
+    }
+
+    [Fact]
+    public void HeroShotsTakeHeroAttackEachAndKillASoldierIntoDebrisAndCoins()
+    {
+        HeroControl hero = Run();
+        GameObject enemy = Spawn(Spawner.EnemyHuman, 3, 4);
+        EnemyHuman human = enemy.GetComponent<EnemyHuman>();
+        float attack = Game.Find<GameData>("GameManager").HeroAttack;
+        while (human.enemyLife == 1.5f) Game.Do("tap");
+        Assert.Equal(1.5f - attack, human.enemyLife);
+
+        int coins = Count("Gold Coin(Clone)");
+        while (enemy.activeSelf) Game.Do("tap");
+        Assert.Equal(coins + 3, Count("Gold Coin(Clone)"));
+        Assert.NotEqual(0, Count("Enemy Human Head(Clone)"));
+    }
+
+    [Fact]
+    public void AnEnemyThatReachesTheHeroMakesHimSlashAndTakesThree()
+    {
+        HeroControl hero = Run();
+        HeroHands hands = hero.GetComponentInChildren<HeroHands>();
+        EnemyHumanSenior senior = Spawn(Spawner.EnemyHumanSenior, 0.8f, 4).GetComponent<EnemyHumanSenior>();
+        Game.Do("wait 0.05");
+
+        Assert.Equal(7f, senior.enemyLife);
+        Assert.Same(hands.handsPunch, hands.GetComponent<SpriteRenderer>().sprite);
+    }
+
+    // ---- rules ------------------------------------------------------------------------------
+
+    /// <summary>The float's damage table: hero bullets by their factor of HeroAttack, the dash 5, any other bullet 1.</summary>
+    [Theory]
+    [InlineData("BulletHero1.0", 1f, 0f)]
+    [InlineData("BulletHero1.5", 1.5f, 0f)]
+    [InlineData("BulletHero2.0", 2f, 0f)]
+    [InlineData("BulletHero2.5", 2.5f, 0f)]
+    [InlineData("BulletHero3.0", 3f, 0f)]
+    [InlineData("BulletFollow", 0f, 1f)]
+    [InlineData("BulletCommon", 0f, 1f)]
+    [InlineData("BulletDash", 0f, 5f)]
+    [InlineData("BulletEnemy", 0f, 1f)]
+    public void EachBulletTagTakesItsShareOfTheFloatsLife(string tag, float factor, float flat)
+    {
+        Run();
+        EnemyFloat ship = Spawn(Spawner.EnemyFloat, 6, 8).GetComponent<EnemyFloat>();
+        Engine.Frame();
+        Hit(ship.gameObject, tag);
+        Assert.Equal(20f - factor * Game.Find<GameData>("GameManager").HeroAttack - flat, ship.enemyLife, 3);
+    }
+
+    /// <summary>What each kind leaves when hero bullets kill it: its debris and its coins.</summary>
+    [Theory]
+    [InlineData("EnemyHuman", 3, 0, "Enemy Human Head(Clone)", false)]
+    [InlineData("EnemyHumanUnarmed", 3, 0, "Enemy Human Head(Clone)", false)]
+    [InlineData("EnemyHumanGrenadier", 3, 0, "Enemy Grenade Launcher(Clone)", false)]
+    [InlineData("EnemyHumanWarrior", 3, 0, "Enemy Warrior Blade(Clone)", false)]
+    [InlineData("EnemyDrone", 3, 0, "Enemy Drone Body(Clone)", true)]
+    [InlineData("EnemyDroneCarrier", 3, 0, "Enemy Drone Body(Clone)", false)]
+    [InlineData("EnemyHumanSenior", 3, 1, "Enemy Senior Head(Clone)", true)]
+    [InlineData("EnemyFloat", 5, 1, "Enemy Float Body 1(Clone)", true)]
+    public void EachKindDiesIntoItsDebrisAndCoinsAndLeavesItsSmokeToItsPool(string kind, int coins, int bigCoins, string debris, bool smokes)
+    {
+        Run();
+        GameObject prefab = (GameObject)typeof(PlatformSpawner).GetField(kind).GetValue(Spawner);
+        GameObject enemy = Spawn(prefab, 8, 7);
+        Engine.Frame();
+        SmokeTrail smoke = enemy.GetComponentInChildren<SmokeTrail>();
+        Assert.Equal(smokes, smoke != null);
+        while (enemy.activeSelf && enemy.GetComponent<Collider>().enabled) Hit(enemy, "BulletCommon");
+        float died = Time.time;
+        if (smokes) Assert.NotSame(enemy.transform, smoke.transform.parent);
+        bool smokeBack = false;
+        while (enemy.activeSelf)
+        {
+            Engine.Frame();
+            smokeBack |= smokes && !smoke.gameObject.activeSelf;
+        }
+
+        Vector3 at = enemy.transform.position;
+        int Near(string name) => Engine.Objects().Count(g => g.name == name && Vector3.Distance(g.transform.position, at) < 2);
+        Assert.Equal(coins, Near("Gold Coin(Clone)"));
+        Assert.Equal(bigCoins, Near("Gold Coin Big(Clone)"));
+        Assert.NotEqual(0, Near(debris));
+        if (!smokes) return;
+        while (Time.time < died + 2.1f)
+        {
+            Engine.Frame();
+            smokeBack |= !smoke.gameObject.activeSelf;
+        }
+        Assert.True(smokeBack);
+    }
+
+    /// <summary>The carrier lets its load go 0.5 to 1 unit past its random 1 to 3 ahead of the camera, or when killed.</summary>
+    [Theory]
+    [InlineData(0, true)]
+    [InlineData(1, false)]
+    public void TheCarrierHoldsItsLoadUntilJustAheadOfTheCameraOrItsDeath(int seed, bool bomb)
+    {
+        Run();
+        Transform cam = GameObject.Find("Main Camera").transform;
+        Random.InitState(seed);
+        GameObject carrier = Spawner.EnemyDroneCarrier.Spawn(new Vector3(cam.position.x + 10, 11, -0.3f), Quaternion.Euler(0, 180, 0));
+        Transform carried = carrier.transform.GetChild(0);
+        Assert.Equal(bomb, carried.GetComponent<BombDrop>() != null);
+        while (carrier.transform.position.x - cam.position.x > 4.2f)
+        {
+            Assert.Same(carrier.transform, carried.parent);
+            Engine.Frame();
+        }
+        while (carrier.transform.position.x - cam.position.x > 1.3f) Engine.Frame();
+        Assert.NotSame(carrier.transform, carried.parent);
+
+        Random.InitState(seed);
+        carrier = Spawner.EnemyDroneCarrier.Spawn(new Vector3(cam.position.x + 10, 11, -0.3f), Quaternion.Euler(0, 180, 0));
+        carried = carrier.transform.GetChild(0);
+        Assert.Equal(bomb, carried.GetComponent<BombDrop>() != null);
+        while (carrier.activeSelf) Hit(carrier, "BulletCommon");
+        Assert.Null(carried.parent);
+        Assert.True(carried.gameObject.activeSelf);
+    }
+}
