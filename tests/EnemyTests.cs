@@ -58,12 +58,23 @@ public class EnemyTests
             || g.GetComponent<EnemyHumanSenior>() || g.GetComponent<EnemyDroneCarrier>() || g.GetComponent<EnemyFloat>());
     }
 
+    [Fact]
+    public void AFloatRisesWholeThroughTheGroundFromWhereTheSpawnerPutsIt()
+    {
+        Run();
+        Transform cam = GameObject.Find("Main Camera").transform;
+        EnemyFloat ship = Spawner.EnemyFloat.Spawn(new Vector3(cam.position.x + 1, -1.5f, -0.3f), Quaternion.identity).GetComponent<EnemyFloat>();
+        Game.Do("wait 3.6");
+        Assert.Equal(20f, ship.enemyLife);
+        Assert.True(ship.transform.position.y > 4);
+    }
+
     /// <summary>A soldier's shot at the hero, fired as EnemyHuman fires it, 4 units ahead.</summary>
     static GameObject SoldiersShot(HeroControl hero) =>
         Spawner.EnemyHuman.GetComponent<EnemyHuman>().Fire1.Spawn(hero.transform.position + new Vector3(4 - 0.85f, -0.08f, -0.3f), Quaternion.Euler(0, 180, 0));
 
     [Fact]
-    public void ASoldiersShotCostsTheHeroOneAndTheSeniorsMissileThree()
+    public void ASoldiersShotCostsTheHeroOneAndTheSeniorsMissileThreeButTheShieldReflectsShots()
     {
         HeroControl hero = Run();
         float health = hero.HeroHealthPointRef;
@@ -79,14 +90,9 @@ public class EnemyTests
         Game.Do("wait 2");
         Assert.Equal(health - 3, hero.HeroHealthPointRef);
         Assert.False(missile.activeSelf);
-    }
 
-    [Fact]
-    public void WithTheShieldUpASoldiersShotIsReflectedAndCostsNothing()
-    {
-        HeroControl hero = Run();
-        float health = hero.HeroHealthPointRef;
-        GameObject shot = SoldiersShot(hero);
+        health = hero.HeroHealthPointRef;
+        shot = SoldiersShot(hero);
         Game.Do("hold 0.9");
         Assert.False(shot.activeSelf);
         Assert.Equal(health, hero.HeroHealthPointRef);
@@ -107,6 +113,26 @@ public class EnemyTests
         while (enemy.activeSelf) Game.Do("tap");
         Assert.Equal(coins + 3, Count("Gold Coin(Clone)"));
         Assert.NotEqual(0, Count("Enemy Human Head(Clone)"));
+    }
+
+    [Fact]
+    public void ASeniorKilledWhileChargingStopsTheSmokeOfItsNextLife()
+    {
+        Run();
+        Game.Do("key l");
+        GameObject senior = Spawn(Spawner.EnemyHumanSenior, 5, 6);
+        for (int i = 0; i < 1200 && senior.transform.childCount < 3; i++) Engine.Frame();
+        Assert.Equal(3, senior.transform.childCount);
+        while (senior.activeSelf) Hit(senior, "BulletHero3.0");
+
+        Assert.Same(senior, Spawn(Spawner.EnemyHumanSenior, 5, 6));
+        SmokeTrail smoke = senior.GetComponentsInChildren<SmokeTrail>().Single();
+        int errors = Engine.Errors;
+        Game.Do("wait 1.1");
+        for (int i = 0; i < 20 && senior.activeSelf; i++) Hit(senior, "BulletCommon");
+        Assert.Equal(errors, Engine.Errors);
+        Assert.False(senior.activeSelf);
+        Assert.NotSame(senior.transform, smoke.transform.parent);
     }
 
     [Fact]
