@@ -117,8 +117,9 @@ public static partial class Scenes
             typeof(FollowFireEnemyController), typeof(ParticleDestroyLong));
         // HeroControl takes 3 for this name, so its tag adds no "Bullet" hit on top.
         FoeShot("Missile", "Enemy Missile", "Untagged", Body.Kinematic, 0.3f, typeof(FollowFireEnemyController), typeof(ParticleDestroyLong));
-        // Pushed off by a force, falls and bursts on the ground.
-        FoeShot("GroundFire", "Ground Fire", "BulletEnemy", Body.Dynamic, 0.3f, typeof(EnemyFireGround));
+        // Pushed off by a force, it falls and lies spinning on the ground (a solid box) for its 6 s,
+        // bursting on the hero's reach or a trigger platform.
+        BoxOf(Def("GroundFire", "Ground Fire", "BulletEnemy", FoeShotLayer, Body.Dynamic, false, typeof(EnemyFireGround)), 0.3f, 0.3f);
         // Thrown from inside the grenadier: no "Bullet" in its tag, or it would hurt him.
         FoeShot("EnemyGrenade", "Enemy Grenade", "Enemy", Body.Kinematic, 0.3f, typeof(EnemyGrenade));
         FoeShot("DropperFire", "Dropper Fire", "BulletEnemy", Body.Kinematic, 0.5f, typeof(BossDropperFire));

@@ -100,6 +100,23 @@ public class EnemyTests
     }
 
     [Fact]
+    public void TheSeniorsGroundFireLiesOnTheGroundUntilTheHeroRunsIntoIt()
+    {
+        HeroControl hero = Run();
+        float health = hero.HeroHealthPointRef;
+        GameObject fire = Spawner.EnemyHumanSenior.GetComponent<EnemyHumanSenior>().GroundFire
+            .Spawn(hero.transform.position + new Vector3(5, 1, 0), Quaternion.identity);
+        fire.GetComponent<Rigidbody>().AddForce(-200, 0, 0);
+        Game.Do("wait 0.4");
+        Assert.True(fire != null);
+        Assert.Equal(hero.transform.position.y - 0.35f, fire.transform.position.y, 1);
+
+        Game.Do("wait 1");
+        Assert.True(fire == null);
+        Assert.Equal(health - 1, hero.HeroHealthPointRef);
+    }
+
+    [Fact]
     public void HeroShotsTakeHeroAttackEachAndKillASoldierIntoDebrisAndCoins()
     {
         HeroControl hero = Run();
