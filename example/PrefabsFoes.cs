@@ -168,7 +168,8 @@ public static partial class Scenes
 
         // The drones have no child of their own (their smoke becomes child 0); the senior and the
         // float have exactly one (their smoke becomes child 1).
-        Flyer("EnemyDrone", "Enemy Drone", 1, 0.6f, typeof(EnemyDrone), typeof(ParticleCustom));
+        // Heavy, so the kicks of 8000 to 15000 a falling drone gets are jerks, not launches.
+        Flyer("EnemyDrone", "Enemy Drone", 1, 0.6f, typeof(EnemyDrone), typeof(ParticleCustom)).GetComponent<Rigidbody>().mass = 100;
         Flyer("EnemyDroneCarrier", "Enemy Drone Carrier", 0.8f, 0.6f, typeof(EnemyDroneCarrier), typeof(ParticleCustom));
         PrefabPart("Senior Jet", Flyer("EnemyHumanSenior", "Enemy Human Senior", 1, 1, typeof(EnemyHumanSenior), typeof(ParticleCustom)),
             "Untagged", FoeLayer, Body.None, false);

@@ -133,6 +133,25 @@ public class EnemyTests
     }
 
     [Fact]
+    public void ADroneLeftWithHalfALifeFallsSmokingAndBurstsOnTheGroundIntoItsCoins()
+    {
+        Run();
+        GameObject drone = Spawn(Spawner.EnemyDrone, 6, 8);
+        EnemyDrone enemy = drone.GetComponent<EnemyDrone>();
+        ParticleSystem smoke = drone.GetComponentInChildren<SmokeTrail>().GetComponent<ParticleSystem>();
+        Hit(drone, "BulletCommon");
+        Hit(drone, "BulletHero1.5");
+        Assert.InRange(enemy.enemyLife, 0.01f, 0.5f);
+        Assert.True(smoke.enableEmission);
+
+        float y = drone.transform.position.y;
+        for (int i = 0; i < 300 && drone.activeSelf; i++) Engine.Frame();
+        Assert.False(drone.activeSelf);
+        Assert.True(drone.transform.position.y < y - 2);
+        Assert.Equal(3, Engine.Objects().Count(g => g.name == "Gold Coin(Clone)" && Vector3.Distance(g.transform.position, drone.transform.position) < 2));
+    }
+
+    [Fact]
     public void ASeniorKilledWhileChargingStopsTheSmokeOfItsNextLife()
     {
         Run();
