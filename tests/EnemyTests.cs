@@ -123,11 +123,11 @@ public class EnemyTests
         GameObject enemy = Spawn(Spawner.EnemyHuman, 3, 4);
         EnemyHuman human = enemy.GetComponent<EnemyHuman>();
         float attack = Game.Find<GameData>("GameManager").HeroAttack;
-        while (human.enemyLife == 1.5f) Game.Do("tap");
+        for (int i = 0; i < 60 && human.enemyLife == 1.5f; i++) Game.Do("tap");
         Assert.Equal(1.5f - attack, human.enemyLife);
 
         int coins = Count("Gold Coin(Clone)");
-        while (enemy.activeSelf) Game.Do("tap");
+        for (int i = 0; i < 60 && enemy.activeSelf; i++) Game.Do("tap");
         Assert.Equal(coins + 3, Count("Gold Coin(Clone)"));
         Assert.NotEqual(0, Count("Enemy Human Head(Clone)"));
     }
@@ -159,7 +159,7 @@ public class EnemyTests
         GameObject senior = Spawn(Spawner.EnemyHumanSenior, 5, 6);
         for (int i = 0; i < 1200 && senior.transform.childCount < 3; i++) Engine.Frame();
         Assert.Equal(3, senior.transform.childCount);
-        while (senior.activeSelf) Hit(senior, "BulletHero3.0");
+        for (int i = 0; i < 20 && senior.activeSelf; i++) Hit(senior, "BulletHero3.0");
 
         Assert.Same(senior, Spawn(Spawner.EnemyHumanSenior, 5, 6));
         SmokeTrail smoke = senior.GetComponentsInChildren<SmokeTrail>().Single();
@@ -223,23 +223,24 @@ public class EnemyTests
         Engine.Frame();
         SmokeTrail smoke = enemy.GetComponentInChildren<SmokeTrail>();
         Assert.Equal(smokes, smoke != null);
-        while (enemy.activeSelf && enemy.GetComponent<Collider>().enabled) Hit(enemy, "BulletCommon");
+        for (int i = 0; i < 30 && enemy.activeSelf && enemy.GetComponent<Collider>().enabled; i++) Hit(enemy, "BulletCommon");
         float died = Time.time;
         if (smokes) Assert.NotSame(enemy.transform, smoke.transform.parent);
         bool smokeBack = false;
-        while (enemy.activeSelf)
+        for (int i = 0; i < 300 && enemy.activeSelf; i++)
         {
             Engine.Frame();
             smokeBack |= smokes && !smoke.gameObject.activeSelf;
         }
 
+        Assert.False(enemy.activeSelf);
         Vector3 at = enemy.transform.position;
         int Near(string name) => Engine.Objects().Count(g => g.name == name && Vector3.Distance(g.transform.position, at) < 2);
         Assert.Equal(coins, Near("Gold Coin(Clone)"));
         Assert.Equal(bigCoins, Near("Gold Coin Big(Clone)"));
         Assert.NotEqual(0, Near(debris));
         if (!smokes) return;
-        while (Time.time < died + 2.1f)
+        for (int i = 0; i < 300 && Time.time < died + 2.1f; i++)
         {
             Engine.Frame();
             smokeBack |= !smoke.gameObject.activeSelf;
@@ -259,19 +260,19 @@ public class EnemyTests
         GameObject carrier = Spawner.EnemyDroneCarrier.Spawn(new Vector3(cam.position.x + 10, 11, -0.3f), Quaternion.Euler(0, 180, 0));
         Transform carried = carrier.transform.GetChild(0);
         Assert.Equal(bomb, carried.GetComponent<BombDrop>() != null);
-        while (carrier.transform.position.x - cam.position.x > 4.2f)
+        for (int i = 0; i < 300 && carrier.transform.position.x - cam.position.x > 4.2f; i++)
         {
             Assert.Same(carrier.transform, carried.parent);
             Engine.Frame();
         }
-        while (carrier.transform.position.x - cam.position.x > 1.3f) Engine.Frame();
+        for (int i = 0; i < 300 && carrier.transform.position.x - cam.position.x > 1.3f; i++) Engine.Frame();
         Assert.NotSame(carrier.transform, carried.parent);
 
         Random.InitState(seed);
         carrier = Spawner.EnemyDroneCarrier.Spawn(new Vector3(cam.position.x + 10, 11, -0.3f), Quaternion.Euler(0, 180, 0));
         carried = carrier.transform.GetChild(0);
         Assert.Equal(bomb, carried.GetComponent<BombDrop>() != null);
-        while (carrier.activeSelf) Hit(carrier, "BulletCommon");
+        for (int i = 0; i < 10 && carrier.activeSelf; i++) Hit(carrier, "BulletCommon");
         Assert.Null(carried.parent);
         Assert.True(carried.gameObject.activeSelf);
     }
