@@ -9,6 +9,9 @@ public static partial class Scenes
     /// <summary>Live enemies, traps and boss parts (EnemyDrone puts itself on 13 too; dying parts go to 0).</summary>
     const int FoeLayer = 13;
 
+    /// <summary>The float's own layer, off the ground's.</summary>
+    const int FloatLayer = 14;
+
     /// <summary>Ignore Raycast: shots, blasts and debris stay out of the ground probes that use no mask.</summary>
     const int FoeShotLayer = 2;
 
@@ -114,8 +117,9 @@ public static partial class Scenes
             typeof(FollowFireEnemyController), typeof(ParticleDestroyLong));
         // HeroControl takes 3 for this name, so its tag adds no "Bullet" hit on top.
         FoeShot("Missile", "Enemy Missile", "Untagged", Body.Kinematic, 0.3f, typeof(FollowFireEnemyController), typeof(ParticleDestroyLong));
-        // Pushed off by a force, falls and bursts on the ground.
-        FoeShot("GroundFire", "Ground Fire", "BulletEnemy", Body.Dynamic, 0.3f, typeof(EnemyFireGround));
+        // Pushed off by a force, it falls and lies spinning on the ground (a solid box) for its 6 s,
+        // bursting on the hero's reach or a trigger platform.
+        BoxOf(Def("GroundFire", "Ground Fire", "BulletEnemy", FoeShotLayer, Body.Dynamic, false, typeof(EnemyFireGround)), 0.3f, 0.3f);
         // Thrown from inside the grenadier: no "Bullet" in its tag, or it would hurt him.
         FoeShot("EnemyGrenade", "Enemy Grenade", "Enemy", Body.Kinematic, 0.3f, typeof(EnemyGrenade));
         FoeShot("DropperFire", "Dropper Fire", "BulletEnemy", Body.Kinematic, 0.5f, typeof(BossDropperFire));
@@ -168,12 +172,14 @@ public static partial class Scenes
 
         // The drones have no child of their own (their smoke becomes child 0); the senior and the
         // float have exactly one (their smoke becomes child 1).
-        Flyer("EnemyDrone", "Enemy Drone", 1, 0.6f, typeof(EnemyDrone), typeof(ParticleCustom));
+        // Heavy, so the kicks of 8000 to 15000 a falling drone gets are jerks, not launches.
+        Flyer("EnemyDrone", "Enemy Drone", 1, 0.6f, typeof(EnemyDrone), typeof(ParticleCustom)).GetComponent<Rigidbody>().mass = 100;
         Flyer("EnemyDroneCarrier", "Enemy Drone Carrier", 0.8f, 0.6f, typeof(EnemyDroneCarrier), typeof(ParticleCustom));
         PrefabPart("Senior Jet", Flyer("EnemyHumanSenior", "Enemy Human Senior", 1, 1, typeof(EnemyHumanSenior), typeof(ParticleCustom)),
             "Untagged", FoeLayer, Body.None, false);
-        PrefabPart("Float Hull", Flyer("EnemyFloat", "Enemy Float", 0.5f, 0.5f, typeof(EnemyFloat), typeof(ParticleCustom)),
-            "Untagged", FoeLayer, Body.None, false);
+        GameObject floatShip = Flyer("EnemyFloat", "Enemy Float", 0.5f, 0.5f, typeof(EnemyFloat), typeof(ParticleCustom));
+        floatShip.layer = FloatLayer;
+        PrefabPart("Float Hull", floatShip, "Untagged", FloatLayer, Body.None, false);
 
         // No script in src: the tile is found by name and hit by tag (PowerUpGem), the spider by name.
         Def("EnemyTile", "Enemy Tile", "EnemyTile", FoeLayer, Body.Kinematic, true);
