@@ -116,7 +116,8 @@ public class BossTests
         Assert.All(parts, p => Assert.True(p.GetComponent<BoxCollider>().enabled));
 
         float life = Hero.HeroHealthPointRef;
-        for (int i = 0; i < 30 && Hero.HeroHealthPointRef == life; i++) Game.Do("wait 0.5");
+        // The hero jumps the boss ground's steps as a player does.
+        for (int i = 0; i < 30 && Hero.HeroHealthPointRef == life; i++) Game.Do("swipe up", "wait 0.5");
         Assert.True(Hero.HeroHealthPointRef < life);
         Assert.True(boss.gameObject.activeInHierarchy);
     }

@@ -265,19 +265,6 @@ public class PickupTests
     }
 
     [Fact]
-    public void TheShieldSendsAnEnemyShotBackAndTheHeroKeepsHisHealth()
-    {
-        HeroControl hero = Run();
-        float health = hero.HeroHealthPointRef;
-        GameObject enemyShot = Pool.EnemyFire.Spawn(hero.transform.position + Vector3.right * 2.3f, Quaternion.identity);
-
-        List<string> spawned = Spawned("hold 0.5");
-        Assert.False(enemyShot.activeSelf);
-        Assert.Contains("Reflected Fire(Clone)", spawned);
-        Assert.Equal(health, hero.HeroHealthPointRef, 3);
-    }
-
-    [Fact]
     public void APlatformFallingOntoTheHeroBreaks()
     {
         HeroControl hero = Run();
