@@ -18,8 +18,7 @@ public class BossTests
     /// <summary>A boss put into the run, built from its parts.</summary>
     static BossParent Boss()
     {
-        Game.Play();
-        Game.Do("wait 0.5");
+        Game.Run();
         GameObject prefab = Spawner.Boss;
         BossParent boss = prefab.Spawn(new Vector3(8, 6, -0.3f), Quaternion.identity).GetComponent<BossParent>();
         Game.Do("wait 0.1");
@@ -29,8 +28,7 @@ public class BossTests
     /// <summary>A run set just short of the 975 m mark, played until the spawner brings the boss.</summary>
     static BossParent Fight()
     {
-        Game.Play();
-        Game.Do("wait 0.5");
+        Game.Run();
         Spawner.GameTime = 974;
         for (int i = 0; i < 30; i++)
         {
@@ -179,8 +177,7 @@ public class BossTests
     [InlineData(1)]
     public void AKilledLaserEmitterDropsTheBeamAndTheOtherEmitterFalls(int killed)
     {
-        Game.Play();
-        Game.Do("wait 0.5");
+        Game.Run();
         LaserBarrier barrier = Spawner.LaserBarrier.Spawn(new Vector3(Hero.transform.position.x + 5, 6, -0.3f), Quaternion.identity)
             .GetComponent<LaserBarrier>();
         barrier.SpawnBarrierChild(1, 4);
@@ -210,8 +207,7 @@ public class BossTests
     [InlineData("BulletDash", 0, 10)]
     public void ATrapTakesItsDamageByTheTagOfWhatHitsIt(string tag, float timesAttack, float flat)
     {
-        Game.Play();
-        Game.Do("wait 0.5");
+        Game.Run();
         GameObject trap = Spawner.NeedleTrap.Spawn(new Vector3(Hero.transform.position.x + 6, 5, -0.3f), Quaternion.identity);
         NeedleTrap needle = trap.GetComponentInChildren<NeedleTrap>();
         float life = needle.platformLife;
@@ -243,8 +239,7 @@ public class BossTests
     /// <summary>A trap laid ahead of the hero, as the spawner lays it on the starting ground (4 high).</summary>
     static GameObject Lay(string key, float ahead, float y)
     {
-        Game.Play();
-        Game.Do("wait 0.5");
+        Game.Run();
         GameObject trap = traps[key]().Spawn(new Vector3(Hero.transform.position.x + ahead, y, -0.3f), Quaternion.identity);
         trap.GetComponent<BombDrop>()?.DropObject();
         // Upright, from the ground (the spawner's other way is across, above the ground).

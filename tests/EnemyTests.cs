@@ -7,14 +7,6 @@ public class EnemyTests
 {
     static PlatformSpawner Spawner => Game.Find<PlatformSpawner>("Platform Spawner");
 
-    /// <summary>A run half a second in, the hero on the ground.</summary>
-    static HeroControl Run()
-    {
-        HeroControl hero = Game.Play();
-        Game.Do("wait 0.5");
-        return hero;
-    }
-
     /// <summary>An enemy from the spawner's field at x ahead of the hero, facing him as the spawner places it.</summary>
     static GameObject Spawn(GameObject prefab, float ahead, float y) =>
         prefab.Spawn(new Vector3(GameObject.Find("Hero").transform.position.x + ahead, y, -0.3f), Quaternion.Euler(0, 180, 0));
@@ -42,7 +34,7 @@ public class EnemyTests
     [Fact]
     public void TheRunPlacesSoldiersOnTheGroundAheadAndNoneOfTheLaterKindsBeforeTheirDistance()
     {
-        HeroControl hero = Run();
+        HeroControl hero = Game.Run();
         Game.Do("wait 6");
         Assert.True(Spawner.GameTime < 100);
 
@@ -61,7 +53,7 @@ public class EnemyTests
     [Fact]
     public void AFloatRisesWholeThroughTheGroundFromWhereTheSpawnerPutsIt()
     {
-        Run();
+        Game.Run();
         Transform cam = GameObject.Find("Main Camera").transform;
         EnemyFloat ship = Spawner.EnemyFloat.Spawn(new Vector3(cam.position.x + 1, -1.5f, -0.3f), Quaternion.identity).GetComponent<EnemyFloat>();
         Game.Do("wait 3.6");
@@ -76,7 +68,7 @@ public class EnemyTests
     [Fact]
     public void ASoldiersShotCostsTheHeroOneAndTheSeniorsMissileThreeButTheShieldReflectsShots()
     {
-        HeroControl hero = Run();
+        HeroControl hero = Game.Run();
         float health = hero.HeroHealthPointRef;
         GameObject shot = SoldiersShot(hero);
         Game.Do("wait 0.6");
@@ -102,7 +94,7 @@ public class EnemyTests
     [Fact]
     public void TheSeniorsGroundFireLiesOnTheGroundUntilTheHeroRunsIntoIt()
     {
-        HeroControl hero = Run();
+        HeroControl hero = Game.Run();
         float health = hero.HeroHealthPointRef;
         GameObject fire = Spawner.EnemyHumanSenior.GetComponent<EnemyHumanSenior>().GroundFire
             .Spawn(hero.transform.position + new Vector3(5, 1, 0), Quaternion.identity);
@@ -119,7 +111,7 @@ public class EnemyTests
     [Fact]
     public void HeroShotsTakeHeroAttackEachAndKillASoldierIntoDebrisAndCoins()
     {
-        HeroControl hero = Run();
+        HeroControl hero = Game.Run();
         GameObject enemy = Spawn(Spawner.EnemyHuman, 3, 4);
         EnemyHuman human = enemy.GetComponent<EnemyHuman>();
         float attack = Game.Find<GameData>("GameManager").HeroAttack;
@@ -135,7 +127,7 @@ public class EnemyTests
     [Fact]
     public void ADroneLeftWithHalfALifeFallsSmokingAndBurstsOnTheGroundIntoItsCoins()
     {
-        Run();
+        Game.Run();
         GameObject drone = Spawn(Spawner.EnemyDrone, 6, 8);
         EnemyDrone enemy = drone.GetComponent<EnemyDrone>();
         ParticleSystem smoke = drone.GetComponentInChildren<SmokeTrail>().GetComponent<ParticleSystem>();
@@ -154,7 +146,7 @@ public class EnemyTests
     [Fact]
     public void ASeniorKilledWhileChargingStopsTheSmokeOfItsNextLife()
     {
-        Run();
+        Game.Run();
         Game.Do("key l");
         GameObject senior = Spawn(Spawner.EnemyHumanSenior, 5, 6);
         for (int i = 0; i < 1200 && senior.transform.childCount < 3; i++) Engine.Frame();
@@ -174,7 +166,7 @@ public class EnemyTests
     [Fact]
     public void AnEnemyThatReachesTheHeroMakesHimSlashAndTakesThree()
     {
-        HeroControl hero = Run();
+        HeroControl hero = Game.Run();
         HeroHands hands = hero.GetComponentInChildren<HeroHands>();
         EnemyHumanSenior senior = Spawn(Spawner.EnemyHumanSenior, 0.8f, 4).GetComponent<EnemyHumanSenior>();
         Game.Do("wait 0.05");
@@ -198,7 +190,7 @@ public class EnemyTests
     [InlineData("BulletEnemy", 0f, 1f)]
     public void EachBulletTagTakesItsShareOfTheFloatsLife(string tag, float factor, float flat)
     {
-        Run();
+        Game.Run();
         EnemyFloat ship = Spawn(Spawner.EnemyFloat, 6, 8).GetComponent<EnemyFloat>();
         Engine.Frame();
         Hit(ship.gameObject, tag);
@@ -217,7 +209,7 @@ public class EnemyTests
     [InlineData("EnemyFloat", 5, 1, "Enemy Float Body 1(Clone)", true)]
     public void EachKindDiesIntoItsDebrisAndCoinsAndLeavesItsSmokeToItsPool(string kind, int coins, int bigCoins, string debris, bool smokes)
     {
-        Run();
+        Game.Run();
         GameObject prefab = (GameObject)typeof(PlatformSpawner).GetField(kind).GetValue(Spawner);
         GameObject enemy = Spawn(prefab, 8, 7);
         Engine.Frame();
@@ -254,7 +246,7 @@ public class EnemyTests
     [InlineData(1, false)]
     public void TheCarrierHoldsItsLoadUntilJustAheadOfTheCameraOrItsDeath(int seed, bool bomb)
     {
-        Run();
+        Game.Run();
         Transform cam = GameObject.Find("Main Camera").transform;
         Random.InitState(seed);
         GameObject carrier = Spawner.EnemyDroneCarrier.Spawn(new Vector3(cam.position.x + 10, 11, -0.3f), Quaternion.Euler(0, 180, 0));

@@ -28,4 +28,12 @@ public static class Game
         Do("key space");
         return Find<HeroControl>("Hero");
     }
+
+    /// <summary>A run half a second in, the hero on the start ground at y 4.</summary>
+    public static HeroControl Run()
+    {
+        HeroControl hero = Play();
+        Do("wait 0.5");
+        return hero;
+    }
 }

@@ -25,18 +25,10 @@ public class PickupTests
         return names;
     }
 
-    /// <summary>A run of half a second, the hero on the start ground at y 4.</summary>
-    static HeroControl Run()
-    {
-        HeroControl hero = Game.Play();
-        Game.Do("wait 0.5");
-        return hero;
-    }
-
     [Fact]
     public void AWeaponPickupShowsItsNameAndSwitchesTheWeaponTheTapFires()
     {
-        HeroControl hero = Run();
+        HeroControl hero = Game.Run();
         HeroFirePickUp pickup = Pool.HeroFirePickUp.Spawn(hero.transform.position + Vector3.right * 1.5f, Quaternion.identity)
             .GetComponent<HeroFirePickUp>();
         int weapon = pickup.firePickupNo;
@@ -57,7 +49,7 @@ public class PickupTests
     [Fact]
     public void EachWeaponFiresItsOwnShotsAndItsProShotsInFrenzy()
     {
-        HeroControl hero = Run();
+        HeroControl hero = Game.Run();
         var shots = new Dictionary<int, string[]> {
             [1] = new[] { "Hero Fire Basic" }, [3] = new[] { "Hero Fire V", "Hero Fire Basic" },
             [5] = new[] { "Hero Fire Short", "Hero Fire Short Child" }, [7] = new[] { "Hero Fire Laser" },
@@ -93,7 +85,7 @@ public class PickupTests
     [Fact]
     public void TappedShotsBreakTheTileAheadAtZeroLife()
     {
-        HeroControl hero = Run();
+        HeroControl hero = Game.Run();
         Platform tile = Column(hero, 4).GetChild(4).GetComponent<Platform>();
 
         Game.Do("tap", "wait 0.3", "tap", "wait 0.3");
@@ -114,7 +106,7 @@ public class PickupTests
     [InlineData("AssistLaserFire", 0f, 1f)]
     public void ATileLosesTheHeroAttackTimesItsShotsFactor(string shot, float factor, float flat)
     {
-        HeroControl hero = Run();
+        HeroControl hero = Game.Run();
         Platform tile = Column(hero, 6).GetChild(4).GetComponent<Platform>();
         tile.platformLife = 100;
 
@@ -129,7 +121,7 @@ public class PickupTests
     [InlineData("DashAttack", 6f)]
     public void AChestLosesOneAShotThreeALaserAndSixADash(string shot, float damage)
     {
-        HeroControl hero = Run();
+        HeroControl hero = Game.Run();
         Chest chest = Pool.Chest.Spawn(new Vector3(Mathf.Round(hero.transform.position.x + 6), 4, 0), Quaternion.identity).GetComponent<Chest>();
         Game.Do("wait 0.05");
         chest.platformLife = 100;
@@ -142,7 +134,7 @@ public class PickupTests
     [Fact]
     public void ABrokenChestSpillsTenCoinsAndFiveBigCoins()
     {
-        HeroControl hero = Run();
+        HeroControl hero = Game.Run();
         Chest chest = Pool.Chest.Spawn(new Vector3(Mathf.Round(hero.transform.position.x + 6), 4, 0), Quaternion.identity).GetComponent<Chest>();
         Game.Do("wait 0.05");
         chest.platformLife = 0.5f;
@@ -157,7 +149,7 @@ public class PickupTests
     [Fact]
     public void CoinsOnTheGroundAheadAreTakenAndFillTheWarpBarOneOrFiveEach()
     {
-        HeroControl hero = Run();
+        HeroControl hero = Game.Run();
         GameObject[] coins = new[] { Pool.GoldCoin, Pool.GoldCoin, Pool.GoldCoinBig }.Select((prefab, i) =>
             prefab.Spawn(hero.transform.position + new Vector3(2 + i * 0.5f, -0.2f, -0.5f), Quaternion.identity)).ToArray();
         // Landed: the burst each coin gets on appearing is spent.
@@ -171,7 +163,7 @@ public class PickupTests
     [Fact]
     public void AFullWarpBarStartsFrenzyWhereCoinsCountTripleUntilItDrainsAndTheStatsReturn()
     {
-        HeroControl hero = Run();
+        HeroControl hero = Game.Run();
         float attack = Data.HeroAttack;
         Warp.PowerCount = 99;
         Warp.PickUpCoins(1);
@@ -197,7 +189,7 @@ public class PickupTests
     [Fact]
     public void TheSkillButtonEmptiesTheBarAndTeleportsTheHeroOntoGroundAhead()
     {
-        HeroControl hero = Run();
+        HeroControl hero = Game.Run();
         Warp.PowerCount = 30;
         float x = hero.transform.position.x;
 
@@ -212,7 +204,7 @@ public class PickupTests
     [Fact]
     public void LifeAndFuelDropsFlyIntoTheHeroAndAreAbsorbed()
     {
-        HeroControl hero = Run();
+        HeroControl hero = Game.Run();
         GameObject[] drops = new[] { Pool.GameLife, Pool.GameFuelBig }.Select(prefab =>
             prefab.Spawn(hero.transform.position + new Vector3(3, 2, -0.5f), Quaternion.identity)).ToArray();
 
@@ -223,7 +215,7 @@ public class PickupTests
     [Fact]
     public void AnAssistJoinsTheHeroShootsHomingShotsAtAnEnemyAndBreaksUpAfterTwoHits()
     {
-        HeroControl hero = Run();
+        HeroControl hero = Game.Run();
         GameObject drone = Pool.AssistDrone.Spawn(hero.transform.position + new Vector3(1.5f, 0.2f, 0), Quaternion.identity);
         Game.Do("wait 1");
         Assert.Equal(18, drone.layer);
@@ -258,7 +250,7 @@ public class PickupTests
     [Fact]
     public void AssistsTakeSlotsOneToNineThenZeroAndShareTheLastWhenAllAreTaken()
     {
-        HeroControl hero = Run();
+        HeroControl hero = Game.Run();
         Vector3[] slots = hero.AssistPos;
         int[] order = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 0, 0 };
         Assert.Equal(order.Select(i => slots[i]), order.Select(_ => hero.AssistCheck()));
@@ -267,7 +259,7 @@ public class PickupTests
     [Fact]
     public void APlatformFallingOntoTheHeroBreaks()
     {
-        HeroControl hero = Run();
+        HeroControl hero = Game.Run();
         Platform falling = Pool.GroundMid.Spawn(hero.transform.position + new Vector3(1f, 2.2f, 0), Quaternion.identity)
             .GetComponent<Platform>();
 
