@@ -135,7 +135,8 @@ namespace DG.Tweening
         {
             end = newEnd;
             // A tween not started yet starts here (a speed-based one gets its duration from the new end).
-            if (snapStartValue) { start = getter(); if (!started) { started = true; Begin(); } }
+            if (snapStartValue && started) start = getter();
+            else if (snapStartValue) { started = true; Begin(); }
             return this;
         }
 
