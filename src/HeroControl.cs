@@ -46,7 +46,7 @@ public class HeroControl : MonoBehaviour {
     private RaycastHit hitDown;
 
     private GameObject fireCurrent;
-    private GameObject fireCurrentNormal;
+    public GameObject fireCurrentNormal;
     private GameObject fireCurrentPro;
     public GameObject FireBasic;
     public GameObject FireBasicPro;

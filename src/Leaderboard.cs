@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -73,10 +72,8 @@ public class Leaderboard : MonoBehaviour {
 
 	// Type = the weapon the hero died with, numbered as SwitchFire and the pickups number it (1 basic, 3 V, 5 short, 7 laser, 9 double, 11 wide).
 	int WeaponType (HeroControl heroControlRef) {
-		// HeroControl keeps its current (non-frenzy) weapon private, so it is read by name and
-		// matched against the public weapon prefabs.
-		FieldInfo fireField = typeof(HeroControl).GetField ("fireCurrentNormal", BindingFlags.NonPublic | BindingFlags.Instance);
-		GameObject fire = (GameObject)fireField.GetValue (heroControlRef);
+		// The current (non-frenzy) weapon, matched against the weapon prefabs.
+		GameObject fire = heroControlRef.fireCurrentNormal;
 		GameObject[] fires = { heroControlRef.FireBasic, heroControlRef.FireV, heroControlRef.FireShort,
 			heroControlRef.FireLaser, heroControlRef.FireDouble, heroControlRef.FireWide };
 		for (int i = 0; i < fires.Length; i++) {
