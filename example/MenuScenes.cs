@@ -31,7 +31,8 @@ public static partial class Scenes
     /// The title menu: "Start UI" (UIFX and PauseButton's start-screen handlers) holds the title,
     /// the Start button (a Text under the Button), the menu buttons and the four panels (scores,
     /// spanner, rate me, credits), each parked at the place its closing tween sends it; and
-    /// "dreamloPrefab", the score server. Panel texts are plain placeholders.
+    /// "dreamloPrefab", the score server; "Purchaser", which Restore Yes asks to restore. Panel texts
+    /// are plain placeholders.
     /// </summary>
     static void StartScreen()
     {
@@ -39,6 +40,7 @@ public static partial class Scenes
             scoreRowPrefab = Engine.Prefab(() => { GameObject g = UI("Score Row", null); g.AddComponent<Text>(); return g; });
 
         Make("dreamloPrefab").AddComponent<dreamloLeaderBoard>();
+        Purchaser purchaser = Make("Purchaser").AddComponent<Purchaser>();
 
         GameObject root = UI("Start UI", null);
         Transform ui = root.transform;
@@ -80,7 +82,9 @@ public static partial class Scenes
         fx.ResetYesRef = Button("Reset Yes", ui, menu.OnResetYesButton).gameObject;
         fx.ResetNoRef = Button("Reset No", ui, menu.OnResetNoButton).gameObject;
         fx.RestoreTextRef = Label("Restore Text", ui, "Restore?").gameObject;
-        fx.RestoreYesRef = Button("Restore Yes", ui, menu.OnRestoreYesButton).gameObject;
+        Button restoreYes = Button("Restore Yes", ui, purchaser.RestorePurchases);
+        restoreYes.onClick.AddListener(menu.OnRestoreYesButton);
+        fx.RestoreYesRef = restoreYes.gameObject;
         fx.RestoreNoRef = Button("Restore No", ui, menu.OnRestoreNoButton).gameObject;
         foreach (GameObject g in new[] { fx.ResetTextRef, fx.ResetYesRef, fx.ResetNoRef, fx.RestoreTextRef, fx.RestoreYesRef, fx.RestoreNoRef })
             g.SetActive(false);

@@ -3,7 +3,7 @@ using Assets.Code.States;
 
 /// <summary>
 /// Holds the active state on "GameManager". One instance lives through every scene load; the copy a
-/// reloaded Splash Screen brings is removed.
+/// reloaded Splash Screen brings is removed, and the kept one starts over in the SplashScreen state.
 /// </summary>
 public class StateManager : MonoBehaviour
 {
@@ -16,6 +16,7 @@ public class StateManager : MonoBehaviour
 			instanceRef = this;
 			DontDestroyOnLoad(gameObject);
 		} else {
+			instanceRef.activeState = new SplashScreen(instanceRef);
 			DestroyImmediate(gameObject);
 		}
 	}

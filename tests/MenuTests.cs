@@ -123,7 +123,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void ResetNoClosesAndYesClearsTheNameAndReturnsToTheSplash()
+    public void ResetNoClosesAndYesClearsTheNameAndReturnsToALiveSplash()
     {
         StartScreen();
         Game.Do("click Spanner", "wait 0.6", "click Reset");
@@ -139,20 +139,29 @@ public class MenuTests
         Assert.Equal("", PlayerPrefs.GetString("PlayerName"));
         Assert.Equal(0, PlayerPrefs.GetInt("FirstTime"));
         Assert.True(Active("NameBox"));
+
+        // The reloaded splash is in the SplashScreen state again: a key moves on, as at launch.
+        Game.Do("wait 0.1", "key space", "wait 0.1");
+        Assert.Equal("Play State", Application.loadedLevelName);
     }
 
     [Fact]
-    public void RestoreNoClosesAndYesReturnsToTheSplashKeepingTheName()
+    public void RestoreNoClosesAndYesAsksTheStoreAndReturnsToALiveSplash()
     {
         StartScreen();
         Game.Do("click Spanner", "wait 0.6", "click Restore", "click Restore No");
         Assert.False(Active("Restore Yes"));
         Assert.True(Active("Reset"));
 
-        Game.Do("click Restore", "click Restore Yes");
+        string printed = Printed("click Restore", "click Restore Yes");
+        Assert.Matches("RestorePurchases FAIL. Not supported on this platform(.|\\n)*scene: Splash Screen", printed);
         Assert.Equal("Splash Screen", Application.loadedLevelName);
         Assert.Equal("Ada", PlayerPrefs.GetString("PlayerName"));
         Assert.Equal(1, PlayerPrefs.GetInt("FirstTime"));
+        Assert.False(Data.purchased);
+
+        Game.Do("wait 0.1", "key space", "wait 0.1");
+        Assert.Equal("Play State", Application.loadedLevelName);
     }
 
     [Fact]
