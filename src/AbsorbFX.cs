@@ -56,6 +56,14 @@ public class AbsorbFX : MonoBehaviour
 	void OnTriggerEnter(Collider other)
 	{
 		if (other.gameObject.name == "Hero" && !invinsible) {
+			// A life item gives the hero health, a fuel item fuel: 1 point, 2 for a big one, up to full.
+			HeroControl heroControlRef = heroRef.GetComponent<HeroControl> ();
+			float amount = name.Contains ("Big") ? 2f : 1f;
+			if (name.StartsWith ("Game Life") && heroControlRef.HeroHealthPointRef < heroControlRef.HeroHealthPointFull) {
+				heroControlRef.HeroHealthPointRef = Mathf.Min (heroControlRef.HeroHealthPointRef + amount, heroControlRef.HeroHealthPointFull);
+			} else if (name.StartsWith ("Game Fuel") && heroControlRef.HeroFuelPointRef < heroControlRef.HeroFuelPointFull) {
+				heroControlRef.HeroFuelPointRef = Mathf.Min (heroControlRef.HeroFuelPointRef + amount, heroControlRef.HeroFuelPointFull);
+			}
 			tweener.Pause ();
 			// Required since auto-kill is off.
 			tweener.Kill ();

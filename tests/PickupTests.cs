@@ -201,15 +201,47 @@ public class PickupTests
         Assert.Equal("Platform", hit.collider.tag);
     }
 
+    /// <summary>Spawns the drop near the hero and waits half a second for it to fly into him.</summary>
+    static void Absorb(HeroControl hero, GameObject prefab)
+    {
+        GameObject drop = prefab.Spawn(hero.transform.position + new Vector3(3, 2, -0.5f), Quaternion.identity);
+        Game.Do("wait 0.5");
+        Assert.False(drop.activeSelf);
+    }
+
     [Fact]
-    public void LifeAndFuelDropsFlyIntoTheHeroAndAreAbsorbed()
+    public void LifeAndFuelDropsFlyIntoTheHeroAndRaiseHisHealthAndFuel()
     {
         HeroControl hero = Game.Run();
-        GameObject[] drops = new[] { Pool.GameLife, Pool.GameFuelBig }.Select(prefab =>
-            prefab.Spawn(hero.transform.position + new Vector3(3, 2, -0.5f), Quaternion.identity)).ToArray();
+        hero.HeroHealthPointFull = hero.HeroFuelPointFull = 10;
+        hero.HeroHealthPointRef = hero.HeroFuelPointRef = 2;
 
-        Game.Do("wait 0.5");
-        Assert.All(drops, d => Assert.False(d.activeSelf));
+        Absorb(hero, Pool.GameLife);
+        Assert.Equal(3f, hero.HeroHealthPointRef, 3);
+        Absorb(hero, Pool.GameLifeBig);
+        Assert.Equal(5f, hero.HeroHealthPointRef, 3);
+
+        // Fuel also refills by itself, 0.5 a second.
+        Absorb(hero, Pool.GameFuel);
+        Assert.Equal(2f + 1f + 0.75f, hero.HeroFuelPointRef, 1);
+        Absorb(hero, Pool.GameFuelBig);
+        Assert.Equal(2f + 3f + 1f, hero.HeroFuelPointRef, 1);
+        Assert.Equal(5f, hero.HeroHealthPointRef, 3);
+    }
+
+    [Fact]
+    public void LifeAndFuelDropsStopAtFull()
+    {
+        HeroControl hero = Game.Run();
+        hero.HeroHealthPointRef = hero.HeroHealthPointFull - 0.5f;
+        Absorb(hero, Pool.GameLifeBig);
+        Assert.Equal(hero.HeroHealthPointFull, hero.HeroHealthPointRef);
+        Absorb(hero, Pool.GameLife);
+        Assert.Equal(hero.HeroHealthPointFull, hero.HeroHealthPointRef);
+
+        hero.HeroFuelPointRef = hero.HeroFuelPointFull - 0.5f;
+        Absorb(hero, Pool.GameFuelBig);
+        Assert.Equal(hero.HeroFuelPointFull, hero.HeroFuelPointRef, 1);
     }
 
     [Fact]
