@@ -275,4 +275,23 @@ public class BossTests
         for (int i = 0; i < 10 && trap.activeInHierarchy; i++) Game.Do("tap", "wait 0.15");
         Assert.False(trap.activeInHierarchy);
     }
+
+    [Fact]
+    public void AMeteorShotDownLeavesTheNextOneToFallAndHurt()
+    {
+        GameObject meteor = Lay("Meteor", 4, 4.5f);
+        for (int i = 0; i < 10 && meteor.activeInHierarchy; i++) Game.Do("tap", "wait 0.15");
+        Assert.False(meteor.activeInHierarchy);
+
+        // Its 5 s recycle runs out in the pool while the hero runs on, jumping the steps; the next
+        // meteor is the same instance.
+        for (int i = 0; i < 10; i++) Game.Do("wait 0.5", "swipe up");
+        GameObject next = Spawner.Meteor.Spawn(new Vector3(Hero.transform.position.x + 3, 9, -0.3f), Quaternion.identity);
+        Assert.Same(meteor, next);
+        Game.Do("wait 0.1");
+        Assert.True(next.activeInHierarchy);
+        float life = Hero.HeroHealthPointRef;
+        for (int i = 0; i < 8 && Hero.HeroHealthPointRef == life; i++) Game.Do("wait 0.5");
+        Assert.Equal(life - 2, Hero.HeroHealthPointRef);
+    }
 }

@@ -376,12 +376,13 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.target == b && (method == null || i.method == method));
         internal static bool IsInvoking(MonoBehaviour b, string method) => invokes.Any(i => i.target == b && i.method == method);
 
+        /// <summary>As in Unity, a pending invoke runs whether or not its object is active.</summary>
         static void RunInvokes()
         {
             foreach (var i in invokes.ToList())
             {
                 if (i.target == null) { invokes.Remove(i); continue; }
-                if (i.at > Time.time + 1e-6f || !i.target.gameObject.activeInHierarchy) continue;
+                if (i.at > Time.time + 1e-6f) continue;
                 if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
                 Call(i.target, i.method);
             }
