@@ -30,6 +30,16 @@ public static partial class Scenes
         return g;
     }
 
+    /// <summary>The states of the object's animator controller that the scripts read: the one it
+    /// starts in, and the one each value of the int parameter leads to.</summary>
+    static GameObject Controller(GameObject g, string defaultState, string parameter, params (int value, string state)[] states)
+    {
+        Animator animator = g.GetComponent<Animator>();
+        animator.defaultState = defaultState;
+        foreach (var (value, state) in states) animator.states[(parameter, value)] = state;
+        return g;
+    }
+
     /// <summary>A child part of a prefab, built the same way.</summary>
     static GameObject PrefabPart(string name, GameObject parent, string tag, int layer, Body body, bool trigger, params Type[] scripts) =>
         Engine.Prefab(() => Part(name, parent.transform, tag, layer, body, trigger, scripts));
@@ -95,7 +105,8 @@ public static partial class Scenes
     /// <summary>The prefabs HeroControl spawns itself: the shield, the warp and frenzy effects.</summary>
     static void DefineHeroPrefabs()
     {
-        Def("HeroShield", "Hero Shield", "Untagged", 0, Body.None, false, typeof(HeroShield));
+        Controller(Def("HeroShield", "Hero Shield", "Untagged", 0, Body.None, false, typeof(HeroShield)),
+            "Hero Shield Activation", "Shield State", (2, "Hero Shield Deactivation"));
         foreach (string key in new[] { "HeroCharge", "HeroArrival", "HeroFrenzyActivated", "HeroDeath" })
             Def(key, key, "Untagged", 0, Body.None, false, typeof(ParticleDestroy));
         Def("SpeedFXWhite", "Speed FX White", "Untagged", 0, Body.None, false);
@@ -163,7 +174,8 @@ public static partial class Scenes
         hero.transform.position = new Vector3(0, 4, 0);
         Part("Hero Gun", hero.transform, "Hero", 0, Body.None, false, typeof(HeroGun));
         Part("Hero Hands", hero.transform, "Hero", 0, Body.None, false, typeof(HeroHands));
-        Part("Hero Head", hero.transform, "Hero", 0, Body.None, false, typeof(HeroHead));
+        Controller(Part("Hero Head", hero.transform, "Hero", 0, Body.None, false, typeof(HeroHead)),
+            "Hero Head Idle", "State", (0, "Hero Head Idle"));
         Part("Hero Body", hero.transform, "Hero", 0, Body.None, false, typeof(HeroBody));
         hero.AddComponent<HeroControl>();
         hero.AddComponent<SwipeScript>();

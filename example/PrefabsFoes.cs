@@ -167,8 +167,9 @@ public static partial class Scenes
         // Child 0: the launcher (grenadier) and the blade (warrior).
         PrefabPart("Grenade Launcher", Walker("EnemyGrenadier", "Enemy Human Grenadier", typeof(EnemyHumanGrenadier), typeof(ParticleCustom)),
             "Untagged", FoeLayer, Body.None, false);
-        PrefabPart("Warrior Blade", Walker("EnemyWarrior", "Enemy Human Warrior", typeof(EnemyHumanWarrior), typeof(ParticleCustom)),
-            "Untagged", FoeLayer, Body.None, false, typeof(WarriorBlade));
+        GameObject warrior = Controller(Walker("EnemyWarrior", "Enemy Human Warrior", typeof(EnemyHumanWarrior), typeof(ParticleCustom)),
+            "", "State", (6, "Enemy Chase"), (4, "Enemy Defend"));
+        PrefabPart("Warrior Blade", warrior, "Untagged", FoeLayer, Body.None, false, typeof(WarriorBlade));
 
         // The drones have no child of their own (their smoke becomes child 0); the senior and the
         // float have exactly one (their smoke becomes child 1).

@@ -61,6 +61,17 @@ public class EnemyTests
         Assert.True(ship.transform.position.y > 4);
     }
 
+    [Fact]
+    public void AWarriorWhoSeesTheHeroOverOpenGroundChargesAndSlashes()
+    {
+        Game.Run();
+        GameObject warrior = Spawn(Spawner.EnemyHumanWarrior, 5, 4.5f);
+        Game.Do("wait 0.2");
+        Assert.Equal(-3f, warrior.GetComponent<Rigidbody>().velocity.x, 3);
+        for (int i = 0; i < 120 && Count("Warrior Slash(Clone)") == 0; i++) Engine.Frame();
+        Assert.Equal(1, Count("Warrior Slash(Clone)"));
+    }
+
     /// <summary>A soldier's shot at the hero, fired as EnemyHuman fires it, 4 units ahead.</summary>
     static GameObject SoldiersShot(HeroControl hero) =>
         Spawner.EnemyHuman.GetComponent<EnemyHuman>().Fire1.Spawn(hero.transform.position + new Vector3(4 - 0.85f, -0.08f, -0.3f), Quaternion.Euler(0, 180, 0));

@@ -70,20 +70,30 @@ public class PlayTests
     }
 
     [Fact]
-    public void HoldRaisesTheShieldUntilRelease()
+    public void HoldRaisesTheShieldUntilReleaseAndEachHoldRaisesItAgain()
     {
         HeroControl hero = Game.Play();
         Game.Do("wait 0.5");
-        Input.SetTouch(new Touch { phase = TouchPhase.Began, position = new Vector2(640, 360) });
-        Engine.Frame();
-        for (int i = 0; i < 20; i++)
+        for (int hold = 0; hold < 2; hold++)
         {
-            Input.SetTouch(new Touch { phase = TouchPhase.Stationary, position = new Vector2(640, 360) });
+            Input.SetTouch(new Touch { phase = TouchPhase.Began, position = new Vector2(640, 360) });
             Engine.Frame();
+            for (int i = 0; i < 20; i++)
+            {
+                Input.SetTouch(new Touch { phase = TouchPhase.Stationary, position = new Vector2(640, 360) });
+                Engine.Frame();
+            }
+            Assert.True(hero.ShieldOn);
+            GameObject shield = hero.transform.Find("Hero Shield(Clone)").gameObject;
+            Input.SetTouch(new Touch { phase = TouchPhase.Ended, position = new Vector2(640, 360) });
+            Engine.Frame();
+            Assert.False(hero.ShieldOn);
+
+            // Put away once its animator is in "Hero Shield Deactivation".
+            Game.Do("wait 0.3");
+            Assert.True(shield == null);
+            Game.Do("wait 1");
         }
-        Assert.True(hero.ShieldOn);
-        Game.Do("tap");
-        Assert.False(hero.ShieldOn);
     }
 
     [Fact]

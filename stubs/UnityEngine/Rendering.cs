@@ -1,5 +1,6 @@
 // Stand-in for Unity's rendering, animation and particle types (UnityEngine): they hold the values
-// the scripts set and read; nothing is drawn, animated or emitted.
+// the scripts set and read, and an Animator enters the states its controller (given by the host)
+// names; nothing is drawn, animated or emitted.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -69,7 +70,17 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public float speed { get; set; } = 1f;
-        public void SetInteger(string name, int value) => parameters[name] = value;
+        /// <summary>The part of the animator controller the scripts read (the host sets it): the state
+        /// it starts in when enabled, and the state a value of an int parameter leads to; another value
+        /// of that parameter leads to a state the scripts don't name.</summary>
+        public string defaultState = "";
+        public Dictionary<(string parameter, int value), string> states = new Dictionary<(string, int), string>();
+        void OnEnable() => state = defaultState;
+        public void SetInteger(string name, int value)
+        {
+            parameters[name] = value;
+            if (states.Keys.Any(k => k.parameter == name)) state = states.TryGetValue((name, value), out string s) ? s : "";
+        }
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetFloat(string name, float value) => parameters[name] = value;
         string state = "";
