@@ -280,8 +280,7 @@ public class BossTests
     public void AMeteorShotDownLeavesTheNextOneToFallAndHurt()
     {
         GameObject meteor = Lay("Meteor", 4, 4.5f);
-        for (int i = 0; i < 10 && meteor.activeInHierarchy; i++) Game.Do("tap", "wait 0.15");
-        Assert.False(meteor.activeInHierarchy);
+        ShootDown(meteor.transform);
 
         // Its 5 s recycle runs out in the pool while the hero runs on, jumping the steps; the next
         // meteor is the same instance.
