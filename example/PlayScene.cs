@@ -175,7 +175,7 @@ public static partial class Scenes
         Part("Hero Gun", hero.transform, "Hero", 0, Body.None, false, typeof(HeroGun));
         Part("Hero Hands", hero.transform, "Hero", 0, Body.None, false, typeof(HeroHands));
         Controller(Part("Hero Head", hero.transform, "Hero", 0, Body.None, false, typeof(HeroHead)),
-            "Hero Head Idle", "State", (0, "Hero Head Idle"));
+            "Hero Head Idle", "State", (0, "Hero Head Idle")).GetComponent<Animator>().enabled = false;
         Part("Hero Body", hero.transform, "Hero", 0, Body.None, false, typeof(HeroBody));
         hero.AddComponent<HeroControl>();
         hero.AddComponent<SwipeScript>();

@@ -184,6 +184,19 @@ public class EnemyTests
 
         Assert.Equal(7f, senior.enemyLife);
         Assert.Same(hands.handsPunch, hands.GetComponent<SpriteRenderer>().sprite);
+
+        // The head takes its slash pose (its Animator is off) on each punch, and again after a hold.
+        HeroHead head = hero.GetComponentInChildren<HeroHead>();
+        SpriteRenderer face = head.GetComponent<SpriteRenderer>();
+        Assert.Same(head.headPunch, face.sprite);
+        foreach (string before in new[] { "wait 0.5", "hold 0.5" })
+        {
+            Game.Do(before, "wait 0.5");
+            Assert.Same(head.headIdle, face.sprite);
+            Spawn(Spawner.EnemyHumanSenior, 0.8f, 4);
+            Game.Do("wait 0.05");
+            Assert.Same(head.headPunch, face.sprite);
+        }
     }
 
     // ---- rules ------------------------------------------------------------------------------

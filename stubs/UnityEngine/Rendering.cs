@@ -72,14 +72,16 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         /// <summary>The part of the animator controller the scripts read (the host sets it): the state
         /// it starts in when enabled, and the state a value of an int parameter leads to; another value
-        /// of that parameter leads to a state the scripts don't name.</summary>
+        /// of that parameter leads to a state the scripts don't name. A disabled animator is in no state
+        /// and a parameter set then moves none.</summary>
         public string defaultState = "";
         public Dictionary<(string parameter, int value), string> states = new Dictionary<(string, int), string>();
         void OnEnable() => state = defaultState;
+        void OnDisable() => state = "";
         public void SetInteger(string name, int value)
         {
             parameters[name] = value;
-            if (states.Keys.Any(k => k.parameter == name)) state = states.TryGetValue((name, value), out string s) ? s : "";
+            if (enabled && states.Keys.Any(k => k.parameter == name)) state = states.TryGetValue((name, value), out string s) ? s : "";
         }
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetFloat(string name, float value) => parameters[name] = value;
