@@ -30,7 +30,7 @@ public class GameData : MonoBehaviour {
 
 		RequestInterstitial();
 
-		// Refresh writes the points before they are read below, so each point reads back as 3.
+		// Refresh writes the default points on the first launch, before they are read below.
 		Refresh ();
 		AttackPoint = PlayerPrefs.GetInt ("AttackPoint");
 		HealthPoint = PlayerPrefs.GetInt("HealthPoint");
@@ -153,8 +153,8 @@ public class GameData : MonoBehaviour {
 	
 		
 		firstTime = PlayerPrefs.GetInt ("FirstTime");
-		// A missing FirstTime key reads as 0, so the ten score and type slots are cleared only on
-		// the first launch.
+		// A missing FirstTime key reads as 0, so the ten score and type slots are cleared and the
+		// points and levels set to their defaults only on the first launch.
 		if (firstTime == 0) {
 		
 				PlayerPrefs.SetInt ("FirstTime", 1);
@@ -180,19 +180,18 @@ public class GameData : MonoBehaviour {
 				PlayerPrefs.DeleteKey ("Type8");
 				PlayerPrefs.DeleteKey ("Type9");
 				PlayerPrefs.DeleteKey ("Type10");
+				PlayerPrefs.SetInt ("AttackPoint", 3);
+				PlayerPrefs.SetInt ("HealthPoint", 3);
+				PlayerPrefs.SetInt ("FuelPoint", 3);
+				PlayerPrefs.SetInt ("JumpPoint", 3);
+				PlayerPrefs.SetInt ("SPPoint", 3);
+				PlayerPrefs.SetInt ("AttackLevel", 1);
+				PlayerPrefs.SetInt ("HealthLevel", 1);
+				PlayerPrefs.SetInt ("FuelLevel", 1);
+				PlayerPrefs.SetInt ("JumpLevel", 1);
+				PlayerPrefs.SetInt ("SPLevel", 1);
+				PlayerPrefs.SetInt ("UnusedPoint", 0);
 		}
-		// These writes sit outside the first-launch check and run on every call.
-		PlayerPrefs.SetInt ("AttackPoint", 3);
-		PlayerPrefs.SetInt ("HealthPoint", 3);
-		PlayerPrefs.SetInt ("FuelPoint", 3);
-		PlayerPrefs.SetInt ("JumpPoint", 3);
-		PlayerPrefs.SetInt ("SPPoint", 3);
-		PlayerPrefs.SetInt ("AttackLevel", 1);
-		PlayerPrefs.SetInt ("HealthLevel", 1);
-		PlayerPrefs.SetInt ("FuelLevel", 1);
-		PlayerPrefs.SetInt ("JumpLevel", 1);
-		PlayerPrefs.SetInt ("SPLevel", 1);
-		PlayerPrefs.SetInt ("UnusedPoint", 0);
 		AttackPoint = PlayerPrefs.GetInt ("AttackPoint");
 		HealthPoint = PlayerPrefs.GetInt("HealthPoint");
 		FuelPoint = PlayerPrefs.GetInt("FuelPoint");

@@ -397,13 +397,17 @@ public class PauseButton: MonoBehaviour {
 			Advertisement.Show("rewardedVideo", options);
 
 		}
+		else
+		{
+			manager.Restart();
+		}
 		MasterAudio.PlaySound("Back");
 	}		
 	private void HandleShowResult(ShowResult result)
 	{
 		switch (result) 
 		{
-		// Only a finished ad leads to manager.Restart. A skipped or failed ad only logs.
+		// Whether the ad finished, was skipped or failed, the game restarts.
 		case ShowResult.Finished:
 
 			Debug.Log("The ad was successfully shown.");
@@ -413,9 +417,11 @@ public class PauseButton: MonoBehaviour {
 				break;
 		case ShowResult.Skipped:
 			Debug.Log("The ad was skipped before reaching the end.");
+			manager.Restart();
 			break;
 		case ShowResult.Failed:
 			Debug.LogError("The ad failed to be shown.");
+			manager.Restart();
 			break;
 		}
 	}

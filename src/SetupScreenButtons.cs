@@ -92,6 +92,11 @@ public class SetupScreenButtons : MonoBehaviour
             var options = new ShowOptions { resultCallback = HandleShowResult };
             Advertisement.Show("rewardedVideo", options);
         }
+        else
+        {
+            GameObject.Find("GameManager").GetComponent<GameData>().Ready();
+            setupStateRef.SwitchState(new PlayState(setupStateRef));
+        }
 
         MasterAudio.PlaySound("Back");
     }
@@ -108,9 +113,13 @@ public class SetupScreenButtons : MonoBehaviour
                 break;
             case ShowResult.Skipped:
                 Debug.Log("The ad was skipped before reaching the end.");
+                GameObject.Find("GameManager").GetComponent<GameData>().Ready();
+                setupStateRef.SwitchState(new PlayState(setupStateRef));
                 break;
             case ShowResult.Failed:
                 Debug.LogError("The ad failed to be shown.");
+                GameObject.Find("GameManager").GetComponent<GameData>().Ready();
+                setupStateRef.SwitchState(new PlayState(setupStateRef));
                 break;
         }
     }

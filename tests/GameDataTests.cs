@@ -4,21 +4,22 @@ using Xunit;
 public class GameDataTests
 {
     [Fact]
-    public void LaterLaunchesKeepScoresButResetThePoints()
+    public void LaterLaunchesKeepScoresAndPoints()
     {
         Game.FreshInstall();
         PlayerPrefs.SetInt("Score2", 80);
         PlayerPrefs.SetInt("AttackPoint", 7);
+        PlayerPrefs.SetInt("AttackLevel", 2);
         PlayerPrefs.SetInt("UnusedPoint", 4);
 
         Host.Launch();
 
         Assert.Equal(80, PlayerPrefs.GetInt("Score2"));
-        Assert.Equal(3, PlayerPrefs.GetInt("AttackPoint"));
-        Assert.Equal(1, PlayerPrefs.GetInt("AttackLevel"));
-        Assert.Equal(0, PlayerPrefs.GetInt("UnusedPoint"));
+        Assert.Equal(7, PlayerPrefs.GetInt("AttackPoint"));
+        Assert.Equal(2, PlayerPrefs.GetInt("AttackLevel"));
+        Assert.Equal(4, PlayerPrefs.GetInt("UnusedPoint"));
         var data = Game.Find<GameData>("GameManager");
-        Assert.Equal(3f, data.HeroAttack);
+        Assert.Equal(7f, data.HeroAttack);
         Assert.Equal(5f, data.HeroHealthPoint);
         Assert.Equal(9f, data.HeroJumpHeight);
     }

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
+using UnityEngine.Advertisements;
 using Xunit;
 
 public class MenuTests
@@ -29,7 +30,7 @@ public class MenuTests
     }
 
     /// <summary>Runs the commands and returns what the game printed meanwhile.</summary>
-    static string Printed(params string[] commands)
+    internal static string Printed(params string[] commands)
     {
         TextWriter console = Console.Out;
         var output = new StringWriter();
@@ -46,7 +47,7 @@ public class MenuTests
     static GameData Data => Game.Find<GameData>("GameManager");
 
     /// <summary>Seeds Random so that the next Random.Range(1, 15), the rewarded-ad draw, is or is not 1.</summary>
-    static void SeedAdDraw(bool ad)
+    internal static void SeedAdDraw(bool ad)
     {
         int seed = Enumerable.Range(0, 1000).First(s => { UnityEngine.Random.InitState(s); return UnityEngine.Random.Range(1, 15) == 1 == ad; });
         UnityEngine.Random.InitState(seed);
@@ -261,6 +262,21 @@ public class MenuTests
         Assert.Contains("The ad was successfully shown.", printed);
         Assert.Equal("Play State", Application.loadedLevelName);
         Assert.Equal(1.1f, Data.HeroAttack, 4);
+    }
+
+    [Fact]
+    public void ReadyLoadsThePlayStateWhenTheAdIsNotReadySkippedOrFailed()
+    {
+        foreach ((bool ready, ShowResult result) in new[] { (false, ShowResult.Finished), (true, ShowResult.Skipped), (true, ShowResult.Failed) })
+        {
+            SetupState();
+            Advertisement.ReadyForTest = ready;
+            Advertisement.ResultForTest = result;
+            SeedAdDraw(true);
+            Game.Do("click Ready", "wait 1.6");
+            Assert.Equal("Play State", Application.loadedLevelName);
+            Assert.Equal(1.1f, Data.HeroAttack, 4);
+        }
     }
 
     // ---- the rules --------------------------------------------------------------------------

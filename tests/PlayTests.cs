@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Advertisements;
 using Xunit;
 
 public class PlayTests
@@ -150,6 +151,21 @@ public class PlayTests
         Game.Find<HeroControl>("Hero").HeroHealthPointRef = 0.1f;
         Game.Do("wait 1", "click Setup", "wait 1");
         Assert.Equal("Setup State", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void TheRestartAdRunsThePlayStateAgainWhenNotReadySkippedOrFailed()
+    {
+        foreach ((bool ready, ShowResult result) in new[] { (false, ShowResult.Finished), (true, ShowResult.Skipped), (true, ShowResult.Failed) })
+        {
+            Game.Play().HeroHealthPointRef = 0.1f;
+            Game.Do("wait 1");
+            Advertisement.ReadyForTest = ready;
+            Advertisement.ResultForTest = result;
+            Game.Find<PauseButton>("Pause").ShowRewardedAd();
+            Game.Do("wait 0.1");
+            Assert.True(Game.Find<HeroControl>("Hero").enabled);
+        }
     }
 
     [Fact]
