@@ -25,6 +25,8 @@ public class AbsorbFX : MonoBehaviour
 	{
 		// Reset each enable so Update builds a new tween, because the old one is killed on pickup.
 		firstActivation = true;
+		// The magnet and the pickup wait 0.4 s after each enable, until ActivateMagnet clears this.
+		invinsible = true;
 		Physics.IgnoreCollision (heroRef.GetComponent<CapsuleCollider> (), GetComponent<BoxCollider> ());
 		Timing.RunCoroutine(ActivateMagnet().CancelWith(gameObject));
 	}

@@ -25,6 +25,7 @@ public class BombCrate : MonoBehaviour {
 	public bool isThisKinematic;
 	int yPos;
 	public GameObject FallParticle;
+	Tweener sinkTween;
 
 	void Awake()
 	{
@@ -70,7 +71,8 @@ public class BombCrate : MonoBehaviour {
 		CancelInvoke ("detachFallRepeat");
 		CancelInvoke ("checkFall2");
 		CancelInvoke ("DestroyOutofScreen");
-
+		// A crate disabled mid-sink must not be dragged on down once OnEnable puts it back on its row.
+		sinkTween.Kill ();
 
 	}
 
@@ -189,16 +191,17 @@ public class BombCrate : MonoBehaviour {
 	void MoveDown()
 	{
 		GameObject hero = GameObject.Find ("Hero");
-		// A new random threshold of 1 to 5 is drawn on every 0.5 s tick.
+		// A new random threshold of 1 to 5 is drawn on every 0.5 s tick until the drop starts.
 		if (transform.position.x - hero.transform.position.x < Random.Range(1,6)) 
 		{
 			float dropTime = Random.Range (5f, 10f);
-			gameObject.transform.DOLocalMoveY (-10, dropTime, false).SetEase (Ease.Linear);
+			sinkTween = gameObject.transform.DOLocalMoveY (-10, dropTime, false).SetEase (Ease.Linear);
 		
 			// The particle is lifted one unit per sibling above the crate's own position.
 			int childCount = transform.parent.childCount - 1;
 			GameObject particleSpawn = FallParticle.Spawn (transform.position + new Vector3 (0,1,0) * childCount, Quaternion.Euler (270, 180, 0));
 			particleSpawn.transform.DOLocalMoveY (-10, dropTime, false).SetEase (Ease.Linear);
+			CancelInvoke ("MoveDown");
 		}
 	}
 

@@ -31,6 +31,7 @@ public class Chest : MonoBehaviour {
 	int yPos;
 	public GameObject FallParticle;
 	RaycastHit fallHit;
+	Tweener sinkTween;
 
 
 	void Awake () {
@@ -75,13 +76,14 @@ public class Chest : MonoBehaviour {
 		CancelInvoke ("detachFallRepeat");
 		CancelInvoke ("checkFall2");
 		CancelInvoke ("DestroyOutofScreen");
+		// A chest disabled mid-sink must not be dragged on down once OnEnable puts it back on its row.
+		sinkTween.Kill ();
 	}
 
 	void OnTriggerEnter(Collider other){
 
-		// Non-dash bullets always pass this first branch, so a dash bullet also takes the 1 damage
-		// of the else case before its own block.
-		if (other.tag.Contains ("Bullet")) {
+		// Every bullet but the dash takes this first branch; the dash has its own block below.
+		if (other.tag.Contains ("Bullet") && !other.CompareTag ("BulletDash")) {
 			if (other.CompareTag ("BulletHero")) {
 				Timing.RunCoroutine (SpriteFlash ().CancelWith (gameObject));
 				platformLife -= gameDataRef.HeroAttack;
@@ -220,11 +222,11 @@ public class Chest : MonoBehaviour {
 	void MoveDown(){
 		GameObject hero = GameObject.Find ("Hero");
 		// Starts when the hero is within a random 1 to 5 units to the left; the check repeats
-		// every 0.5 seconds.
+		// every 0.5 seconds until the slide starts.
 		if (transform.position.x - hero.transform.position.x < Random.Range (1, 6)) {
 			float speed = Random.Range (5f, 10f);
 			// The duration is random from 5 to 10 seconds, so fall speed varies.
-			transform.DOLocalMoveY (-10, speed).SetEase (Ease.Linear);
+			sinkTween = transform.DOLocalMoveY (-10, speed).SetEase (Ease.Linear);
 			int childNo = transform.parent.childCount - 1;
 
 			// The particle is raised by one unit per sibling under the parent.
@@ -233,7 +235,7 @@ public class Chest : MonoBehaviour {
 				Quaternion.Euler (270, 180, 0));
 
 			particle.transform.DOLocalMoveY (-10, speed).SetEase (Ease.Linear);
-
+			CancelInvoke ("MoveDown");
 
 		}
 

@@ -41,6 +41,12 @@ public class FirePickUpTextFX : MonoBehaviour
         spawnPos = gameObject.transform.position;
     }
 
+    private void OnDisable()
+    {
+        // The endless flash is made anew on each enable, so the recycled label's one ends here.
+        textFlash.Kill();
+    }
+
     public void CheckFirePickUpNo(int firePickUpNoRefRef)
     {
         // Only 1, 3, 5, 7, 9 and 11 show a label; any other value does nothing and leaves the

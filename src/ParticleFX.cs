@@ -8,16 +8,19 @@ public class ParticleFX : MonoBehaviour {
 
 	//Private
 	private GameObject cam;
-	private GameObject[] WhiteBoxChild = new GameObject[Size];
+	private GameObject[] WhiteBoxChild;
 	
 	// Hide
 	[HideInInspector]
-	public static int Size = Random.Range(5,9);
+	public int Size;
 	
 	// Functions
 	void Start()
 	{
 		cam = GameObject.Find("Main Camera");
+		// Drawn per burst here: Unity allows no Random call while it constructs the component.
+		Size = Random.Range(5,9);
+		WhiteBoxChild = new GameObject[Size];
 		Effect();
 	}
 	
@@ -42,7 +45,7 @@ public class ParticleFX : MonoBehaviour {
 			WhiteBoxChild[i].GetComponent<Rigidbody>().velocity = Vel;
 			
 			// Set initial colour
-			WhiteBoxChild[i].gameObject.GetComponent<Renderer>().material.color = new Color(0f,133f,229f,1f);
+			WhiteBoxChild[i].gameObject.GetComponent<Renderer>().material.color = new Color(0f,133f/255f,229f/255f,1f);
 		}
 		
 		

@@ -47,6 +47,20 @@ public class PickupTests
     }
 
     [Fact]
+    public void TheLabelStopsFlashingOnceRecycled()
+    {
+        HeroControl hero = Game.Run();
+        Pool.HeroFirePickUp.Spawn(hero.transform.position + Vector3.right * 1.5f, Quaternion.identity);
+        Game.Do("wait 1");
+        GameObject label = Engine.Objects().Single(g => g.name == "Hero Fire Text FX(Clone)");
+        Game.Do("wait 1.5");
+        Assert.False(label.activeSelf);
+        Color color = label.GetComponent<SpriteRenderer>().color;
+        Game.Do("wait 0.1");
+        Assert.Equal(color, label.GetComponent<SpriteRenderer>().color);
+    }
+
+    [Fact]
     public void EachWeaponFiresItsOwnShotsAndItsProShotsInFrenzy()
     {
         HeroControl hero = Game.Run();
@@ -118,8 +132,8 @@ public class PickupTests
     [Theory]
     [InlineData("HeroFireBasic", 1f)]
     [InlineData("HeroFireLaser", 3f)]
-    [InlineData("DashAttack", 6f)]
-    public void AChestLosesOneAShotThreeALaserAndSixADash(string shot, float damage)
+    [InlineData("DashAttack", 5f)]
+    public void AChestLosesOneAShotThreeALaserAndFiveADash(string shot, float damage)
     {
         HeroControl hero = Game.Run();
         Chest chest = Pool.Chest.Spawn(new Vector3(Mathf.Round(hero.transform.position.x + 6), 4, 0), Quaternion.identity).GetComponent<Chest>();
@@ -131,15 +145,17 @@ public class PickupTests
         Assert.Equal(100 - damage, chest.platformLife, 3);
     }
 
-    [Fact]
-    public void ABrokenChestSpillsTenCoinsAndFiveBigCoins()
+    [Theory]
+    [InlineData("HeroFireBasic")]
+    [InlineData("DashAttack")]
+    public void ABrokenChestSpillsTenCoinsAndFiveBigCoins(string shot)
     {
         HeroControl hero = Game.Run();
         Chest chest = Pool.Chest.Spawn(new Vector3(Mathf.Round(hero.transform.position.x + 6), 4, 0), Quaternion.identity).GetComponent<Chest>();
         Game.Do("wait 0.05");
         chest.platformLife = 0.5f;
 
-        Pool.HeroFireBasic.Spawn(chest.transform.position + Vector3.left * 0.3f, Quaternion.identity);
+        Prefab(shot).Spawn(chest.transform.position + Vector3.left * 0.3f, Quaternion.identity);
         List<string> spilled = Spawned("wait 0.02");
         Assert.False(chest.gameObject.activeSelf);
         Assert.Equal(10, spilled.Count(n => n == "Gold Coin(Clone)"));
@@ -201,11 +217,14 @@ public class PickupTests
         Assert.Equal("Platform", hit.collider.tag);
     }
 
-    /// <summary>Spawns the drop near the hero and waits half a second for it to fly into him.</summary>
+    /// <summary>Spawns the drop near the hero; it stays put for 0.4 s, then flies into him.</summary>
     static void Absorb(HeroControl hero, GameObject prefab)
     {
-        GameObject drop = prefab.Spawn(hero.transform.position + new Vector3(3, 2, -0.5f), Quaternion.identity);
-        Game.Do("wait 0.5");
+        Vector3 at = hero.transform.position + new Vector3(3, 2, -0.5f);
+        GameObject drop = prefab.Spawn(at, Quaternion.identity);
+        Game.Do("wait 0.3");
+        Assert.Equal(at, drop.transform.position);
+        Game.Do("wait 0.2");
         Assert.False(drop.activeSelf);
     }
 
