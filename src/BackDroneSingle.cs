@@ -21,6 +21,8 @@ public class BackDroneSingle : MonoBehaviour
     }
     private void OnEnable()
     {
+        // Taken on every enable, so a reused drone follows the height it was spawned at.
+        oriYPos = transform.position.y;
         InvokeRepeating("DestroyOutofScreen", 2f, 1f);
         InvokeRepeating("Speed", 0f, 0.5f);
         DronesComingOut();

@@ -7,10 +7,9 @@ public class BackInsideScript : MonoBehaviour
 {
     private GameObject cam;
     /// <summary>
-    /// Starting in Start means the check runs only on the first enable; after OnDisable cancels it,
-    /// a reused object no longer checks.
+    /// Started on every enable, so a reused object checks again after OnDisable cancelled it.
     /// </summary>
-    private void Start()
+    private void OnEnable()
     {
         cam = GameObject.Find("Main Camera");
         InvokeRepeating("DestroyOutofScreen", 0f, 2f);

@@ -32,6 +32,8 @@ public class BackMothership : MonoBehaviour {
 
 	void OnEnable() 
 	{
+		// Taken on every enable, so a reused ship follows the height it was spawned at.
+		oriYPos = transform.position.y;
 		InvokeRepeating("DestroyOutofScreen", 2f,1f);
 		speed = Random.Range (0.5f,1f);
 		// Random.Range(1, 3) on ints returns 1 or 2, so each 0.5 s tick spawns a drone about half

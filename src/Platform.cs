@@ -41,6 +41,8 @@ public class Platform : MonoBehaviour {
 
 	RaycastHit fallHit;
 
+	Tweener sinkTween;
+
 	void Awake () {
 		
 		GameTimeRef = GameObject.Find ("Platform Spawner").GetComponent<PlatformSpawner> ().GameTime;
@@ -104,6 +106,9 @@ public class Platform : MonoBehaviour {
 		CancelInvoke ("detachFallRepeat");	
 		CancelInvoke ("checkFall2");	
 		CancelInvoke ("DestroyOutofScreen");
+		// The sink is killed too, or a reused tile would be dragged on down off the row OnEnable
+		// puts it on.
+		sinkTween.Kill ();
 	}
 
 	void OnTriggerEnter (Collider other) {
@@ -300,7 +305,7 @@ public class Platform : MonoBehaviour {
 		// is repeated, the threshold is redrawn every 0.5s.
 		if (transform.position.x - hero.transform.position.x < Random.Range (1, 6)) {
 			float randTime = Random.Range (5f, 10f);
-			transform.DOLocalMoveY (-10f, randTime, false).SetEase (Ease.Linear);
+			sinkTween = transform.DOLocalMoveY (-10f, randTime, false).SetEase (Ease.Linear);
 			// The falling particle is raised one unit for each sibling, so it starts that many
 			// units above the tile.
 			int children = transform.parent.childCount - 1;

@@ -64,7 +64,8 @@ public class PlatformRandomParent : MonoBehaviour {
 		// screen.
 		InvokeRepeating ("DestroyOutofScreen", 2.0f, 1.0f);
 
-		// Chances to appear
+		// Chances to appear, filled afresh on each enable so a reused stack keeps 100 entries
+		groundArrayList.Clear();
 		ChanceToAppear(GroundMid, 80);
 		ChanceToAppear(Stone1, 4);
 		ChanceToAppear(Stone2, 4);

@@ -329,7 +329,7 @@ public class PlatformSpawner : MonoBehaviour {
 	}
    	void SpawnGround() {
 		//other random walk
-		if (spawnCount == 0) {
+		if (spawnCount <= 0) {
 			spawnGroundType = Random.Range (1, 4);
 			if (spawnGroundType == 1) {
 				spawnCount = Random.Range (10, 20);
@@ -846,7 +846,7 @@ public class PlatformSpawner : MonoBehaviour {
 
 	void SpawnBossGround() {
 		// Clearing spawnCount makes SpawnGround choose a new mode after the boss. The decrement
-		// below leaves it at -1, and that value is reset by the next SpawnBossGround call.
+		// below leaves it at -1, which SpawnGround takes as run out too.
 		spawnCount = 0;
 		int spawnCount2 = Random.Range (5, 8);
 		// Boss ground stays between heights 1 and 3 and is a gap 1 time in 4. Each stretch places

@@ -78,8 +78,8 @@ public class TowerSpawner : MonoBehaviour
                                 float maxStep = (float)size - (float)(l + n) * 0.1f - 1;
                                 float currStep = UnityEngine.Random.Range(2, maxStep);
                                 // selection doubles as a countdown of floors to skip ledges on and
-                                // as the pillar height; it drops by one after each floor, so
-                                // ledges resume once it is back to zero.
+                                // as the pillar height; it drops by one after each floor and stops
+                                // at zero, where ledges resume.
                                 selection = UnityEngine.Random.Range(1, length - n);
                                 // The upper bound is re-rolled on every pass, so the pillar count
                                 // is random per check; size / 2 is 2 to 5, and with 2 exactly one
@@ -111,7 +111,7 @@ public class TowerSpawner : MonoBehaviour
                             temB4.transform.parent = gameObject.transform;
                             step += 1;
                         }
-                        selection--;
+                        selection = Math.Max(selection - 1, 0);
                     }
 
                 }

@@ -27,6 +27,64 @@ public class PlayTests
         Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Cloud"));
     }
 
+    static AllObjectPool Pool => Game.Find<AllObjectPool>("All Object Pool");
+
+    [Fact]
+    public void AfterABossFightTheGroundPicksItsKindAgain()
+    {
+        Game.Run();
+        PlatformSpawner spawner = Game.Find<PlatformSpawner>("Platform Spawner");
+        int lastPos = spawner.lastPos;
+        // 25 m before the boss mark; a stretch of boss ground is built at once, far behind.
+        spawner.GameTime = 974.5f;
+        spawner.lastPos = -5000;
+        Game.Do("wait 0.02");
+        spawner.lastPos = lastPos;
+        spawner.InvokeBossKilled();
+        Game.Do("wait 2.1");
+
+        // Then a stretch every frame. Floating pieces may come from 100 m on; the run before the
+        // boss was under that.
+        spawner.lastPos = -5000;
+        bool floating = false;
+        for (int i = 0; i < 90 && !floating; i++)
+        {
+            Engine.Frame();
+            floating = Engine.Objects().Any(g => g.name.StartsWith("Ground Float") || g.name == "Stone Float(Clone)");
+        }
+        Assert.True(floating);
+    }
+
+    [Fact]
+    public void ATileRecycledWhileSinkingComesBackOnItsRowAndStaysThere()
+    {
+        HeroControl hero = Game.Run();
+        Vector3 at = new Vector3(hero.transform.position.x, -20, 0);
+        GameObject column = Pool.GroundT1.Spawn(at, Quaternion.identity);
+        Transform tile = column.transform.GetChild(0);
+        // The sink a kinematic tile starts 6 times in 100 from 100 m on, with the hero in reach.
+        tile.gameObject.SendMessage("MoveDown");
+        Game.Do("wait 1");
+        Assert.True(tile.localPosition.y < -0.5f);
+
+        column.Recycle();
+        Assert.Same(column, Pool.GroundT1.Spawn(at, Quaternion.identity));
+        Game.Do("wait 1");
+        Assert.Equal(0f, tile.localPosition.y);
+    }
+
+    [Fact]
+    public void AReusedGroundStackKeepsItsPropOnlySlots()
+    {
+        Game.Run();
+        GameObject stack = Pool.GroundRandomT.Spawn(new Vector3(0, -20, 0), Quaternion.identity);
+        stack.Recycle();
+        Assert.Same(stack, Pool.GroundRandomT.Spawn(new Vector3(0, -20, 0), Quaternion.identity));
+        PlatformRandomParent parent = stack.GetComponent<PlatformRandomParent>();
+        Assert.Equal(100, parent.groundArrayList.Count);
+        Assert.DoesNotContain(parent.GroundMid, parent.groundArrayList.Skip(80));
+    }
+
     [Fact]
     public void TapFiresABasicShotThatFliesAheadAndIsRecycled()
     {
