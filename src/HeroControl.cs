@@ -425,6 +425,7 @@ public class HeroControl : MonoBehaviour {
         if (heroShieldRef.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Hero Shield Deactivation") || heroShieldRef.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Hero Shield Activation")) {
             CancelInvoke ("HeroDeactivateShield");
             heroShieldRef.Recycle();            
+            heroShieldRef = null;
         }
         else {
             
@@ -512,8 +513,7 @@ public class HeroControl : MonoBehaviour {
         int camXPos = Mathf.FloorToInt (cameraRef.transform.position.x) + 2;        
         // Candidate columns are tried in the order 0, +1, -1, +2, -2, +3, -3, +4, -4 around two
         // units ahead of the camera. The first column with a Platform less than 12 units below y
-        // 13 on layer 9 wins. If none matches, the position is left unchanged and the hero
-        // reappears where it vanished.
+        // 13 on layer 9 wins. If none matches, the hero reappears over the first column at y 8.
         if (Physics.Raycast (new Vector3 (camXPos, 13, 0), -Vector3.up, out hitDown, Mathf.Infinity, layerMask) &&
            hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
             // The landing height is 13 minus the whole-unit distance to the platform top, since
@@ -572,8 +572,7 @@ public class HeroControl : MonoBehaviour {
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);
 
-        } else if (Physics.Raycast (new Vector3 (camXPos, 13, 0), -Vector3.up, out hitDown, Mathf.Infinity, layerMask) &&
-                   hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
+        } else {
             transform.position = new Vector3 (camXPos, 8, 0);
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);

@@ -43,7 +43,7 @@ public class HeroFireReflect : MonoBehaviour
     void Update()
     {
         // HeroSpeed plus 60 makes this the fastest shot shown.
-        transform.Translate(transform.right * Time.deltaTime * (gameDataRef.HeroSpeed + 60f) + transform.up * fireRotate * Time.deltaTime);
+        transform.Translate(transform.right * Time.deltaTime * (gameDataRef.HeroSpeed + 60f) + transform.up * fireRotate * Time.deltaTime, Space.World);
     }
 
     public void FirePlay(int who)

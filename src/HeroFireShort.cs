@@ -49,7 +49,16 @@ public class HeroFireShort : MonoBehaviour
 
     private void Disappear()
     {
-        Timing.RunCoroutine(DisappearCo().CancelWith(gameObject));
+        Timing.RunCoroutine(DisappearCo().CancelWith(gameObject), "Disappear" + GetHashCode());
+    }
+
+    private void OnDisable()
+    {
+        // A shot recycled early by a hit drops its pending collapse and its tweens, so they don't
+        // move or collapse it when the pool hands it out again.
+        CancelInvoke("Disappear");
+        Timing.KillCoroutines("Disappear" + GetHashCode());
+        transform.DOKill();
     }
 
     private IEnumerator<float> DisappearCo()

@@ -56,7 +56,7 @@ public class HeroFireVBasic : MonoBehaviour
     void Update()
     {
         // Moves along its tilted right axis at HeroSpeed plus 25.
-        transform.Translate(transform.right * Time.deltaTime * (gameDataRef.HeroSpeed + 25));
+        transform.Translate(transform.right * Time.deltaTime * (gameDataRef.HeroSpeed + 25), Space.World);
     }
 
     private void OnTriggerEnter(Collider other)

@@ -54,7 +54,7 @@ public class HeroFireVPro : MonoBehaviour
     void Update()
     {
         // HeroSpeed plus 35, ten more than the basic angled shot.
-        transform.Translate(transform.right * Time.deltaTime * (gameDataRef.HeroSpeed + 35f));
+        transform.Translate(transform.right * Time.deltaTime * (gameDataRef.HeroSpeed + 35f), Space.World);
     }
 
     private void OnTriggerEnter(Collider other)

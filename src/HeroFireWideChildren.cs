@@ -41,7 +41,7 @@ public class HeroFireWideChildren : MonoBehaviour
     void Update()
     {
         // Speed adds 35 to the hero's speed so shots always outrun the hero.
-        transform.Translate(transform.right * Time.deltaTime * (gameDataRef.HeroSpeed + 35f));
+        transform.Translate(transform.right * Time.deltaTime * (gameDataRef.HeroSpeed + 35f), Space.World);
     }
 
     private void OnTriggerEnter(Collider other)

@@ -66,7 +66,7 @@ public class HeroHead : MonoBehaviour
         else
         {
             thisRenderer.sprite = headPunch;
-            StopCoroutine("HeadCoroutines");
+            Timing.KillCoroutines("HeadCoroutines");
             Timing.RunCoroutine(IESlash().CancelWith(gameObject), "HeadCoroutines");
         }
 
@@ -76,13 +76,13 @@ public class HeroHead : MonoBehaviour
     public void ShieldActivate()
     {
         thisRenderer.sprite = headPunch;
-        StopCoroutine("HeadCoroutines");
+        Timing.KillCoroutines("HeadCoroutines");
         Timing.RunCoroutine(IEShieldActivate().CancelWith(gameObject), "HeadCoroutines");
     }
 
     public void ShieldDeactivate()
     {
-        StopCoroutine("HeadCoroutines");
+        Timing.KillCoroutines("HeadCoroutines");
         Timing.RunCoroutine(IEShieldDeactivate().CancelWith(gameObject), "HeadCoroutines");
     }
 

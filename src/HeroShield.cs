@@ -59,7 +59,9 @@ public class HeroShield : MonoBehaviour
 
 		private IEnumerator<float> IEShieldDeactivate()
 		{
-			this.shieldActivateSequence
+			// The pull-back is a sequence of its own: the activate sequence has already started,
+			// and a started sequence takes no more steps. Rewind stops one still playing.
+			DOTween.Sequence()
 					.Append(this.transform.DOLocalMove(new Vector3(0.4f, 0f, -0.1f), 0.1f)).SetEase(Ease.Linear)
 					.Join(this.transform.DOLocalRotate(Vector3.zero + Vector3.up * 90, 0.1f)).SetEase(Ease.Linear)
 					.Append(this.transform.DOLocalMove(new Vector3(-0f, 0f, 0.1f), 0.1f)).SetEase(Ease.Linear)

@@ -57,6 +57,7 @@ public class PowerUpDrone : MonoBehaviour {
 		thisAnimator.enabled = true;
 		isVulnerable = true;
 		gameObject.layer = 17;
+		thisRender.color = new Color(1f, 1f, 1f, 1f);
 	}
 
 	/// <summary>
@@ -148,9 +149,9 @@ public class PowerUpDrone : MonoBehaviour {
 
             if (random == 2 && objectsToCheck.Count > 0) {
                 Target = objectsToCheck[UnityEngine.Random.Range(0, objectsToCheck.Count)];
-                // Tagged "SpecialFire" so EnemyHealth can stop a charge in progress when the drone
-                // dies.
-                Timing.RunCoroutine(SpecialFire().CancelWith(gameObject), "SpecialFire");
+                // Tagged "SpecialFire" with this drone's own number so EnemyHealth can stop its
+                // charge in progress when it dies, and no other assist's.
+                Timing.RunCoroutine(SpecialFire().CancelWith(gameObject), "SpecialFire" + GetHashCode());
             } 
         }
 	}
@@ -199,7 +200,7 @@ public class PowerUpDrone : MonoBehaviour {
 
 	IEnumerator<float> SpriteFlash(){	
 		// Brief invulnerability during the 0.06 s flash, so overlapping hits in that window are
-		// ignored.
+		// ignored. A drone at zero life stays invulnerable while it explodes.
 		isVulnerable = false;
 		thisRender.material.color = new Color(10f, 10f, 10f, 10f);
 		yield return Timing.WaitForSeconds (0.02f);
@@ -209,7 +210,7 @@ public class PowerUpDrone : MonoBehaviour {
 		yield return Timing.WaitForSeconds (0.02f);
 		thisRender.material.color = new Color(1f, 1f, 1f, 1f);
 		thisRender.material = AtlasMaterial;
-		isVulnerable = true;
+		isVulnerable = assistLife > 0;
 		yield return 0f;
 	}
 
@@ -217,7 +218,7 @@ public class PowerUpDrone : MonoBehaviour {
 		if (assistLife <= 0) {
 			// Keeps further hits from restarting the explosion while it plays out.
 			isVulnerable = false;
-			Timing.KillCoroutines("SpecialFire");
+			Timing.KillCoroutines("SpecialFire" + GetHashCode());
 			Timing.RunCoroutine(EnemyExplosion().CancelWith(gameObject));
 		}
 	}

@@ -53,6 +53,7 @@ public class PowerUpLaser : MonoBehaviour {
 		thisAnimator.enabled = true;
 		isVulnerable = true;
 		gameObject.layer = 17;
+		thisRender.color = new Color(1f, 1f, 1f, 1f);
 	}
 
 	void Activated(){
@@ -120,7 +121,7 @@ public class PowerUpLaser : MonoBehaviour {
 
             // Fires when any tagged enemy exists, visible or not.
             if(all.Length > 0) {
-					Timing.RunCoroutine(SpecialFire().CancelWith(gameObject), "SpecialFire");
+					Timing.RunCoroutine(SpecialFire().CancelWith(gameObject), "SpecialFire" + GetHashCode());
             }
 		}
 	}
@@ -182,15 +183,15 @@ public class PowerUpLaser : MonoBehaviour {
 		yield return Timing.WaitForSeconds (0.02f);
 		thisRender.material.color = new Color(1f, 1f, 1f, 1f);
 		thisRender.material = AtlasMaterial;
-		isVulnerable = true;
+		isVulnerable = assistLife > 0;
 		yield return 0f;
 	}
 
 	public void EnemyHealth(){
 		if (assistLife <= 0) {
 			isVulnerable = false;
-			// Stops a volley in progress when the helper dies.
-			Timing.KillCoroutines("SpecialFire");
+			// Stops this helper's volley in progress when it dies.
+			Timing.KillCoroutines("SpecialFire" + GetHashCode());
 			Timing.RunCoroutine(EnemyExplosion().CancelWith(gameObject));
 		}
 	}

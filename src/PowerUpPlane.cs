@@ -54,6 +54,7 @@ public class PowerUpPlane : MonoBehaviour
         isVulnerable = true;
         // Uncollected planes use layer 17, and Activated moves them to 18.
         gameObject.layer = 17;
+        thisRender.color = new Color(1f, 1f, 1f, 1f);
 	}
 
     /// <summary>
@@ -164,8 +165,9 @@ public class PowerUpPlane : MonoBehaviour
             GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
             if (enemies.Length > 0)
             {
-                // The tag lets EnemyHealth kill a burst that is running when the plane dies.
-                Timing.RunCoroutine(SpecialFire().CancelWith(gameObject), "SpecialFire");
+                // The tag, with this plane's own number, lets EnemyHealth kill a burst that is
+                // running when this plane dies.
+                Timing.RunCoroutine(SpecialFire().CancelWith(gameObject), "SpecialFire" + GetHashCode());
             }
         }
 	}
@@ -198,7 +200,7 @@ public class PowerUpPlane : MonoBehaviour
 
     IEnumerator<float> SpriteFlash()
     {
-        // Hits are ignored for the roughly 0.06 s of flashing.
+        // Hits are ignored for the roughly 0.06 s of flashing, and for good once life is gone.
         isVulnerable = false;
         thisRender.material.color = new Color(10, 10, 10, 10);
         yield return Timing.WaitForSeconds(0.02f);
@@ -208,7 +210,7 @@ public class PowerUpPlane : MonoBehaviour
         yield return Timing.WaitForSeconds(0.02f);
         thisRender.material.color = new Color(1, 1, 1, 1);
         thisRender.material = AtlasMaterial;
-        isVulnerable = true;
+        isVulnerable = assistLife > 0;
         yield return 0;
     }
 	public void EnemyHealth()
@@ -217,7 +219,7 @@ public class PowerUpPlane : MonoBehaviour
 		{
             // Blocks further hits so the explosion coroutine starts only once.
             isVulnerable = false;
-            Timing.KillCoroutines("SpecialFire");
+            Timing.KillCoroutines("SpecialFire" + GetHashCode());
             Timing.RunCoroutine(EnemyExplosion().CancelWith(gameObject));
 		}
 	}

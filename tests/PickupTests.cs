@@ -72,6 +72,24 @@ public class PickupTests
         }
     }
 
+    /// <summary>Shots tilted on enable (the V shots, a reflected shot) or at spawn (a split child) fly along their tilt.</summary>
+    [Theory]
+    [InlineData("HeroFireV")]
+    [InlineData("HeroFireVPro")]
+    [InlineData("HeroFireWideChildren")]
+    [InlineData("ReflectedFire")]
+    public void ATiltedShotFliesAlongItsTilt(string shot)
+    {
+        HeroControl hero = Game.Run();
+        Transform fire = Prefab(shot).Spawn(hero.transform.position + Vector3.up * 3, Quaternion.Euler(0, 0, 30)).transform;
+        float tilt = fire.eulerAngles.z > 180 ? fire.eulerAngles.z - 360 : fire.eulerAngles.z;
+        Vector3 start = fire.position;
+        Game.Do("wait 0.05");
+        Vector3 path = fire.position - start;
+        // A reflected shot also drifts sideways, by under 3 degrees.
+        Assert.InRange(Mathf.Atan2(path.y, path.x) * Mathf.Rad2Deg, tilt - 3, tilt + 3);
+    }
+
     /// <summary>A column of eight tiles placed ahead of the hero; its tile in row 4 is at his height.</summary>
     static Transform Column(HeroControl hero, float ahead)
     {
@@ -93,6 +111,21 @@ public class PickupTests
         Assert.Equal(2.4f - 2 * Data.HeroAttack, tile.platformLife, 3);
         Assert.Contains("Green Explosion(Clone)", Spawned("tap", "wait 0.3"));
         Assert.False(tile.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AShortShotStoppedByATileKeepsNoOldTimerWhenReused()
+    {
+        HeroControl hero = Game.Run();
+        Transform tile = Column(hero, 6).GetChild(4);
+        GameObject shot = Pool.HeroFire2.Spawn(tile.position + Vector3.left * 0.3f, Quaternion.identity);
+        Game.Do("wait 0.1");
+        Assert.False(shot.activeSelf);
+
+        // Reused, it collapses 0.15 s after this spawn and is gone 0.1 s later, not on the old timer.
+        Assert.Same(shot, Pool.HeroFire2.Spawn(hero.transform.position + Vector3.up * 5, Quaternion.identity));
+        Game.Do("wait 0.2");
+        Assert.True(shot.activeSelf);
     }
 
     [Theory]
@@ -277,6 +310,65 @@ public class PickupTests
         List<string> pieces = Spawned("wait 1");
         Assert.False(drone.activeSelf);
         Assert.Equal(4, pieces.Count(n => n.StartsWith("Assist Body")));
+    }
+
+    /// <summary>An assist spawned beside the hero, which he picks up within a second.</summary>
+    static GameObject Assist(HeroControl hero, string kind) =>
+        Prefab(kind).Spawn(hero.transform.position + new Vector3(1.5f, 0.2f, 0), Quaternion.identity);
+
+    [Theory]
+    [InlineData("AssistDrone")]
+    [InlineData("AssistLaser")]
+    [InlineData("AssistPlane")]
+    public void AnAssistHitWhileBreakingUpIsReusedWholeFromThePool(string kind)
+    {
+        HeroControl hero = Game.Run();
+        GameObject assist = Assist(hero, kind);
+        Game.Do("wait 1");
+        // The second hit breaks it up; the third lands during its one-second break-up.
+        for (int hit = 0; hit < 3; hit++)
+        {
+            Pool.EnemyFire.Spawn(assist.transform.position, Quaternion.identity);
+            Game.Do("wait 0.2");
+        }
+        Game.Do("wait 0.7");
+        Assert.False(assist.activeSelf);
+
+        Assert.Same(assist, Prefab(kind).Spawn(hero.transform.position + new Vector3(4, 1, 0), Quaternion.identity));
+        Assert.Equal(Color.white, assist.GetComponent<SpriteRenderer>().color);
+        Game.Do("wait 0.3");
+        Assert.True(assist.activeSelf);
+    }
+
+    [Theory]
+    [InlineData("AssistDrone")]
+    [InlineData("AssistLaser")]
+    [InlineData("AssistPlane")]
+    public void AnAssistBreakingUpLeavesAnotherAssistsChargeAlone(string kind)
+    {
+        HeroControl hero = Game.Run();
+        GameObject first = Assist(hero, kind), second = Assist(hero, kind);
+        Game.Do("wait 1");
+        Pool.EnemyHuman.Spawn(hero.transform.position + new Vector3(6, 0, 0), Quaternion.identity).GetComponent<EnemyHuman>().enemyLife = 1000;
+        bool Charging() => first.transform.Cast<Transform>().Any(c => c.gameObject.activeSelf && c.name.StartsWith("Blue Charge"));
+        for (int i = 0; i < 900 && !Charging(); i++) Engine.Frame();
+        Assert.True(Charging());
+
+        // The second one's last hit, while the first charges.
+        MonoBehaviour other = second.GetComponents<MonoBehaviour>().First(m => m.GetType().Name.StartsWith("PowerUp"));
+        other.GetType().GetField("assistLife").SetValue(other, 0f);
+        second.SendMessage("EnemyHealth");
+
+        // The first finishes its charge and charges again later.
+        int charges = 0;
+        for (int i = 0, was = 1; i < 900 && charges == 0; i++)
+        {
+            Engine.Frame();
+            int now = Charging() ? 1 : 0;
+            if (now > was) charges++;
+            was = now;
+        }
+        Assert.Equal(1, charges);
     }
 
     [Fact]

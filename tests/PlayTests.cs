@@ -97,6 +97,38 @@ public class PlayTests
     }
 
     [Fact]
+    public void ReleasingTheShieldSwingsItOutAndBackToRest()
+    {
+        HeroControl hero = Game.Play();
+        Game.Do("wait 0.5", "hold 0.5");
+        Transform shield = hero.transform.Find("Hero Shield(Clone)");
+        float reach = 0;
+        for (int i = 0; i < 9; i++)
+        {
+            Engine.Frame();
+            reach = Mathf.Max(reach, shield.localPosition.x);
+        }
+        Assert.Equal(0.4f, reach, 1);
+        Game.Do("wait 0.1");
+        Assert.Equal(0f, shield.localPosition.x, 1);
+        Assert.Equal(0.1f, shield.localPosition.z, 1);
+    }
+
+    [Fact]
+    public void ASecondSlashHoldsTheHeadsPunchForItsOwnTime()
+    {
+        HeroControl hero = Game.Run();
+        HeroHead head = hero.GetComponentInChildren<HeroHead>();
+        hero.HeroSlash();
+        Game.Do("wait 0.2");
+        hero.HeroSlash();
+        Game.Do("wait 0.15");
+        Assert.Same(head.headPunch, head.GetComponent<SpriteRenderer>().sprite);
+        Game.Do("wait 0.2");
+        Assert.Same(head.headIdle, head.GetComponent<SpriteRenderer>().sprite);
+    }
+
+    [Fact]
     public void SwipeRightDashesWhileFuelLastsAndFuelRefills()
     {
         HeroControl hero = Game.Play();
@@ -180,6 +212,20 @@ public class PlayTests
         Game.Do("key w", "wait 1");
         Assert.True(hero.transform.position.x >= CameraX - 2f);
         Assert.True(hero.enabled);
+    }
+
+    [Fact]
+    public void TeleportWithNoGroundAheadStillBringsTheHeroBack()
+    {
+        HeroControl hero = Game.Play();
+        Game.Do("wait 0.5");
+        int column = Mathf.FloorToInt(CameraX) + 2;
+        foreach (GameObject ground in GameObject.FindGameObjectsWithTag("Platform"))
+            if (Mathf.Abs(ground.transform.position.x - column - 1) < 6) ground.SetActive(false);
+
+        Game.Do("key w", "wait 0.7");
+        Assert.Equal(1f, hero.transform.localScale.x, 2);
+        Assert.Equal(1f, hero.transform.localScale.y, 2);
     }
 
     // ---- rules ------------------------------------------------------------------------------

@@ -341,6 +341,14 @@ namespace DG.Tweening
             To(target, () => target.GetVector(property), v => target.SetVector(property, v), end, duration, Lerp,
                 (a, b) => Mathf.Sqrt((b.x - a.x) * (b.x - a.x) + (b.y - a.y) * (b.y - a.y) + (b.z - a.z) * (b.z - a.z) + (b.w - a.w) * (b.w - a.w)));
 
+        /// <summary>Kills the tweens of this target (not those inside a sequence); returns how many.</summary>
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            var hit = DOTween.active.Where(t => !t.killed && t.sequence == null && ReferenceEquals(t.target, target)).ToList();
+            foreach (var t in hit) t.KillTween(complete);
+            return hit.Count;
+        }
+
         /// <summary>Writes the text in, letter by letter; it ends on the target text.</summary>
         public static Tweener DOText(this Text target, string end, float duration, bool richTextEnabled = true,
             ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null) =>
