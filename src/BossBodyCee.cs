@@ -81,6 +81,10 @@ public class BossBodyCee : MonoBehaviour
         canUpdateHealthBar = false;
 
         thisColider.enabled = false;
+        // A pooled body may come back falling and on layer 0 from its last life; 13 is the foes'
+        // layer, as in EnemyDrone.
+        thisRigid.useGravity = false;
+        gameObject.layer = 13;
 
         // The smoke child is spawned only on the first enable, while there are no children yet; on
         // later enables the earlier one is expected at child index 0.
@@ -370,12 +374,12 @@ public class BossBodyCee : MonoBehaviour
 
 
     /// <summary>
-    /// This runs on every qualifying hit below 5 life, and each call adds another SpriteFlashRed
-    /// repeat and starts another "Smoking" sound.
+    /// This runs on the first qualifying hit below 5 life; the SpriteFlashRed repeat marks it done
+    /// until OnDisable cancels it.
     /// </summary>
     void EnemyLowHealth()
     {
-        if (enemyLife <= 5f && enemyLife > 0f)
+        if (enemyLife <= 5f && enemyLife > 0f && !IsInvoking("SpriteFlashRed"))
         {
             // Layer 0 is the Default layer.
             gameObject.layer = 0;

@@ -108,6 +108,10 @@ public class BossBodyRectangle : MonoBehaviour
         // The collider stays off until ActivateCollider runs 3 seconds later, so bullets cannot
         // hurt the boss while it fades in.
         thisColider.enabled = false;
+        // A pooled body may come back falling and on layer 0 from its last life; 13 is the foes'
+        // layer, as in EnemyDrone.
+        thisRigid.useGravity = false;
+        gameObject.layer = 13;
 
         // The smoke child is only spawned when there are no children yet, so it is not added again
         // on a later enable. Later code reaches it as child 0 and expects it to be there.
@@ -348,7 +352,7 @@ public class BossBodyRectangle : MonoBehaviour
         {
             if (decider == 1)
             {
-                Timing.RunCoroutine(EnemyRectangleLaser().CancelWith(gameObject));
+                Timing.RunCoroutine(EnemyRectangleLaser().CancelWith(gameObject), "RectangleLaser");
             }
         }
     }
@@ -423,8 +427,8 @@ public class BossBodyRectangle : MonoBehaviour
     {
         #region Setting Low Health Stats
         // Below 5 health the boss smokes, flashes red and starts falling under gravity. This runs
-        // on every hit in that range, so InvokeRepeating is stacked again each time.
-        if (enemyLife <= 5f && enemyLife > 0)
+        // on the first hit in that range; the SpriteFlashRed repeat marks it done until OnDisable.
+        if (enemyLife <= 5f && enemyLife > 0 && !IsInvoking("SpriteFlashRed"))
         {
             // Layer 0 is the default layer.
             gameObject.layer = 0;
@@ -466,7 +470,8 @@ public class BossBodyRectangle : MonoBehaviour
         thisColider.enabled = false;
         // Forcing health to 0 makes the health bar show empty while the boss dies.
         enemyLife = 0;
-        // Kill the running laser tweens before the aim and beam objects can be recycled.
+        // Stop the laser attack and its tweens before the aim and beam objects can be recycled.
+        Timing.KillCoroutines("RectangleLaser");
         enemyRetangleLaserAttackSequence.Kill(false);
         enemtRetangleLaserAimFlash.Kill(false);
 

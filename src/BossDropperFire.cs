@@ -34,6 +34,8 @@ public class BossDropperFire : MonoBehaviour
     void OnDisable()
     {
         CancelInvoke("DestroyOutofScreen");
+        // A shot recycled early on a hit must not be moved or recycled by its old sweep once reused.
+        fireMoveSequence.Kill();
     }
 
     IEnumerator<float> FireMove()
@@ -55,10 +57,10 @@ public class BossDropperFire : MonoBehaviour
             Particle.Spawn(transform.position, Quaternion.Euler(0f, 270f, 0f));
             MasterAudio.PlaySound("Very Short Explosion");
             gameObject.Recycle();
+            // A hero bullet's tag holds both "Hero" and "Bullet": it explodes the shot once.
+            return;
         }
 
-        // The hero-tag check above does not return, so a collider whose tag holds both "Hero" and
-        // "Bullet" can trigger two explosions here.
         if (other.tag.Contains("Bullet"))
         {
             if (other.tag.Contains("BulletHero") || other.CompareTag("BulletFollow") || other.CompareTag("BulletCommon"))

@@ -69,6 +69,11 @@ public class BossOuterDropper : MonoBehaviour
         // speed 0.5 makes the Go dissolve run from 1 to 0 over 2 seconds.
         speed = 1 / duration;
         thisColider.enabled = false;
+        // A pooled dropper may come back armed, falling and on layer 0 from its last life; 13 is
+        // the foes' layer, as in EnemyDrone.
+        canAttack = false;
+        thisRigid.useGravity = false;
+        gameObject.layer = 13;
         timeCounter = 0f;
         rotSpeed = Mathf.PI;
         width = 3f;

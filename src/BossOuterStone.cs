@@ -73,6 +73,11 @@ public class BossOuterStone : MonoBehaviour {
 
         //disable collider and fire to charge it up
         thisColider.enabled = false;
+        // A pooled stone may come back armed, falling and on layer 0 from its last life; 13 is
+        // the foes' layer, as in EnemyDrone.
+        canAttack = false;
+        thisRigid.useGravity = false;
+        gameObject.layer = 13;
 
         //boss rotate like satteliete
         timeCounter = 12;
@@ -342,8 +347,8 @@ public class BossOuterStone : MonoBehaviour {
 	void DestroyThis ()
     {
         if (gameObject.transform.childCount > 0) {
-            // Recycling may reparent a child and change childCount while this loop indexes by i.
-            for (int i = 0; i < gameObject.transform.childCount; i++) { //loop every child of killed gameobject
+            // Recycling takes the child out, so the loop runs from the last child down.
+            for (int i = gameObject.transform.childCount - 1; i >= 0; i--) { //loop every child of killed gameobject
                 gameObject.transform.GetChild(i).Recycle(); //recyle or destroy child before destroying parent
             }
         }

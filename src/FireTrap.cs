@@ -61,6 +61,9 @@ public class FireTrap : MonoBehaviour
         // over 0.25 s.
         transform.localScale = new Vector3(0, 1, 1);
         transform.localPosition = new Vector3(0f, -0.37f, 0f);
+        // A trap destroyed mid-flash comes back with its over-bright copies unless given the atlas.
+        gunRender.material = AtlasMaterial;
+        thisParentRender.material = AtlasMaterial;
         // Re-armed on every enable, so a pooled trap gets the cleanup check back; OnDisable
         // cancels it so reuse does not stack a second repeat.
         InvokeRepeating("DestroyOutofScreen", 2f, 2f);
@@ -78,6 +81,8 @@ public class FireTrap : MonoBehaviour
     {
         MasterAudio.FadeOutAllOfSound("Fire", 0.5f);
         CancelInvoke("DestroyOutofScreen");
+        // The gun's endless shake ends with the trap, however it leaves the run.
+        fireSequence.Kill(false);
     }
 
     void changeState(int state)
@@ -167,6 +172,8 @@ public class FireTrap : MonoBehaviour
         {
             burningFireChildUp = burningFireRef;
         }
+        // The left shot's endless shake gives way to the up shot's.
+        fireSequence.Kill(false);
         fireSequence = DOTween.Sequence().SetLoops(-1);
         fireSequence.Append(gunSprite.transform.DOShakePosition(2f, new Vector3(0,0.05f,0), 90, 90, false));
         yield return 0f;

@@ -191,9 +191,9 @@ public class LaserBarrier : MonoBehaviour
 
             }
 
-            // Checking activeSelf stops the laser and sparks being recycled again after
-            // DestroyLaser already did so.
-            if (laserRef.activeSelf) {
+            // The beam's pulse runs until DestroyLaser or this recycles the laser and sparks, so
+            // they are not recycled again, even once the pool has given them to another barrier.
+            if (IsInvoking("LaserColliderFlash")) {
                 CancelInvoke("LaserColliderFlash");
                 laserSequence.Kill();
                 laserRef.Recycle(); 
@@ -203,7 +203,7 @@ public class LaserBarrier : MonoBehaviour
 
             // The barrier recycles itself only once no emitter remains and the laser is gone;
             // otherwise the next 2 s check tries again.
-            if (this.transform.childCount == 0 && !laserRef.activeSelf)  this.gameObject.Recycle();
+            if (this.transform.childCount == 0 && !IsInvoking("LaserColliderFlash"))  this.gameObject.Recycle();
         }
     }
 }

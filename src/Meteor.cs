@@ -38,6 +38,11 @@ public class Meteor : MonoBehaviour
 		Invoke("DestroyOutofScreen", 5f);
     }
 
+    // A meteor shot down early must not be recycled by its old 5 s timer once reused.
+    void OnDisable(){
+        CancelInvoke("DestroyOutofScreen");
+    }
+
 
 
     IEnumerator<float> SpriteFlash()

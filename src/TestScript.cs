@@ -78,6 +78,7 @@ public class TestScript : MonoBehaviour {
 		gameManagerRef = GameObject.Find("GameManager");
 		cam = GameObject.Find("Main Camera");
 		heroRef = GameObject.Find ("Hero");
+		gameDataRef = gameManagerRef.GetComponent<GameData> ();
 
 		//SpriteRenderer 
 		thisRender = GetComponent<SpriteRenderer>();
@@ -98,6 +99,10 @@ public class TestScript : MonoBehaviour {
 
 		//colider off
 		thisColider.enabled = false;
+		// A pooled boss may come back falling and on layer 0 from its last life; 13 is the foes'
+		// layer, as in EnemyDrone.
+		thisRigid.useGravity = false;
+		gameObject.layer = 13;
 
 
 		//Instantiate of child if has no child

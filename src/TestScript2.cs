@@ -66,6 +66,7 @@ public class TestScript2 : MonoBehaviour {
         gameManagerRef = GameObject.Find("GameManager");
         cam = GameObject.Find("Main Camera");
         heroRef = GameObject.Find("Hero");
+        gameDataRef = gameManagerRef.GetComponent<GameData>();
 
         //GetComponent References
         thisRender = GetComponent<SpriteRenderer>();
@@ -117,6 +118,10 @@ public class TestScript2 : MonoBehaviour {
         canUpdateHealthBar = false;
 
         thisColider.enabled = false;
+        // A pooled boss may come back falling and on layer 0 from its last life; 13 is the foes'
+        // layer, as in EnemyDrone.
+        thisRigid.useGravity = false;
+        gameObject.layer = 13;
 
         // The smoke child is only spawned when there are no children yet; a recycled object keeps
         // its first smoke child and reuses it.

@@ -15,10 +15,18 @@ public class BossTests
     static string Metres => Game.Find<Text>("Canvas/Game Time").text;
     static RectTransform Bar => Game.Find<RectTransform>("Canvas/Boss Health");
 
-    /// <summary>A boss put into the run, built from its parts.</summary>
-    static BossParent Boss()
+    /// <summary>A boss put into the run, built from its parts (with the body asked for, if any).</summary>
+    static BossParent Boss(bool? rectangle = null)
     {
         Game.Run();
+        // The body is the boss's first pick of 100, the first half the rectangle: a seed that gives it.
+        for (int seed = 1; rectangle != null; seed++)
+        {
+            UnityEngine.Random.InitState(seed);
+            if (UnityEngine.Random.Range(0, 100) < 50 != rectangle) continue;
+            UnityEngine.Random.InitState(seed);
+            break;
+        }
         GameObject prefab = Spawner.Boss;
         BossParent boss = prefab.Spawn(new Vector3(8, 6, -0.3f), Quaternion.identity).GetComponent<BossParent>();
         Game.Do("wait 0.1");
@@ -60,6 +68,30 @@ public class BossTests
     {
         for (int i = 0; i < 40 && target.gameObject.activeInHierarchy; i++) Shoot(target);
         Assert.False(target.gameObject.activeInHierarchy);
+    }
+
+    /// <summary>The active instances of a prefab.</summary>
+    static int Active(GameObject prefab) => Engine.Objects().Count(g => g.name == prefab.name + "(Clone)" && g.activeInHierarchy);
+
+    /// <summary>An outer part from its pool, orbiting a holder high above the run.</summary>
+    static GameObject Orbit(GameObject prefab)
+    {
+        Transform holder = new GameObject("Holder").transform;
+        holder.position = new Vector3(Hero.transform.position.x + 8, 12, -0.3f);
+        GameObject part = prefab.Spawn(holder.position, Quaternion.identity);
+        part.transform.SetParent(holder);
+        return part;
+    }
+
+    /// <summary>An outer part in a run, shot down to its low health (4): it smokes, falls, leaves its layer.</summary>
+    static GameObject Weakened(GameObject prefab)
+    {
+        Game.Run();
+        GameObject part = Orbit(prefab);
+        Game.Do("wait 3.2");
+        for (int i = 0; i < 40 && Life(part.transform) > 4; i++) Shoot(part.transform);
+        Assert.Equal(0, part.layer);
+        return part;
     }
 
     [Fact]
@@ -173,6 +205,95 @@ public class BossTests
     }
 
     [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ABossBodyBackFromThePoolFloatsOnItsLayer(bool rectangle)
+    {
+        Transform body = Parts(Boss(rectangle))[0];
+        Game.Do("wait 3");
+        for (int i = 0; i < 60 && Life(body) > 0; i++) Shoot(body);
+        Assert.Equal(0, body.gameObject.layer);
+        Game.Do("wait 3.5");
+        Assert.False(body.gameObject.activeInHierarchy);
+
+        GameObject again = (rectangle ? Pools.BossBodyRectangle : Pools.BossBodyCee).Spawn(Vector3.up * 12, Quaternion.identity);
+        Assert.Same(body.gameObject, again);
+        Assert.False(again.GetComponent<Rigidbody>().useGravity);
+        Assert.Equal(13, again.layer);
+    }
+
+    [Fact]
+    public void ARectangleBodyKilledWhileAimingFiresNoBeamAsItDies()
+    {
+        BossBodyRectangle body = Parts(Boss(true))[0].GetComponent<BossBodyRectangle>();
+        Game.Do("wait 3");
+        // Its aim line rides on it beside its smoke.
+        for (int i = 0; i < 500 && body.transform.childCount < 2; i++) Game.Do("wait 0.02");
+        Assert.Equal(2, body.transform.childCount);
+        body.enemyLife = 0;
+        body.EnemyHealth();
+
+        // Until it is recycled, 3.3 s on, no beam joins it.
+        string beam = body.Laser.name + "(Clone)";
+        for (int i = 0; i < 65; i++)
+        {
+            Game.Do("wait 0.05");
+            Assert.DoesNotContain(Enumerable.Range(0, body.transform.childCount), c => body.transform.GetChild(c).name == beam);
+        }
+    }
+
+    [Fact]
+    public void AStoneThatDiesMidAttackComesBackFromThePoolClean()
+    {
+        GameObject stone = Weakened(Pools.BossOutStone);
+        // Its charge and its beam ride on it beside its smoke.
+        for (int i = 0; i < 300 && stone.transform.childCount < 3; i++) Game.Do("wait 0.02");
+        Assert.Equal(3, stone.transform.childCount);
+        stone.GetComponent<BossCommonTrigger>().KillThis();
+        Assert.Equal(0, stone.transform.childCount);
+
+        Assert.Same(stone, Orbit(Pools.BossOutStone));
+        Assert.Equal(1, stone.transform.childCount);
+        Assert.False(stone.GetComponent<Rigidbody>().useGravity);
+        Assert.Equal(13, stone.layer);
+    }
+
+    [Fact]
+    public void ADropperBackFromThePoolWaitsItsThreeSecondsAndFloats()
+    {
+        GameObject dropper = Weakened(Pools.BossOutDropper);
+        dropper.GetComponent<BossCommonTrigger>().KillThis();
+
+        Assert.Same(dropper, Orbit(Pools.BossOutDropper));
+        Assert.False(dropper.GetComponent<Rigidbody>().useGravity);
+        Assert.Equal(13, dropper.layer);
+        // It passes the bottom of its orbit at 2.5 s unarmed, and drops its shot at the next pass.
+        Game.Do("wait 2.9");
+        Assert.Equal(0, Active(Pools.DropperFire));
+        Game.Do("wait 3.6");
+        Assert.Equal(1, Active(Pools.DropperFire));
+    }
+
+    [Fact]
+    public void AShotDownDropperShotExplodesOnceAndItsReuseSweepsOnItsOwnClock()
+    {
+        Game.Run();
+        Vector3 high = new Vector3(Hero.transform.position.x + 6, 12, -0.3f);
+        GameObject shot = Pools.DropperFire.Spawn(high, Quaternion.identity);
+        GameObject blast = shot.GetComponent<BossDropperFire>().Particle;
+        Game.Do("wait 0.3");
+        int blasts = Active(blast);
+        Shoot(shot.transform);
+        Assert.False(shot.activeInHierarchy);
+        Assert.Equal(blasts + 1, Active(blast));
+
+        // Reused at once, it lives its own 1.5 s.
+        Assert.Same(shot, Pools.DropperFire.Spawn(high, Quaternion.identity));
+        Game.Do("wait 1.3");
+        Assert.True(shot.activeInHierarchy);
+    }
+
+    [Theory]
     [InlineData(0)]
     [InlineData(1)]
     public void AKilledLaserEmitterDropsTheBeamAndTheOtherEmitterFalls(int killed)
@@ -194,6 +315,25 @@ public class BossTests
         Assert.False(other.gameObject.activeInHierarchy);
     }
 
+    [Fact]
+    public void ABarrierThatLostItsBeamLeavesTheNextBarriersReusedBeamAlone()
+    {
+        Game.Run();
+        float x = Hero.transform.position.x;
+        LaserBarrier first = Spawner.LaserBarrier.Spawn(new Vector3(x + 5, 6, -0.3f), Quaternion.identity).GetComponent<LaserBarrier>();
+        first.SpawnBarrierChild(1, 4);
+        ShootDown(first.transform.GetChild(0));
+        LaserBarrier next = Spawner.LaserBarrier.Spawn(new Vector3(x + 12, 6, -0.3f), Quaternion.identity).GetComponent<LaserBarrier>();
+        next.SpawnBarrierChild(1, 4);
+        Assert.Same(first.laserRef, next.laserRef);
+
+        // The first scrolls off the screen, and its 2 s check clears it away.
+        first.transform.position = View.transform.position + Vector3.left * 20;
+        Game.Do("wait 2.1");
+        Assert.False(first.gameObject.activeInHierarchy);
+        Assert.True(next.laserRef.activeInHierarchy);
+    }
+
     /// <summary>What a hit of each tag takes from a trap: times the hero's attack, plus a flat amount.</summary>
     [Theory]
     [InlineData("BulletHero1.0", 1, 0)]
@@ -212,17 +352,24 @@ public class BossTests
         NeedleTrap needle = trap.GetComponentInChildren<NeedleTrap>();
         float life = needle.platformLife;
 
+        // On the body, below its needle's tip (the tip's hits count for the body too).
+        Hit(tag, needle.transform.position + Vector3.down * 0.65f);
+
+        float attack = Game.Find<GameData>("GameManager").HeroAttack;
+        Assert.Equal(life - timesAttack * attack - flat, needle.platformLife, 3);
+    }
+
+    /// <summary>A small thing of the tag at that point for a tenth of a second.</summary>
+    static void Hit(string tag, Vector3 at)
+    {
         GameObject hit = new GameObject("Hit");
         hit.tag = tag;
         hit.AddComponent<BoxCollider>().isTrigger = true;
         hit.AddComponent<Rigidbody>().isKinematic = true;
         hit.GetComponent<BoxCollider>().size = Vector3.one * 0.1f;
-        // On the body, below its needle's tip (the tip's hits count for the body too).
-        hit.transform.position = needle.transform.position + Vector3.down * 0.65f;
+        hit.transform.position = at;
         Game.Do("wait 0.1");
-
-        float attack = Game.Find<GameData>("GameManager").HeroAttack;
-        Assert.Equal(life - timesAttack * attack - flat, needle.platformLife, 3);
+        UnityEngine.Object.Destroy(hit);
     }
 
     static readonly Dictionary<string, Func<GameObject>> traps = new Dictionary<string, Func<GameObject>>
@@ -276,6 +423,43 @@ public class BossTests
         Assert.False(trap.activeInHierarchy);
     }
 
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AFireTrapsGunStopsShakingWhenTheTrapLeaves(bool firedUp)
+    {
+        GameObject trap = Lay("FireTrap", 8, 5);
+        Transform gun = trap.transform.GetChild(0);
+        // It fires left at the coming hero; once he is within 3 it puts that flame out and fires up.
+        for (int i = 0; i < 100 && trap.transform.childCount < 3; i++) Game.Do("wait 0.05");
+        Transform left = trap.transform.GetChild(2);
+        for (int i = 0; i < 100 && firedUp && left.parent == trap.transform; i++) Game.Do("wait 0.05");
+        Game.Do("wait 0.6");
+
+        if (firedUp) Hit("BulletDash", trap.GetComponentInChildren<FireTrap>().transform.position);
+        else
+        {
+            trap.transform.position = View.transform.position + Vector3.left * 20;
+            Game.Do("wait 2.1");
+        }
+        Assert.False(trap.activeInHierarchy);
+        Vector3 at = gun.localPosition;
+        Game.Do("wait 0.2");
+        Assert.Equal(at, gun.localPosition);
+    }
+
+    [Fact]
+    public void AFireTrapBrokenByADashComesBackWithTheAtlasMaterial()
+    {
+        GameObject trap = Lay("FireTrap", 8, 5);
+        FireTrap fire = trap.GetComponentInChildren<FireTrap>();
+        Hit("BulletDash", fire.transform.position);
+        Assert.False(trap.activeInHierarchy);
+
+        Assert.Same(trap, Spawner.FireTrap.Spawn(trap.transform.position, Quaternion.identity));
+        Assert.Same(fire.AtlasMaterial, trap.transform.GetChild(0).GetComponent<SpriteRenderer>().material);
+    }
+
     [Fact]
     public void AMeteorShotDownLeavesTheNextOneToFallAndHurt()
     {
@@ -292,5 +476,16 @@ public class BossTests
         float life = Hero.HeroHealthPointRef;
         for (int i = 0; i < 8 && Hero.HeroHealthPointRef == life; i++) Game.Do("wait 0.5");
         Assert.Equal(life - 2, Hero.HeroHealthPointRef);
+    }
+
+    [Fact]
+    public void AMeteorShotDownAndSoonReusedFallsItsWholeTime()
+    {
+        GameObject meteor = Lay("Meteor", 4, 4.5f);
+        ShootDown(meteor.transform);
+        Game.Do("wait 1");
+        Assert.Same(meteor, Spawner.Meteor.Spawn(new Vector3(Hero.transform.position.x - 2, 9, -0.3f), Quaternion.identity));
+        Game.Do("wait 4.5");
+        Assert.True(meteor.activeInHierarchy);
     }
 }
