@@ -222,6 +222,53 @@ public class BossTests
         Assert.Equal(13, again.layer);
     }
 
+    /// <summary>A pool of a test boss: a trigger box with the script and the prefabs it spawns.</summary>
+    static GameObject TestBoss(Type script)
+    {
+        GameObject prefab = Engine.Prefab(() =>
+        {
+            GameObject g = new GameObject("Test Boss");
+            g.AddComponent<SpriteRenderer>();
+            g.AddComponent<Rigidbody>().isKinematic = true;
+            g.AddComponent<BoxCollider>().isTrigger = true;
+            Component b = g.AddComponent(script);
+            foreach (var (field, value) in new[] { ("SmokeFX", Pools.SmokeFX), ("ExplosionFlash", Pools.ExplosionFlash),
+                ("ExplosionBurst", Pools.BurstSpark), ("GoldCoin", Pools.GoldCoin) })
+                script.GetField(field)?.SetValue(b, value);
+            script.GetField("values")?.SetValue(b, new List<ShaderValue>());
+            return g;
+        });
+        prefab.CreatePool(1);
+        return prefab;
+    }
+
+    [Theory]
+    [InlineData(typeof(TestScript))]
+    [InlineData(typeof(TestScript2))]
+    public void ATestBossTakesItsDamageFromHeroShots(Type script)
+    {
+        Game.Run();
+        GameObject boss = TestBoss(script).Spawn(new Vector3(Hero.transform.position.x + 6, 12, -0.3f), Quaternion.identity);
+        Game.Do("wait 3.1");
+        Hit("BulletHero3.0", boss.transform.position);
+        Assert.Equal(10 - 3 * Game.Find<GameData>("GameManager").HeroAttack, Life(boss.transform), 3);
+    }
+
+    [Fact]
+    public void ATestBossBackFromThePoolFloatsOnItsLayer()
+    {
+        Game.Run();
+        GameObject prefab = TestBoss(typeof(TestScript2)), boss = prefab.Spawn(Vector3.up * 12, Quaternion.identity);
+        Game.Do("wait 3.1");
+        // Down through its low health (3) to its end.
+        for (int i = 0; i < 20 && boss.activeInHierarchy; i++) Hit("BulletHero3.0", boss.transform.position);
+        Assert.False(boss.activeInHierarchy);
+
+        Assert.Same(boss, prefab.Spawn(Vector3.up * 12, Quaternion.identity));
+        Assert.False(boss.GetComponent<Rigidbody>().useGravity);
+        Assert.Equal(13, boss.layer);
+    }
+
     [Fact]
     public void ARectangleBodyKilledWhileAimingFiresNoBeamAsItDies()
     {
