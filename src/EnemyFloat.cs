@@ -91,15 +91,13 @@ public class EnemyFloat : MonoBehaviour {
 		thisCollider.enabled = true;
 
 		// Pooled instances keep their children between uses, so the smoke child is spawned only
-		// while the sprite's own child is the only one; later enables reuse the existing smoke at
-		// index 1.
-		if (transform.childCount == 1) {
+		// when this enemy holds no smoke of its own (a death detaches it); later enables reuse the
+		// smoke still attached.
+		if (SmokeFXChild == null || SmokeFXChild.transform.parent != transform) {
 			GameObject SmokeFXRef = SmokeFX.Spawn (new Vector3 (gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z), Quaternion.Euler (0, 0, 0));
 			SmokeFXRef.transform.SetParent (gameObject.transform);
 
-			// Index 1 assumes the prefab has exactly one child of its own at index 0, so the
-			// freshly parented smoke lands second.
-			SmokeFXChild = gameObject.transform.GetChild (1).gameObject;
+			SmokeFXChild = SmokeFXRef;
 			SmokeFXChild.gameObject.GetComponent<ParticleSystem> ().enableEmission = false;
 
 			SmokeFXChild.GetComponent<ParticleSystem>().startLifetime = 1.0f;
@@ -482,6 +480,7 @@ public class EnemyFloat : MonoBehaviour {
 	IEnumerator<float> Swing () {
 		if (!isShoot) {
 		canSwing = false;
+		yHeight = transform.position.y;
 
 		transform.DOLocalMoveY (transform.position.y + 0.2f, 0.5f, false).SetEase(Ease.Linear);
 		yield return Timing.WaitForSeconds (1f);
@@ -493,7 +492,8 @@ public class EnemyFloat : MonoBehaviour {
 		EnemyFire ();
 
 		if (!isShoot) {
-		transform.DOLocalMoveY (transform.position.y - 0.2f, 0.5f, false).SetEase(Ease.Linear);
+		// Back to the height the bob began at, so bobs without a shot do not sink the enemy.
+		transform.DOLocalMoveY (yHeight, 0.5f, false).SetEase(Ease.Linear);
 		yield return Timing.WaitForSeconds (0.5f);
 		canSwing = true;
 		}
@@ -641,6 +641,8 @@ public class EnemyFloat : MonoBehaviour {
 		// The explosion spark is unparented before recycling so it is not pooled along with this
 		// object.
 		FloatExplosionSparkRef.transform.parent = null;
+		// So is the burning spark, or it would ride this object's next life.
+		BurningSparkRef.transform.parent = null;
 
 		for (int l = 1; l <= 5; l++) {
 			Coin.Spawn(new Vector3(transform.position.x, transform.position.y, -0.5f), Quaternion.Euler (0, 0, 0));

@@ -42,8 +42,9 @@ public class EnemyGrenade : MonoBehaviour
         {
             elapsedTime += Time.deltaTime;
             // Forward speed is 8 * 0.5 = 4 units per second. The vertical term varies with elapsed
-            // time through the sine, which gives the arc.
-            transform.Translate(-transform.right * Time.deltaTime * 8f * 0.5f + 0.15f * transform.up * (-3.1f * Mathf.Sin(-1f * elapsedTime - 1.3f) - 2.5f));
+            // time through the sine, which gives the arc; its 9 per second is 0.15 a frame at 60
+            // frames a second.
+            transform.Translate(-transform.right * Time.deltaTime * 8f * 0.5f + 9f * Time.deltaTime * transform.up * (-3.1f * Mathf.Sin(-1f * elapsedTime - 1.3f) - 2.5f));
         }
     }
 
@@ -51,7 +52,7 @@ public class EnemyGrenade : MonoBehaviour
     {
         if (other.tag.Contains("Hero") || other.GetComponent<Collider>().CompareTag("Meteor"))
         {
-            Timing.RunCoroutine(Explosion());
+            Timing.RunCoroutine(Explosion().CancelWith(gameObject));
             MasterAudio.PlaySound("Very Short Explosion");
             MasterAudio.PlaySound("Short Boom");
         }
@@ -60,13 +61,13 @@ public class EnemyGrenade : MonoBehaviour
         {
             if (other.tag.Contains("BulletHero") || other.CompareTag("BulletFollow") || other.CompareTag("BulletCommon"))
             {
-                Timing.RunCoroutine(Explosion());
+                Timing.RunCoroutine(Explosion().CancelWith(gameObject));
                 MasterAudio.PlaySound("Very Short Explosion");
                 MasterAudio.PlaySound("Short Boom");
             }
             else if (other.CompareTag("BulletDash"))
             {
-                Timing.RunCoroutine(Explosion());
+                Timing.RunCoroutine(Explosion().CancelWith(gameObject));
                 MasterAudio.PlaySound("Very Short Explosion");
                 MasterAudio.PlaySound("Short Boom");
 
@@ -76,7 +77,7 @@ public class EnemyGrenade : MonoBehaviour
 
         if (other.CompareTag("Platform"))
         {
-            Timing.RunCoroutine(Explosion());
+            Timing.RunCoroutine(Explosion().CancelWith(gameObject));
             MasterAudio.PlaySound("Very Short Explosion");
             MasterAudio.PlaySound("Short Boom");
         }
@@ -112,7 +113,7 @@ public class EnemyGrenade : MonoBehaviour
     private IEnumerator<float> PauseBlock()
     {
         // Time runs at 1% speed for a very short hit-stop, and the grenade is then recycled
-        // straight away, before the Explosion coroutine's later steps run.
+        // straight away; the Explosion coroutine ends with it, before its later steps run.
         Time.timeScale = 0.01f;
         yield return Timing.WaitForSeconds(0.0005f);
         Time.timeScale = 1;

@@ -82,11 +82,12 @@ public class EnemyHuman : MonoBehaviour
         // handled through triggers.
         Physics.IgnoreCollision(heroRef.GetComponent<CapsuleCollider>(), GetComponent<CapsuleCollider>());
 
-        // The named tags let Escape stop the wandering and let EnemyEscapeFire restart fleeing.
+        // The tags, named for this soldier alone, let Escape stop its wandering and let
+        // EnemyEscapeFire restart its fleeing.
         // CancelWith ends each coroutine when this object is deactivated.
-        Timing.RunCoroutine(RandomMovement().CancelWith(gameObject), "HumanCoroutines");
+        Timing.RunCoroutine(RandomMovement().CancelWith(gameObject), "HumanCoroutines" + GetInstanceID());
         Timing.RunCoroutine(EnemyEscapeFire().CancelWith(gameObject));
-        Timing.RunCoroutine(Escape().CancelWith(gameObject), "EscapeCoroutines");
+        Timing.RunCoroutine(Escape().CancelWith(gameObject), "EscapeCoroutines" + GetInstanceID());
 
         InvokeRepeating("EnemyFire", 0, 0.3f);
         InvokeRepeating("DestroyOutofScreen", 2f, 1f);
@@ -172,7 +173,7 @@ public class EnemyHuman : MonoBehaviour
                 {
                     // Escape is stopped so it cannot turn the soldier around during the 0.2-second
                     // aim pause, and it is restarted once the shot has been fired.
-                    Timing.KillCoroutines("EscapeCoroutines");
+                    Timing.KillCoroutines("EscapeCoroutines" + GetInstanceID());
 
                     transform.localEulerAngles = new Vector3(0, 180, 0);
                     yield return Timing.WaitForSeconds(0.2f);
@@ -180,7 +181,7 @@ public class EnemyHuman : MonoBehaviour
                     Fire1.Spawn(new Vector3(transform.position.x + -0.85f, transform.position.y - 0.08f, transform.position.z),
                         Quaternion.Euler(0, 180, 0));
 
-                    Timing.RunCoroutine(Escape().CancelWith(gameObject), "EscapeCoroutines");
+                    Timing.RunCoroutine(Escape().CancelWith(gameObject), "EscapeCoroutines" + GetInstanceID());
                     // Forcing this to 1 keeps the restarted Escape routine fleeing.
                     randomEscape = 1;
                 }
@@ -295,7 +296,7 @@ public class EnemyHuman : MonoBehaviour
 
                     // Stops the wandering so RandomMovement cannot reset velocity.x while the
                     // soldier is fleeing.
-                    Timing.KillCoroutines("HumanCoroutines");
+                    Timing.KillCoroutines("HumanCoroutines" + GetInstanceID());
 
                     yield return Timing.WaitForSeconds(0.2f);
                 }

@@ -76,6 +76,7 @@ public class EnemyHumanSenior : MonoBehaviour
 	public GameObject Fire1, FireSpark, Missile, SlashParticle, SmokeFX;
 	GameObject SmokeFXChild;
 	public GameObject Coin, BigCoin, RedChargeSpark, BlueChargeSpark, LaserBladeRef, PuffSpark, GroundFire, ExplosionFlash;
+	GameObject LaserBladeRefRef;
 	bool canFire;
 	bool isVulnerable;
 	WaitForSeconds shortWait, longWait;
@@ -144,7 +145,7 @@ public class EnemyHumanSenior : MonoBehaviour
 						// canRaycast is false while any tween move is running, so attacks never
 						// start in the middle of a dash or a chase step.
 						if (canRaycast && canFire) {
-							StartCoroutine (FireMissile ());
+							StartCoroutine ("FireMissile");
 						}
 					}
 				}
@@ -162,14 +163,14 @@ public class EnemyHumanSenior : MonoBehaviour
 					if (Mathf.Round(transform.rotation.eulerAngles.y) == 180) {
 
 						if (canRaycast && canFire) {
-							StartCoroutine (FireGroundBullet ());
+							StartCoroutine ("FireGroundBullet");
 						}
 					}
 				}
 			}
 		}
 
-		if (ShootChance == 30) {
+		if (ShootChance == 10) {
 
 			if (transform.position.x - heroRef.transform.position.x > 3) {
 
@@ -178,7 +179,7 @@ public class EnemyHumanSenior : MonoBehaviour
 					if (Mathf.Round(transform.rotation.eulerAngles.y) == 180) {
 
 						if (canRaycast && canFire) {
-							StartCoroutine (LaserBlade ());
+							StartCoroutine ("LaserBlade");
 						}
 					}
 				}
@@ -281,7 +282,7 @@ public class EnemyHumanSenior : MonoBehaviour
 		yield return longWait;
 
 		MasterAudio.PlaySound ("Enemy Senior Laser Blade");
-		GameObject LaserBladeRefRef = ObjectPoolExtensions.Spawn (LaserBladeRef, new Vector3 (transform.position.x - .65f, transform.position.y, -.4f), Quaternion.Euler (0f, 0f, 0f));
+		LaserBladeRefRef = ObjectPoolExtensions.Spawn (LaserBladeRef, new Vector3 (transform.position.x - .65f, transform.position.y, -.4f), Quaternion.Euler (0f, 0f, 0f));
 		LaserBladeRefRef.transform.SetParent (gameObject.transform);
 
 		yield return longWait;
@@ -310,7 +311,7 @@ public class EnemyHumanSenior : MonoBehaviour
 	}
 
 	void ChaseCo(){
-		StartCoroutine (Chase ());
+		StartCoroutine ("Chase");
 	}
 
 	IEnumerator Chase(){
@@ -478,8 +479,8 @@ public class EnemyHumanSenior : MonoBehaviour
 			}
 
 			else if (other.CompareTag ("BulletDash")) {
-				// A dash hit freezes time briefly before damage is applied. EnemyHealth below
-				// therefore runs before PauseBlock takes the 5 life.
+				// A dash hit freezes time briefly before damage is applied, so PauseBlock takes
+				// the 5 life and checks the health again itself.
 				StartCoroutine (PauseBlock ());
 			}
 
@@ -573,14 +574,14 @@ public class EnemyHumanSenior : MonoBehaviour
 		Time.timeScale = 1f;
 		enemyLife -= 5;
 		damageType = 2;
+		EnemyHealth ();
 		yield return 0;
 	}
 
 	IEnumerator KnockBack(){
 			
 		canRaycast = false;
-		// Coroutines started with a method call cannot be stopped by name. These calls only affect
-		// coroutines started by string.
+		// The attacks and Chase are started by name, so these calls stop them.
 		StopCoroutine ("FireMissile");
 		StopCoroutine ("LaserBlade");
 		StopCoroutine ("FireGroundBullet");
@@ -588,12 +589,15 @@ public class EnemyHumanSenior : MonoBehaviour
 		MasterAudio.PauseSoundGroup ("Enemy Senior Laser Blade");
 		CancelInvoke ("ChaseCo");
 		myTween.Kill();
+		// A laser blade cut short is put away as LaserBlade would have.
+		if (LaserBladeRefRef != null && LaserBladeRefRef.transform.parent == transform) ObjectPoolExtensions.Recycle (LaserBladeRefRef);
 		// The knockback pushes the enemy 5 units right over 0.5 s. ChaseCo is not restarted here,
-		// and chasing resumes only through an attack coroutine that finishes later.
+		// and chasing resumes only through a later attack, which canFire allows again.
 		myTween = thisRigid.DOMove (gameObject.transform.position + Vector3.right * 5, .5f);
 		yield return myTween.WaitForCompletion ();
 
 		canRaycast = true;
+		canFire = true;
 
 
 		yield return 0;
@@ -618,6 +622,8 @@ public class EnemyHumanSenior : MonoBehaviour
 			// The smoke trail is unparented so it can fade out on its own after the enemy is
 			// recycled.
 			SmokeFXChild.transform.parent = null;
+			// A laser blade still out is put away, or it would come back on this enemy's next life.
+			if (LaserBladeRefRef != null && LaserBladeRefRef.transform.parent == transform) ObjectPoolExtensions.Recycle (LaserBladeRefRef);
 
 			thisRender.material = AtlasMaterial;
 

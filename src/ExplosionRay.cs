@@ -28,6 +28,11 @@ public class ExplosionRay : MonoBehaviour
         InvokeRepeating("SpriteFlashDied", 0f, 0.03f);
     }
 
+    private void OnDisable()
+    {
+        CancelInvoke("SpriteFlashDied");
+    }
+
     IEnumerator<float> RayRotate()
     {
         transform.DOLocalRotate(new Vector3(transform.rotation.eulerAngles.x, 0, Random.Range(0, 360)), 0.2f);
@@ -49,7 +54,8 @@ public class ExplosionRay : MonoBehaviour
         thisRender.material.color = new Color(1.0f, 1.0f, 1.0f, .25f);
         yield return Timing.WaitForSeconds(.05f);
         // Restores the shared atlas material after the flashes have been written to the renderer's
-        // own material.
+        // own material, which is destroyed rather than left behind.
+        Destroy(thisRender.material);
         thisRender.material = AtlasMaterial;
         yield return 0f;
     }

@@ -59,6 +59,8 @@ public class RedLaser : MonoBehaviour
         // Stop laser sound
         MasterAudio.FadeOutAllOfSound("Enemy Spider Laser", 0.5f);
 
+        // The looping blink would run on after the laser is gone, and each run starts another.
+        LaserAimBlinkSequence.Kill();
         gameObject.SetActive(false);
 
         yield return 0;

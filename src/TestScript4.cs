@@ -77,6 +77,7 @@ public class TestScript4 : MonoBehaviour {
         CancelInvoke("EnemyLowHealth");
         CancelInvoke("SpriteFlashRed");
         CancelInvoke("SpriteFlashDied");
+        CancelInvoke("SpawnExplosionFlash");
     }
 
     IEnumerator<float> SpriteFlash() {
@@ -106,6 +107,8 @@ public class TestScript4 : MonoBehaviour {
         thisRender.material.color = new Color(1, 1, 1, 1);
 
         yield return Timing.WaitForSeconds(0.02f);
+        // The renderer's own material, made by the colour change, is destroyed, not left behind.
+        Destroy(thisRender.material);
         thisRender.material = AtlasMaterial;
         yield return 0f;
     }
@@ -120,6 +123,7 @@ public class TestScript4 : MonoBehaviour {
         thisRender.material.color = new Color(10, 10, 10, 10);
 
         yield return Timing.WaitForSeconds(0.01f);
+        Destroy(thisRender.material);
         thisRender.material = AtlasMaterial;
         yield return 0f;
     }

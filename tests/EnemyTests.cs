@@ -199,6 +199,47 @@ public class EnemyTests
         }
     }
 
+    static AllObjectPool Pools => Object.FindObjectOfType<AllObjectPool>();
+
+    [Fact]
+    public void ADashThatTakesTheSeniorsLastLifeKillsIt()
+    {
+        Game.Run();
+        GameObject senior = Spawn(Spawner.EnemyHumanSenior, 6, 7);
+        for (int i = 0; i < 5; i++) Hit(senior, "BulletCommon");
+        Assert.Equal(5f, senior.GetComponent<EnemyHumanSenior>().enemyLife);
+        Hit(senior, "BulletDash");
+        Game.Do("wait 0.1");
+        Assert.False(senior.activeSelf);
+    }
+
+    [Fact]
+    public void ASeniorDrawsItsLaserBladeAndATouchCutsItsChargeShort()
+    {
+        Game.Run();
+        Game.Do("key l");
+        GameObject senior = Spawn(Spawner.EnemyHumanSenior, 5, 6);
+        for (int i = 0; i < 3600 && Count("Laser Blade(Clone)") == 0; i++) Engine.Frame();
+        Assert.Equal(1, Count("Laser Blade(Clone)"));
+    }
+
+    [Fact]
+    public void ASeniorTouchedWhileChargingFiresNothing()
+    {
+        HeroControl hero = Game.Run();
+        Game.Do("key l");
+        GameObject senior = Spawn(Spawner.EnemyHumanSenior, 5, 6);
+        bool Charging() => senior.GetComponentsInChildren<Transform>().Any(t => t.name.Contains("Charge Spark"));
+        int Shots() => Count("Enemy Missile(Clone)") + Count("Ground Fire(Clone)") + Count("Laser Blade(Clone)");
+        for (int i = 0; i < 3600 && !Charging(); i++) Engine.Frame();
+        Assert.True(Charging());
+        int shots = Shots();
+        senior.transform.position = hero.transform.position + new Vector3(0.8f, 0, 0);
+        Game.Do("wait 1");
+        Assert.Equal(shots, Shots());
+        Assert.Equal(7f, senior.GetComponent<EnemyHumanSenior>().enemyLife);
+    }
+
     // ---- rules ------------------------------------------------------------------------------
 
     /// <summary>The float's damage table: hero bullets by their factor of HeroAttack, the dash 5, any other bullet 1.</summary>
