@@ -641,8 +641,8 @@ public class EnemyFloat : MonoBehaviour {
 		// The explosion spark is unparented before recycling so it is not pooled along with this
 		// object.
 		FloatExplosionSparkRef.transform.parent = null;
-		// So is the burning spark, or it would ride this object's next life.
-		BurningSparkRef.transform.parent = null;
+		// So is the burning spark if it is still here, or it would ride this object's next life.
+		if (BurningSparkRef.transform.parent == transform) BurningSparkRef.transform.parent = null;
 
 		for (int l = 1; l <= 5; l++) {
 			Coin.Spawn(new Vector3(transform.position.x, transform.position.y, -0.5f), Quaternion.Euler (0, 0, 0));

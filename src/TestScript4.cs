@@ -176,6 +176,8 @@ public class TestScript4 : MonoBehaviour {
 
         // The spark is detached before recycling so its effect can outlive the enemy.
         FloatExplosionSparkRef.transform.parent = null;
+        // So is the burning spark if it is still here, or it would ride this object's next life.
+        if (BurningSparkRef.transform.parent == transform) BurningSparkRef.transform.parent = null;
 
         for (int i = 1; i <= 3; i++) {
             GoldCoin.Spawn(new Vector3(transform.position.x, transform.position.y, -0.5f),

@@ -201,6 +201,24 @@ public class EnemyTests
 
     static AllObjectPool Pools => Object.FindObjectOfType<AllObjectPool>();
 
+    /// <summary>One soldier starts to flee as it comes (seed 2) and stops its own wandering, not that of one
+    /// further on that never flees (seed 0).</summary>
+    [Theory]
+    [InlineData("EnemyHuman")]
+    [InlineData("EnemyHumanUnarmed")]
+    public void ASoldierThatFleesLeavesTheOthersWandering(string kind)
+    {
+        Game.Run();
+        GameObject prefab = (GameObject)typeof(PlatformSpawner).GetField(kind).GetValue(Spawner);
+        Random.InitState(0);
+        Rigidbody stayer = Spawn(prefab, 9, 4).GetComponent<Rigidbody>();
+        Random.InitState(2);
+        Spawn(prefab, 3, 4);
+        for (int i = 0; i < 150 && stayer.velocity.x == 0; i++) Engine.Frame();
+        Assert.NotEqual(0f, stayer.velocity.x);
+    }
+
+
     [Fact]
     public void ADashThatTakesTheSeniorsLastLifeKillsIt()
     {
@@ -214,7 +232,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void ASeniorDrawsItsLaserBladeAndATouchCutsItsChargeShort()
+    public void ASeniorDrawsItsLaserBlade()
     {
         Game.Run();
         Game.Do("key l");
@@ -238,6 +256,69 @@ public class EnemyTests
         Game.Do("wait 1");
         Assert.Equal(shots, Shots());
         Assert.Equal(7f, senior.GetComponent<EnemyHumanSenior>().enemyLife);
+    }
+
+    static GameObject Grenade => Spawner.EnemyHuman.GetComponent<EnemyHuman>().Grenade;
+
+    [Fact]
+    public void AGrenadeBurstByADashTakesItsBlastAlongAndLeavesTheNextGrenadeFlying()
+    {
+        HeroControl hero = Game.Run();
+        Vector3 at = hero.transform.position + new Vector3(5, 3, 0);
+        GameObject grenade = Grenade.Spawn(at, Quaternion.identity);
+        Hit(grenade, "BulletDash");
+        for (int i = 0; i < 60 && grenade.activeSelf; i++) Engine.Frame();
+        Assert.False(grenade.activeSelf);
+
+        Assert.Same(grenade, Grenade.Spawn(at + new Vector3(2, 1, 0), Quaternion.identity));
+        Game.Do("wait 0.2");
+        Assert.True(grenade.activeSelf);
+    }
+
+    [Fact]
+    public void AGrenadeFliesTheSameArcAtHalfTheFrameTime()
+    {
+        float Rise(float timeScale)
+        {
+            HeroControl hero = Game.Run();
+            Time.timeScale = timeScale;
+            GameObject grenade = Grenade.Spawn(hero.transform.position + new Vector3(8, 6, 0), Quaternion.identity);
+            float y = grenade.transform.position.y;
+            Game.Do("wait " + 0.5f / timeScale);
+            return grenade.transform.position.y - y;
+        }
+        Assert.Equal(Rise(1), Rise(0.5f), 1);
+    }
+
+    [Fact]
+    public void GroundFireRedLaserAndRayStopTheirLoopsWhenPutAway()
+    {
+        HeroControl hero = Game.Run();
+        GameObject fire = Spawner.EnemyHumanSenior.GetComponent<EnemyHumanSenior>().GroundFire
+            .Spawn(hero.transform.position + new Vector3(-3, 1, 0), Quaternion.identity);
+        GameObject laser = Pools.RedLaser.Spawn(hero.transform.position + new Vector3(3, 5, 0), Quaternion.identity);
+        GameObject ray = Pools.EnemyFloatRay.Spawn(hero.transform.position + new Vector3(3, 5, 0), Quaternion.identity);
+        Game.Do("wait 6.1");
+        Assert.False(fire.activeSelf || laser.activeSelf || ray.activeSelf);
+
+        Quaternion turn = fire.transform.rotation;
+        Color color = laser.GetComponent<SpriteRenderer>().color;
+        Game.Do("wait 0.1");
+        Assert.Equal(turn, fire.transform.rotation);
+        Assert.Equal(color, laser.GetComponent<SpriteRenderer>().color);
+        Assert.False(ray.GetComponent<ExplosionRay>().IsInvoking("SpriteFlashDied"));
+    }
+
+    [Fact]
+    public void AFloatBobsAboutTheHeightItRoseTo()
+    {
+        Game.Run();
+        Transform cam = GameObject.Find("Main Camera").transform;
+        GameObject ship = Spawner.EnemyFloat.Spawn(new Vector3(cam.position.x + 1, -1.5f, -0.3f), Quaternion.identity);
+        Game.Do("wait 3.6");
+        float y = ship.transform.position.y;
+        Game.Do("wait 20");
+        Assert.InRange(ship.transform.position.y, y - 0.05f, y + 0.25f);
     }
 
     // ---- rules ------------------------------------------------------------------------------
