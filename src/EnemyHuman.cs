@@ -85,9 +85,9 @@ public class EnemyHuman : MonoBehaviour
         // The tags, named for this soldier alone, let Escape stop its wandering and let
         // EnemyEscapeFire restart its fleeing.
         // CancelWith ends each coroutine when this object is deactivated.
-        Timing.RunCoroutine(RandomMovement().CancelWith(gameObject), "HumanCoroutines" + GetInstanceID());
+        Timing.RunCoroutine(RandomMovement().CancelWith(gameObject), "HumanCoroutines" + GetHashCode());
         Timing.RunCoroutine(EnemyEscapeFire().CancelWith(gameObject));
-        Timing.RunCoroutine(Escape().CancelWith(gameObject), "EscapeCoroutines" + GetInstanceID());
+        Timing.RunCoroutine(Escape().CancelWith(gameObject), "EscapeCoroutines" + GetHashCode());
 
         InvokeRepeating("EnemyFire", 0, 0.3f);
         InvokeRepeating("DestroyOutofScreen", 2f, 1f);
@@ -173,7 +173,7 @@ public class EnemyHuman : MonoBehaviour
                 {
                     // Escape is stopped so it cannot turn the soldier around during the 0.2-second
                     // aim pause, and it is restarted once the shot has been fired.
-                    Timing.KillCoroutines("EscapeCoroutines" + GetInstanceID());
+                    Timing.KillCoroutines("EscapeCoroutines" + GetHashCode());
 
                     transform.localEulerAngles = new Vector3(0, 180, 0);
                     yield return Timing.WaitForSeconds(0.2f);
@@ -181,7 +181,7 @@ public class EnemyHuman : MonoBehaviour
                     Fire1.Spawn(new Vector3(transform.position.x + -0.85f, transform.position.y - 0.08f, transform.position.z),
                         Quaternion.Euler(0, 180, 0));
 
-                    Timing.RunCoroutine(Escape().CancelWith(gameObject), "EscapeCoroutines" + GetInstanceID());
+                    Timing.RunCoroutine(Escape().CancelWith(gameObject), "EscapeCoroutines" + GetHashCode());
                     // Forcing this to 1 keeps the restarted Escape routine fleeing.
                     randomEscape = 1;
                 }
@@ -296,7 +296,7 @@ public class EnemyHuman : MonoBehaviour
 
                     // Stops the wandering so RandomMovement cannot reset velocity.x while the
                     // soldier is fleeing.
-                    Timing.KillCoroutines("HumanCoroutines" + GetInstanceID());
+                    Timing.KillCoroutines("HumanCoroutines" + GetHashCode());
 
                     yield return Timing.WaitForSeconds(0.2f);
                 }

@@ -92,7 +92,7 @@ public class EnemyHumanGrenadier : MonoBehaviour {
 		Timing.RunCoroutine (EnemyEscapeFire ().CancelWith (this.gameObject));
 		// The tag, named for this grenadier alone, lets EnemyLaunchGrenade and EnemyEscapeFire kill
 		// and restart only its escape loop, leaving the other coroutines running.
-		Timing.RunCoroutine (Escape ().CancelWith (this.gameObject), "EscapeCoroutines" + GetInstanceID());
+		Timing.RunCoroutine (Escape ().CancelWith (this.gameObject), "EscapeCoroutines" + GetHashCode());
 
 		InvokeRepeating ("EnemyFire", 0f, 0.3f);
 		// The two second delay gives a freshly spawned enemy time to come into view before the
@@ -176,7 +176,7 @@ public class EnemyHumanGrenadier : MonoBehaviour {
 		canGrenade = false;
 		// Stops fleeing so the enemy can turn back toward the hero to throw; EnemyEscapeFire
 		// starts the loop again afterwards.
-		Timing.KillCoroutines ("EscapeCoroutines" + GetInstanceID());
+		Timing.KillCoroutines ("EscapeCoroutines" + GetHashCode());
 		
 		Vector3 enemyVelocity = thisRigid.velocity;
 		enemyVelocity.x = 0;
@@ -291,12 +291,12 @@ public class EnemyHumanGrenadier : MonoBehaviour {
 
 			if (escape) {
 				if (chanceToShoot == 1) {
-					Timing.KillCoroutines ("EscapeCoroutines" + GetInstanceID());
+					Timing.KillCoroutines ("EscapeCoroutines" + GetHashCode());
 					this.transform.localEulerAngles = new Vector3 (0, 180, 0);
 					yield return Timing.WaitForSeconds (0.2f);
 					Timing.RunCoroutine (EnemyLaunchGrenade ().CancelWith (this.gameObject));
 					yield return Timing.WaitForSeconds (1.5f);
-					Timing.RunCoroutine (Escape ().CancelWith (this.gameObject), "EscapeCoroutines" + GetInstanceID());
+					Timing.RunCoroutine (Escape ().CancelWith (this.gameObject), "EscapeCoroutines" + GetHashCode());
 					// Forces the escape path on every later pass, whatever OnEnable picked.
 					randomEscape = 1;
 				}

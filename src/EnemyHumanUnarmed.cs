@@ -89,9 +89,9 @@ public class EnemyHumanUnarmed : MonoBehaviour
         Physics.IgnoreCollision(heroRef.GetComponent<CapsuleCollider>(), GetComponent<CapsuleCollider>());
 
         //Start Coroutines
-        Timing.RunCoroutine(RandomMovement().CancelWith(gameObject), "HumanCoroutines" + GetInstanceID());
+        Timing.RunCoroutine(RandomMovement().CancelWith(gameObject), "HumanCoroutines" + GetHashCode());
         Timing.RunCoroutine(EnemyEscapePingPong().CancelWith(gameObject));
-        Timing.RunCoroutine(Escape().CancelWith(gameObject), "EscapeCoroutines" + GetInstanceID());
+        Timing.RunCoroutine(Escape().CancelWith(gameObject), "EscapeCoroutines" + GetHashCode());
 
         //Start Invokes
         InvokeRepeating("DestroyOutofScreen", 2, 1);
@@ -141,13 +141,13 @@ public class EnemyHumanUnarmed : MonoBehaviour
             {
                 // Escape is killed first so that it cannot overwrite this velocity during the 0.5
                 // s reversal. It is restarted afterwards under the same tag.
-                Timing.KillCoroutines("EscapeCoroutines" + GetInstanceID());
+                Timing.KillCoroutines("EscapeCoroutines" + GetHashCode());
                 transform.localEulerAngles = new Vector3(0f, 180f, 0f);
                 Vector3 v = thisRigid.velocity;
                 v.x = 2;
                 thisRigid.velocity = v;
                 yield return Timing.WaitForSeconds(0.5f);
-                Timing.RunCoroutine(Escape().CancelWith(gameObject), "EscapeCoroutines" + GetInstanceID());
+                Timing.RunCoroutine(Escape().CancelWith(gameObject), "EscapeCoroutines" + GetHashCode());
                 // Setting randomEscape to 1 guarantees that the restarted Escape is able to flee
                 // again.
                 randomEscape = 1;
@@ -260,7 +260,7 @@ public class EnemyHumanUnarmed : MonoBehaviour
                     escape = true;
                     // Wandering stops for good once fleeing starts. Nothing in this class restarts
                     // RandomMovement until the next OnEnable.
-                    Timing.KillCoroutines("HumanCoroutines" + GetInstanceID());
+                    Timing.KillCoroutines("HumanCoroutines" + GetHashCode());
 
                     // Waiting here lets the turn take effect before the run block below sets the
                     // velocity.

@@ -23,11 +23,6 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Object obj ? this == obj : o == null && destroyed;
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
-        static int lastInstanceId;
-        readonly int instanceId = ++lastInstanceId;
-        /// <summary>A number of its own for each object, as in Unity.</summary>
-        public int GetInstanceID() => instanceId;
-
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0);
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object obj)
