@@ -77,6 +77,7 @@ public class TestScript4 : MonoBehaviour {
         CancelInvoke("EnemyLowHealth");
         CancelInvoke("SpriteFlashRed");
         CancelInvoke("SpriteFlashDied");
+        CancelInvoke("SpawnExplosionFlash");
     }
 
     IEnumerator<float> SpriteFlash() {
@@ -106,6 +107,8 @@ public class TestScript4 : MonoBehaviour {
         thisRender.material.color = new Color(1, 1, 1, 1);
 
         yield return Timing.WaitForSeconds(0.02f);
+        // The renderer's own material, made by the colour change, is destroyed, not left behind.
+        Destroy(thisRender.material);
         thisRender.material = AtlasMaterial;
         yield return 0f;
     }
@@ -120,6 +123,7 @@ public class TestScript4 : MonoBehaviour {
         thisRender.material.color = new Color(10, 10, 10, 10);
 
         yield return Timing.WaitForSeconds(0.01f);
+        Destroy(thisRender.material);
         thisRender.material = AtlasMaterial;
         yield return 0f;
     }
@@ -172,6 +176,8 @@ public class TestScript4 : MonoBehaviour {
 
         // The spark is detached before recycling so its effect can outlive the enemy.
         FloatExplosionSparkRef.transform.parent = null;
+        // So is the burning spark if it is still here, or it would ride this object's next life.
+        if (BurningSparkRef.transform.parent == transform) BurningSparkRef.transform.parent = null;
 
         for (int i = 1; i <= 3; i++) {
             GoldCoin.Spawn(new Vector3(transform.position.x, transform.position.y, -0.5f),
