@@ -50,6 +50,14 @@ public class HeroFireShortChild : MonoBehaviour
         Timing.RunCoroutine(DisappearCo().CancelWith(gameObject));
     }
 
+    private void OnDisable()
+    {
+        // Recycled early with its burst, it drops its pending collapse and its move, so they
+        // don't collapse or move it when the pool hands it out again.
+        CancelInvoke("Disappear");
+        transform.DOKill();
+    }
+
     private IEnumerator<float> DisappearCo()
     {
         transform.DOScaleX(0f, 0.1f).SetEase(Ease.InExpo);

@@ -47,6 +47,14 @@ public class HeroFireShortPro : MonoBehaviour
         Timing.RunCoroutine(DisappearCo().CancelWith(gameObject));
     }
 
+    private void OnDisable()
+    {
+        // Recycled early with its burst, it drops its pending collapse and its move, so they
+        // don't collapse or move it when the pool hands it out again.
+        CancelInvoke("Disappear");
+        transform.DOKill();
+    }
+
     private IEnumerator<float> DisappearCo()
     {
         // After the 0.15 second delay, width shrinks to zero over 0.1 seconds before recycling.

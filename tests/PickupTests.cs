@@ -127,17 +127,21 @@ public class PickupTests
         Assert.False(tile.gameObject.activeSelf);
     }
 
-    [Fact]
-    public void AShortShotStoppedByATileKeepsNoOldTimerWhenReused()
+    /// <summary>The plain short shot, the one with a longer one riding on it, and the pro one.</summary>
+    [Theory]
+    [InlineData("HeroFire2")]
+    [InlineData("HeroFireShort")]
+    [InlineData("HeroFireShortPro")]
+    public void AShortShotStoppedByATileKeepsNoOldTimerWhenReused(string kind)
     {
         HeroControl hero = Game.Run();
         Transform tile = Column(hero, 6).GetChild(4);
-        GameObject shot = Pool.HeroFire2.Spawn(tile.position + Vector3.left * 0.3f, Quaternion.identity);
+        GameObject shot = Prefab(kind).Spawn(tile.position + Vector3.left * 0.3f, Quaternion.identity);
         Game.Do("wait 0.1");
         Assert.False(shot.activeSelf);
 
         // Reused, it collapses 0.15 s after this spawn and is gone 0.1 s later, not on the old timer.
-        Assert.Same(shot, Pool.HeroFire2.Spawn(hero.transform.position + Vector3.up * 5, Quaternion.identity));
+        Assert.Same(shot, Prefab(kind).Spawn(hero.transform.position + Vector3.up * 5, Quaternion.identity));
         Game.Do("wait 0.2");
         Assert.True(shot.activeSelf);
     }
