@@ -44,14 +44,15 @@ public class HeroFireShortPro : MonoBehaviour
 
     private void Disappear()
     {
-        Timing.RunCoroutine(DisappearCo().CancelWith(gameObject));
+        Timing.RunCoroutine(DisappearCo().CancelWith(gameObject), "Disappear" + GetHashCode());
     }
 
     private void OnDisable()
     {
         // Recycled early with its burst, it drops its pending collapse and its move, so they
-        // don't collapse or move it when the pool hands it out again.
+        // don't collapse or move it when the pool hands it out again, even in the same frame.
         CancelInvoke("Disappear");
+        Timing.KillCoroutines("Disappear" + GetHashCode());
         transform.DOKill();
     }
 
