@@ -9,7 +9,6 @@ using Xunit;
 public class BossTests
 {
     static PlatformSpawner Spawner => Game.Find<PlatformSpawner>("Platform Spawner");
-    static AllObjectPool Pools => Game.Find<AllObjectPool>("All Object Pool");
     static CameraView View => Game.Find<CameraView>("Main Camera");
     static HeroControl Hero => Game.Find<HeroControl>("Hero");
     static string Metres => Game.Find<Text>("Canvas/Game Time").text;
@@ -59,7 +58,7 @@ public class BossTests
     /// <summary>A basic hero shot fired from just in front of the target.</summary>
     static void Shoot(Transform target)
     {
-        Pools.HeroFireBasic.Spawn(target.position + Vector3.left * 0.6f, Quaternion.identity);
+        Game.Pool.HeroFireBasic.Spawn(target.position + Vector3.left * 0.6f, Quaternion.identity);
         Game.Do("wait 0.05");
     }
 
@@ -216,7 +215,7 @@ public class BossTests
         Game.Do("wait 3.5");
         Assert.False(body.gameObject.activeInHierarchy);
 
-        GameObject again = (rectangle ? Pools.BossBodyRectangle : Pools.BossBodyCee).Spawn(Vector3.up * 12, Quaternion.identity);
+        GameObject again = (rectangle ? Game.Pool.BossBodyRectangle : Game.Pool.BossBodyCee).Spawn(Vector3.up * 12, Quaternion.identity);
         Assert.Same(body.gameObject, again);
         Assert.False(again.GetComponent<Rigidbody>().useGravity);
         Assert.Equal(13, again.layer);
@@ -232,8 +231,8 @@ public class BossTests
             g.AddComponent<Rigidbody>().isKinematic = true;
             g.AddComponent<BoxCollider>().isTrigger = true;
             Component b = g.AddComponent(script);
-            foreach (var (field, value) in new[] { ("SmokeFX", Pools.SmokeFX), ("ExplosionFlash", Pools.ExplosionFlash),
-                ("ExplosionBurst", Pools.BurstSpark), ("GoldCoin", Pools.GoldCoin) })
+            foreach (var (field, value) in new[] { ("SmokeFX", Game.Pool.SmokeFX), ("ExplosionFlash", Game.Pool.ExplosionFlash),
+                ("ExplosionBurst", Game.Pool.BurstSpark), ("GoldCoin", Game.Pool.GoldCoin) })
                 script.GetField(field)?.SetValue(b, value);
             script.GetField("values")?.SetValue(b, new List<ShaderValue>());
             return g;
@@ -292,14 +291,14 @@ public class BossTests
     [Fact]
     public void AStoneThatDiesMidAttackComesBackFromThePoolClean()
     {
-        GameObject stone = Weakened(Pools.BossOutStone);
+        GameObject stone = Weakened(Game.Pool.BossOutStone);
         // Its charge and its beam ride on it beside its smoke.
         for (int i = 0; i < 300 && stone.transform.childCount < 3; i++) Game.Do("wait 0.02");
         Assert.Equal(3, stone.transform.childCount);
         stone.GetComponent<BossCommonTrigger>().KillThis();
         Assert.Equal(0, stone.transform.childCount);
 
-        Assert.Same(stone, Orbit(Pools.BossOutStone));
+        Assert.Same(stone, Orbit(Game.Pool.BossOutStone));
         Assert.Equal(1, stone.transform.childCount);
         Assert.False(stone.GetComponent<Rigidbody>().useGravity);
         Assert.Equal(13, stone.layer);
@@ -308,17 +307,17 @@ public class BossTests
     [Fact]
     public void ADropperBackFromThePoolWaitsItsThreeSecondsAndFloats()
     {
-        GameObject dropper = Weakened(Pools.BossOutDropper);
+        GameObject dropper = Weakened(Game.Pool.BossOutDropper);
         dropper.GetComponent<BossCommonTrigger>().KillThis();
 
-        Assert.Same(dropper, Orbit(Pools.BossOutDropper));
+        Assert.Same(dropper, Orbit(Game.Pool.BossOutDropper));
         Assert.False(dropper.GetComponent<Rigidbody>().useGravity);
         Assert.Equal(13, dropper.layer);
         // It passes the bottom of its orbit at 2.5 s unarmed, and drops its shot at the next pass.
         Game.Do("wait 2.9");
-        Assert.Equal(0, Active(Pools.DropperFire));
+        Assert.Equal(0, Active(Game.Pool.DropperFire));
         Game.Do("wait 3.6");
-        Assert.Equal(1, Active(Pools.DropperFire));
+        Assert.Equal(1, Active(Game.Pool.DropperFire));
     }
 
     [Fact]
@@ -326,7 +325,7 @@ public class BossTests
     {
         Game.Run();
         Vector3 high = new Vector3(Hero.transform.position.x + 6, 12, -0.3f);
-        GameObject shot = Pools.DropperFire.Spawn(high, Quaternion.identity);
+        GameObject shot = Game.Pool.DropperFire.Spawn(high, Quaternion.identity);
         GameObject blast = shot.GetComponent<BossDropperFire>().Particle;
         Game.Do("wait 0.3");
         int blasts = Active(blast);
@@ -335,7 +334,7 @@ public class BossTests
         Assert.Equal(blasts + 1, Active(blast));
 
         // Reused at once, it lives its own 1.5 s.
-        Assert.Same(shot, Pools.DropperFire.Spawn(high, Quaternion.identity));
+        Assert.Same(shot, Game.Pool.DropperFire.Spawn(high, Quaternion.identity));
         Game.Do("wait 1.3");
         Assert.True(shot.activeInHierarchy);
     }
@@ -425,8 +424,8 @@ public class BossTests
         ["CannonTrap"] = () => Spawner.CannonTrap,
         ["FireTrap"] = () => Spawner.FireTrap,
         ["Meteor"] = () => Spawner.Meteor,
-        ["BombCrate"] = () => Pools.BombCrate,
-        ["BombDrop"] = () => Pools.BombDrop,
+        ["BombCrate"] = () => Game.Pool.BombCrate,
+        ["BombDrop"] = () => Game.Pool.BombDrop,
         ["LaserBarrier"] = () => Spawner.LaserBarrier,
     };
 

@@ -199,8 +199,6 @@ public class EnemyTests
         }
     }
 
-    static AllObjectPool Pools => Object.FindObjectOfType<AllObjectPool>();
-
     /// <summary>One soldier starts to flee as it comes (seed 2) and stops its own wandering, not that of one
     /// further on that never flees (seed 0).</summary>
     [Theory]
@@ -296,8 +294,8 @@ public class EnemyTests
         HeroControl hero = Game.Run();
         GameObject fire = Spawner.EnemyHumanSenior.GetComponent<EnemyHumanSenior>().GroundFire
             .Spawn(hero.transform.position + new Vector3(-3, 1, 0), Quaternion.identity);
-        GameObject laser = Pools.RedLaser.Spawn(hero.transform.position + new Vector3(3, 5, 0), Quaternion.identity);
-        GameObject ray = Pools.EnemyFloatRay.Spawn(hero.transform.position + new Vector3(3, 5, 0), Quaternion.identity);
+        GameObject laser = Game.Pool.RedLaser.Spawn(hero.transform.position + new Vector3(3, 5, 0), Quaternion.identity);
+        GameObject ray = Game.Pool.EnemyFloatRay.Spawn(hero.transform.position + new Vector3(3, 5, 0), Quaternion.identity);
         Game.Do("wait 6.1");
         Assert.False(fire.activeSelf || laser.activeSelf || ray.activeSelf);
 

@@ -20,6 +20,9 @@ public static class Game
 
     public static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
+    /// <summary>The run's pools (the Play State's "All Object Pool").</summary>
+    public static AllObjectPool Pool => Find<AllObjectPool>("All Object Pool");
+
     /// <summary>A fresh install whose player is named, straight into a run (a key on the splash).</summary>
     public static HeroControl Play(string playerName = "Ada")
     {

@@ -30,7 +30,7 @@ public class MenuTests
     }
 
     /// <summary>Runs the commands and returns what the game printed meanwhile.</summary>
-    internal static string Printed(params string[] commands)
+    static string Printed(params string[] commands)
     {
         TextWriter console = Console.Out;
         var output = new StringWriter();
@@ -47,7 +47,7 @@ public class MenuTests
     static GameData Data => Game.Find<GameData>("GameManager");
 
     /// <summary>Seeds Random so that the next Random.Range(1, 15), the rewarded-ad draw, is or is not 1.</summary>
-    internal static void SeedAdDraw(bool ad)
+    static void SeedAdDraw(bool ad)
     {
         int seed = Enumerable.Range(0, 1000).First(s => { UnityEngine.Random.InitState(s); return UnityEngine.Random.Range(1, 15) == 1 == ad; });
         UnityEngine.Random.InitState(seed);

@@ -5,7 +5,6 @@ using Xunit;
 
 public class PickupTests
 {
-    static AllObjectPool Pool => Game.Find<AllObjectPool>("All Object Pool");
     static WarpBar Warp => Game.Find<WarpBar>("Warp Bar/Warp Fill");
     static GameData Data => Game.Find<GameData>("GameManager");
 
@@ -29,7 +28,7 @@ public class PickupTests
     public void AWeaponPickupShowsItsNameAndSwitchesTheWeaponTheTapFires()
     {
         HeroControl hero = Game.Run();
-        HeroFirePickUp pickup = Pool.HeroFirePickUp.Spawn(hero.transform.position + Vector3.right * 1.5f, Quaternion.identity)
+        HeroFirePickUp pickup = Game.Pool.HeroFirePickUp.Spawn(hero.transform.position + Vector3.right * 1.5f, Quaternion.identity)
             .GetComponent<HeroFirePickUp>();
         int weapon = pickup.firePickupNo;
         Game.Do("wait 1");
@@ -50,7 +49,7 @@ public class PickupTests
     public void TheLabelStopsFlashingOnceRecycled()
     {
         HeroControl hero = Game.Run();
-        Pool.HeroFirePickUp.Spawn(hero.transform.position + Vector3.right * 1.5f, Quaternion.identity);
+        Game.Pool.HeroFirePickUp.Spawn(hero.transform.position + Vector3.right * 1.5f, Quaternion.identity);
         Game.Do("wait 1");
         GameObject label = Engine.Objects().Single(g => g.name == "Hero Fire Text FX(Clone)");
         Game.Do("wait 1.5");
@@ -107,12 +106,12 @@ public class PickupTests
     /// <summary>A column of eight tiles placed ahead of the hero; its tile in row 4 is at his height.</summary>
     static Transform Column(HeroControl hero, float ahead)
     {
-        Transform column = Pool.GroundT8.Spawn(new Vector3(Mathf.Round(hero.transform.position.x + ahead), 0, 0), Quaternion.identity).transform;
+        Transform column = Game.Pool.GroundT8.Spawn(new Vector3(Mathf.Round(hero.transform.position.x + ahead), 0, 0), Quaternion.identity).transform;
         Game.Do("wait 0.05");
         return column;
     }
 
-    static GameObject Prefab(string field) => (GameObject)typeof(AllObjectPool).GetField(field).GetValue(Pool);
+    static GameObject Prefab(string field) => (GameObject)typeof(AllObjectPool).GetField(field).GetValue(Game.Pool);
 
     [Fact]
     public void TappedShotsBreakTheTileAheadAtZeroLife()
@@ -173,7 +172,7 @@ public class PickupTests
     public void AChestLosesOneAShotThreeALaserAndFiveADash(string shot, float damage)
     {
         HeroControl hero = Game.Run();
-        Chest chest = Pool.Chest.Spawn(new Vector3(Mathf.Round(hero.transform.position.x + 6), 4, 0), Quaternion.identity).GetComponent<Chest>();
+        Chest chest = Game.Pool.Chest.Spawn(new Vector3(Mathf.Round(hero.transform.position.x + 6), 4, 0), Quaternion.identity).GetComponent<Chest>();
         Game.Do("wait 0.05");
         chest.platformLife = 100;
 
@@ -188,7 +187,7 @@ public class PickupTests
     public void ABrokenChestSpillsTenCoinsAndFiveBigCoins(string shot)
     {
         HeroControl hero = Game.Run();
-        Chest chest = Pool.Chest.Spawn(new Vector3(Mathf.Round(hero.transform.position.x + 6), 4, 0), Quaternion.identity).GetComponent<Chest>();
+        Chest chest = Game.Pool.Chest.Spawn(new Vector3(Mathf.Round(hero.transform.position.x + 6), 4, 0), Quaternion.identity).GetComponent<Chest>();
         Game.Do("wait 0.05");
         chest.platformLife = 0.5f;
 
@@ -203,7 +202,7 @@ public class PickupTests
     public void CoinsOnTheGroundAheadAreTakenAndFillTheWarpBarOneOrFiveEach()
     {
         HeroControl hero = Game.Run();
-        GameObject[] coins = new[] { Pool.GoldCoin, Pool.GoldCoin, Pool.GoldCoinBig }.Select((prefab, i) =>
+        GameObject[] coins = new[] { Game.Pool.GoldCoin, Game.Pool.GoldCoin, Game.Pool.GoldCoinBig }.Select((prefab, i) =>
             prefab.Spawn(hero.transform.position + new Vector3(2 + i * 0.5f, -0.2f, -0.5f), Quaternion.identity)).ToArray();
         // Landed: the burst each coin gets on appearing is spent.
         foreach (GameObject coin in coins) coin.GetComponent<Rigidbody>().velocity = Vector3.zero;
@@ -272,15 +271,15 @@ public class PickupTests
         hero.HeroHealthPointFull = hero.HeroFuelPointFull = 10;
         hero.HeroHealthPointRef = hero.HeroFuelPointRef = 2;
 
-        Absorb(hero, Pool.GameLife);
+        Absorb(hero, Game.Pool.GameLife);
         Assert.Equal(3f, hero.HeroHealthPointRef, 3);
-        Absorb(hero, Pool.GameLifeBig);
+        Absorb(hero, Game.Pool.GameLifeBig);
         Assert.Equal(5f, hero.HeroHealthPointRef, 3);
 
         // Fuel also refills by itself, 0.5 a second.
-        Absorb(hero, Pool.GameFuel);
+        Absorb(hero, Game.Pool.GameFuel);
         Assert.Equal(2f + 1f + 0.75f, hero.HeroFuelPointRef, 1);
-        Absorb(hero, Pool.GameFuelBig);
+        Absorb(hero, Game.Pool.GameFuelBig);
         Assert.Equal(2f + 3f + 1f, hero.HeroFuelPointRef, 1);
         Assert.Equal(5f, hero.HeroHealthPointRef, 3);
     }
@@ -290,13 +289,13 @@ public class PickupTests
     {
         HeroControl hero = Game.Run();
         hero.HeroHealthPointRef = hero.HeroHealthPointFull - 0.5f;
-        Absorb(hero, Pool.GameLifeBig);
+        Absorb(hero, Game.Pool.GameLifeBig);
         Assert.Equal(hero.HeroHealthPointFull, hero.HeroHealthPointRef);
-        Absorb(hero, Pool.GameLife);
+        Absorb(hero, Game.Pool.GameLife);
         Assert.Equal(hero.HeroHealthPointFull, hero.HeroHealthPointRef);
 
         hero.HeroFuelPointRef = hero.HeroFuelPointFull - 0.5f;
-        Absorb(hero, Pool.GameFuelBig);
+        Absorb(hero, Game.Pool.GameFuelBig);
         Assert.Equal(hero.HeroFuelPointFull, hero.HeroFuelPointRef, 1);
     }
 
@@ -304,14 +303,14 @@ public class PickupTests
     public void AnAssistJoinsTheHeroShootsHomingShotsAtAnEnemyAndBreaksUpAfterTwoHits()
     {
         HeroControl hero = Game.Run();
-        GameObject drone = Pool.AssistDrone.Spawn(hero.transform.position + new Vector3(1.5f, 0.2f, 0), Quaternion.identity);
+        GameObject drone = Game.Pool.AssistDrone.Spawn(hero.transform.position + new Vector3(1.5f, 0.2f, 0), Quaternion.identity);
         Game.Do("wait 1");
         Assert.Equal(18, drone.layer);
         Vector3 offset = drone.transform.position - hero.transform.position;
         Game.Do("wait 1");
         Assert.Equal(offset, drone.transform.position - hero.transform.position, new VectorNear(0.3f));
 
-        Pool.EnemyHuman.Spawn(hero.transform.position + new Vector3(6, 0, 0), Quaternion.identity);
+        Game.Pool.EnemyHuman.Spawn(hero.transform.position + new Vector3(6, 0, 0), Quaternion.identity);
         TwoDHomingMissiles.FollowFireController shot = null;
         for (int i = 0; i < 100 && shot == null; i++)
         {
@@ -326,7 +325,7 @@ public class PickupTests
 
         for (int hit = 0; hit < 2; hit++)
         {
-            Pool.EnemyFire.Spawn(drone.transform.position, Quaternion.identity);
+            Game.Pool.EnemyFire.Spawn(drone.transform.position, Quaternion.identity);
             Game.Do("wait 0.2");
         }
         Assert.True(drone.activeSelf);
@@ -351,7 +350,7 @@ public class PickupTests
         // The second hit breaks it up; the third lands during its one-second break-up.
         for (int hit = 0; hit < 3; hit++)
         {
-            Pool.EnemyFire.Spawn(assist.transform.position, Quaternion.identity);
+            Game.Pool.EnemyFire.Spawn(assist.transform.position, Quaternion.identity);
             Game.Do("wait 0.2");
         }
         Game.Do("wait 0.7");
@@ -372,7 +371,7 @@ public class PickupTests
         HeroControl hero = Game.Run();
         GameObject first = Assist(hero, kind), second = Assist(hero, kind);
         Game.Do("wait 1");
-        Pool.EnemyHuman.Spawn(hero.transform.position + new Vector3(6, 0, 0), Quaternion.identity).GetComponent<EnemyHuman>().enemyLife = 1000;
+        Game.Pool.EnemyHuman.Spawn(hero.transform.position + new Vector3(6, 0, 0), Quaternion.identity).GetComponent<EnemyHuman>().enemyLife = 1000;
         bool Charging() => first.transform.Cast<Transform>().Any(c => c.gameObject.activeSelf && c.name.StartsWith("Blue Charge"));
         for (int i = 0; i < 900 && !Charging(); i++) Engine.Frame();
         Assert.True(Charging());
@@ -407,7 +406,7 @@ public class PickupTests
     public void APlatformFallingOntoTheHeroBreaks()
     {
         HeroControl hero = Game.Run();
-        Platform falling = Pool.GroundMid.Spawn(hero.transform.position + new Vector3(1f, 2.2f, 0), Quaternion.identity)
+        Platform falling = Game.Pool.GroundMid.Spawn(hero.transform.position + new Vector3(1f, 2.2f, 0), Quaternion.identity)
             .GetComponent<Platform>();
 
         Assert.Contains("Green Explosion(Clone)", Spawned("wait 0.5"));

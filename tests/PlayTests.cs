@@ -28,8 +28,6 @@ public class PlayTests
         Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Cloud"));
     }
 
-    static AllObjectPool Pool => Game.Find<AllObjectPool>("All Object Pool");
-
     [Fact]
     public void AfterABossFightTheGroundPicksItsKindAgain()
     {
@@ -61,7 +59,7 @@ public class PlayTests
     {
         HeroControl hero = Game.Run();
         Vector3 at = new Vector3(hero.transform.position.x, -20, 0);
-        GameObject column = Pool.GroundT1.Spawn(at, Quaternion.identity);
+        GameObject column = Game.Pool.GroundT1.Spawn(at, Quaternion.identity);
         Transform tile = column.transform.GetChild(0);
         // The sink a kinematic tile starts 6 times in 100 from 100 m on, with the hero in reach.
         tile.gameObject.SendMessage("MoveDown");
@@ -69,7 +67,7 @@ public class PlayTests
         Assert.True(tile.localPosition.y < -0.5f);
 
         column.Recycle();
-        Assert.Same(column, Pool.GroundT1.Spawn(at, Quaternion.identity));
+        Assert.Same(column, Game.Pool.GroundT1.Spawn(at, Quaternion.identity));
         Game.Do("wait 1");
         Assert.Equal(0f, tile.localPosition.y);
     }
@@ -78,9 +76,9 @@ public class PlayTests
     public void AReusedGroundStackKeepsItsPropOnlySlots()
     {
         Game.Run();
-        GameObject stack = Pool.GroundRandomT.Spawn(new Vector3(0, -20, 0), Quaternion.identity);
+        GameObject stack = Game.Pool.GroundRandomT.Spawn(new Vector3(0, -20, 0), Quaternion.identity);
         stack.Recycle();
-        Assert.Same(stack, Pool.GroundRandomT.Spawn(new Vector3(0, -20, 0), Quaternion.identity));
+        Assert.Same(stack, Game.Pool.GroundRandomT.Spawn(new Vector3(0, -20, 0), Quaternion.identity));
         PlatformRandomParent parent = stack.GetComponent<PlatformRandomParent>();
         Assert.Equal(100, parent.groundArrayList.Count);
         Assert.DoesNotContain(parent.GroundMid, parent.groundArrayList.Skip(80));

@@ -8,7 +8,7 @@ public class TrailTests
     public void StoppedSmokeFadesThenReturnsToItsPool()
     {
         Game.Play();
-        GameObject prefab = Game.Find<AllObjectPool>("All Object Pool").SmokeFX;
+        GameObject prefab = Game.Pool.SmokeFX;
         GameObject smoke = prefab.Spawn(Vector3.zero, Quaternion.identity);
         ParticleSystem particles = smoke.GetComponent<ParticleSystem>();
         particles.startLifetime = 0;
@@ -26,7 +26,7 @@ public class TrailTests
     public void AStoppedFlameLeavesItsTrapAtOnceAndReturnsToItsPoolOnce()
     {
         Game.Play();
-        GameObject prefab = Game.Find<AllObjectPool>("All Object Pool").BurningFire;
+        GameObject prefab = Game.Pool.BurningFire;
         GameObject trap = new GameObject("Trap");
         GameObject flame = prefab.Spawn(Vector3.zero, Quaternion.identity);
         flame.transform.SetParent(trap.transform);
