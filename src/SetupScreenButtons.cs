@@ -12,7 +12,7 @@ public class SetupScreenButtons : MonoBehaviour
     public GameObject DemoDisplayRef;
 
     private GameObject CameraRef;
-    private StateManager setupStateRef;
+    private StateManager manager;
     private GameData gameDataRef;
 
     // Use this for initialization
@@ -20,7 +20,7 @@ public class SetupScreenButtons : MonoBehaviour
     {
         //Get some refences
 
-        setupStateRef = GameObject.Find("GameManager").GetComponent<StateManager>();
+        manager = GameObject.Find("GameManager").GetComponent<StateManager>();
         CameraRef = GameObject.Find("Camera");
         gameDataRef = GameObject.Find("GameManager").GetComponent<GameData>();
     }
@@ -47,7 +47,7 @@ public class SetupScreenButtons : MonoBehaviour
         yield return Timing.WaitForSeconds(0.5f);
 
         //Transition to Previous state
-        setupStateRef.SwitchState(new StartScreen(setupStateRef));
+        manager.SwitchState(new StartScreen(manager));
 
         yield return 0;
     }
@@ -77,7 +77,7 @@ public class SetupScreenButtons : MonoBehaviour
         else
         {
             GameObject.Find("GameManager").GetComponent<GameData>().Ready();
-            setupStateRef.SwitchState(new PlayState(setupStateRef));
+            manager.SwitchState(new PlayState(manager));
         }
 
         yield return 0;
@@ -95,7 +95,7 @@ public class SetupScreenButtons : MonoBehaviour
         else
         {
             GameObject.Find("GameManager").GetComponent<GameData>().Ready();
-            setupStateRef.SwitchState(new PlayState(setupStateRef));
+            manager.SwitchState(new PlayState(manager));
         }
 
         MasterAudio.PlaySound("Back");
@@ -108,18 +108,18 @@ public class SetupScreenButtons : MonoBehaviour
             case ShowResult.Finished:
                 Debug.Log("The ad was successfully shown.");
                 GameObject.Find("GameManager").GetComponent<GameData>().Ready();
-                setupStateRef.SwitchState(new PlayState(setupStateRef));
+                manager.SwitchState(new PlayState(manager));
 
                 break;
             case ShowResult.Skipped:
                 Debug.Log("The ad was skipped before reaching the end.");
                 GameObject.Find("GameManager").GetComponent<GameData>().Ready();
-                setupStateRef.SwitchState(new PlayState(setupStateRef));
+                manager.SwitchState(new PlayState(manager));
                 break;
             case ShowResult.Failed:
                 Debug.LogError("The ad failed to be shown.");
                 GameObject.Find("GameManager").GetComponent<GameData>().Ready();
-                setupStateRef.SwitchState(new PlayState(setupStateRef));
+                manager.SwitchState(new PlayState(manager));
                 break;
         }
     }
