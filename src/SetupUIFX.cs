@@ -32,7 +32,7 @@ public class SetupUIFX : MonoBehaviour
     private Sequence workshopTextFXSequence;
     private Sequence shinngFXSeq;
     private Sequence playerControlTextFXSequence;
-    private Color color1;
+    private Color transparentWhite;
     public GameObject NextScreenFXRef;
     public GameObject FlashScreenFXRef;
     public GameObject SetupScreenRef;
@@ -334,9 +334,9 @@ public class SetupUIFX : MonoBehaviour
 
     void ReadyButtonFX()
     {
-        color1 = new Vector4(1f, 1f, 1f, 0f);
+        transparentWhite = new Vector4(1f, 1f, 1f, 0f);
         typeButtonSequence = DOTween.Sequence().SetLoops(-1);
-        typeButtonSequence.Append(TypeTextRef.GetComponent<Text>().DOColor(color1, 1f))
+        typeButtonSequence.Append(TypeTextRef.GetComponent<Text>().DOColor(transparentWhite, 1f))
         .Append(TypeTextRef.GetComponent<Text>().DOColor(Color.white, 1f));
     }
 

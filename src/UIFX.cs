@@ -52,7 +52,7 @@ public class UIFX : MonoBehaviour {
 	public GameObject VersionRef;
 
 	Sequence startButtonSequence;
-	Color color1;
+	Color transparentWhite;
 		
 	public GameObject[] pos;
 	public GameObject[] playername;
@@ -70,11 +70,11 @@ public class UIFX : MonoBehaviour {
 		MasterAudio.PlaySound("Plasma Dash title loop");
 
 		//Set containers
-		color1 = new Vector4(1.0f, 1.0f, 1.0f, 0.0f);
+		transparentWhite = new Vector4(1.0f, 1.0f, 1.0f, 0.0f);
 
 		//Flashing button animtion
 		startButtonSequence = DOTween.Sequence().SetLoops(-1);
-		startButtonSequence.Append(StartButtonRef.GetComponent<Text>().DOColor(color1, 1.0f)).Append(StartButtonRef.GetComponent<Text>().DOColor(Color.white, 1.0f));
+		startButtonSequence.Append(StartButtonRef.GetComponent<Text>().DOColor(transparentWhite, 1.0f)).Append(StartButtonRef.GetComponent<Text>().DOColor(Color.white, 1.0f));
 
 		//Vaributton aniatation
 		ListOfScoreButtonRef.GetComponent<RectTransform>().DOAnchorPosY(220.0f, 0.5f).SetEase(Ease.OutExpo);
@@ -240,7 +240,7 @@ public class UIFX : MonoBehaviour {
 
 		//Stop flashing text
 		startButtonSequence.Kill();
-		StartButtonRef.GetComponent<Text>().DOColor(color1, 0.2f).SetEase(Ease.Linear);
+		StartButtonRef.GetComponent<Text>().DOColor(transparentWhite, 0.2f).SetEase(Ease.Linear);
 
 		//Disable btn
 		StartButtonRef.transform.gameObject.GetComponentInParent<Button>().enabled = false;
@@ -271,7 +271,7 @@ public class UIFX : MonoBehaviour {
 		
 		//Start flashing text
 		startButtonSequence = DOTween.Sequence().SetLoops(-1);
-		startButtonSequence.Append(StartButtonRef.GetComponent<Text>().DOColor(Color.white, 1.0f)).Append(StartButtonRef.GetComponent<Text>().DOColor(color1, 1.0f));
+		startButtonSequence.Append(StartButtonRef.GetComponent<Text>().DOColor(Color.white, 1.0f)).Append(StartButtonRef.GetComponent<Text>().DOColor(transparentWhite, 1.0f));
 
 		//Enarble btn
 		StartButtonRef.transform.gameObject.GetComponentInParent<Button>().enabled = true;
@@ -303,7 +303,7 @@ public class UIFX : MonoBehaviour {
 
 		//Stop flashing text
 		startButtonSequence.Kill();
-		StartButtonRef.GetComponent<Text>().DOColor(color1, 0.2f).SetEase(Ease.Linear);
+		StartButtonRef.GetComponent<Text>().DOColor(transparentWhite, 0.2f).SetEase(Ease.Linear);
 
 		//Disable btn
 		StartButtonRef.transform.gameObject.GetComponentInParent<Button>().enabled = false;
@@ -329,7 +329,7 @@ public class UIFX : MonoBehaviour {
 
 		//Start flashing text
 		startButtonSequence = DOTween.Sequence().SetLoops(-1);
-		startButtonSequence.Append(StartButtonRef.GetComponent<Text>().DOColor(Color.white, 1.0f)).Append(StartButtonRef.GetComponent<Text>().DOColor(color1, 1.0f));
+		startButtonSequence.Append(StartButtonRef.GetComponent<Text>().DOColor(Color.white, 1.0f)).Append(StartButtonRef.GetComponent<Text>().DOColor(transparentWhite, 1.0f));
 
 		//Enarble btn
 		StartButtonRef.transform.gameObject.GetComponentInParent<Button>().enabled = true;
@@ -444,7 +444,7 @@ public class UIFX : MonoBehaviour {
 
 		//Stop flashing text
 		startButtonSequence.Kill();
-		StartButtonRef.GetComponent<Text>().DOColor(color1, 0.2f).SetEase(Ease.Linear);
+		StartButtonRef.GetComponent<Text>().DOColor(transparentWhite, 0.2f).SetEase(Ease.Linear);
 
 		//Disable btn
 		StartButtonRef.transform.gameObject.GetComponentInParent<Button>().enabled = false;
@@ -471,7 +471,7 @@ public class UIFX : MonoBehaviour {
 
 		//Start flashing text
 		startButtonSequence = DOTween.Sequence().SetLoops(-1);
-		startButtonSequence.Append(StartButtonRef.GetComponent<Text>().DOColor(Color.white, 1.0f)).Append(StartButtonRef.GetComponent<Text>().DOColor(color1, 1.0f));
+		startButtonSequence.Append(StartButtonRef.GetComponent<Text>().DOColor(Color.white, 1.0f)).Append(StartButtonRef.GetComponent<Text>().DOColor(transparentWhite, 1.0f));
 
 		//Enarble btn
 		StartButtonRef.transform.gameObject.GetComponentInParent<Button>().enabled = true;
@@ -505,7 +505,7 @@ public class UIFX : MonoBehaviour {
 
 		//Stop flashing text
 		startButtonSequence.Kill();
-		StartButtonRef.GetComponent<Text>().DOColor(color1, 0.2f).SetEase(Ease.Linear);
+		StartButtonRef.GetComponent<Text>().DOColor(transparentWhite, 0.2f).SetEase(Ease.Linear);
 
 		//Disable btn
 		StartButtonRef.transform.gameObject.GetComponentInParent<Button>().enabled = false;
@@ -533,7 +533,7 @@ public class UIFX : MonoBehaviour {
 
 		//Start flashing text
 		startButtonSequence = DOTween.Sequence().SetLoops(-1);
-		startButtonSequence.Append(StartButtonRef.GetComponent<Text>().DOColor(Color.white, 1.0f)).Append(StartButtonRef.GetComponent<Text>().DOColor(color1, 1.0f));
+		startButtonSequence.Append(StartButtonRef.GetComponent<Text>().DOColor(Color.white, 1.0f)).Append(StartButtonRef.GetComponent<Text>().DOColor(transparentWhite, 1.0f));
 
 		//Enarble btn
 		StartButtonRef.transform.gameObject.GetComponentInParent<Button>().enabled = true;
