@@ -76,8 +76,8 @@ public class WarpBar : MonoBehaviour {
 		// match.
 		whiteRef = new GameObject[specialLength / 2];
 		for (int i = 1; i <= specialLength / 2; i++) {
-			GameObject refObj = WhiteLeft.Spawn(new Vector3(6.4f, 11.8f + (i * 0.1f), 45), Quaternion.Euler(0, 0, 0));
-			refObj.transform.SetParent(this.gameObject.transform);
+			GameObject segment = WhiteLeft.Spawn(new Vector3(6.4f, 11.8f + (i * 0.1f), 45), Quaternion.Euler(0, 0, 0));
+			segment.transform.SetParent(this.gameObject.transform);
 			// Reading child i-1 assumes the spawned segments are the only children, in spawn
 			// order, from index 0.
 			whiteRef[i - 1] = transform.GetChild(i - 1).transform.gameObject;
@@ -95,7 +95,7 @@ public class WarpBar : MonoBehaviour {
 			// A segment is lit while i <= PowerCount / 2, so each segment stands for two points.
 			// With specialLength 100 there are 50 segments, and PowerCount 37 lights segments 1 to
 			// 18.
-			if (i <= (float)PowerCount / specialLength * specialLength / 2) whiteRef[i - 1].SetActive(true);
+			if (i <= PowerCount / specialLength * specialLength / 2) whiteRef[i - 1].SetActive(true);
 			else whiteRef[i - 1].SetActive(false);
 		}
 	}
@@ -103,7 +103,7 @@ public class WarpBar : MonoBehaviour {
 	void Update() {
 
 		for (int i = 1; i <= specialLength / 2; i++) {
-			if (i <= (float)PowerCount / specialLength * specialLength / 2) whiteRef[i - 1].SetActive(true);
+			if (i <= PowerCount / specialLength * specialLength / 2) whiteRef[i - 1].SetActive(true);
 			else whiteRef[i - 1].SetActive(false);
 		}
 		// isDroppedOne gates the drain, so only one drop coroutine runs at a time. Without it
