@@ -200,8 +200,7 @@ public class PreFX : MonoBehaviour
         // Parented after 0.5 s so the overlay stays with the camera from then on.
         transform.SetParent(cameraRef.transform);
 
-        GameObject platformSpawnerRef = GameObject.Find("Platform Spawner");
-        platformSpawnerRef.Recycle();
+        GameObject.Find("Platform Spawner").Recycle();
         yield return 0;
     }
 
