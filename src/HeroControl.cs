@@ -518,57 +518,56 @@ public class HeroControl : MonoBehaviour {
            hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
             // The landing height is 13 minus the whole-unit distance to the platform top, since
             // the ray starts at y 13. Example: a hit at distance 9.4 gives y = 13 - 9 = 4, up to
-            // one unit above the surface so the hero drops onto it. The constant used here equals
-            // 13 as a number only.
-            transform.position = new Vector3 (camXPos, FIRE_FAST - Mathf.FloorToInt (hitDown.distance), 0);
+            // one unit above the surface so the hero drops onto it.
+            transform.position = new Vector3 (camXPos, 13 - Mathf.FloorToInt (hitDown.distance), 0);
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);
 
         } else if (Physics.Raycast (new Vector3 (camXPos + 1, 13, 0), -Vector3.up, out hitDown, Mathf.Infinity, layerMask) &&
                   hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
-            transform.position = new Vector3 (camXPos + 1, FIRE_FAST - Mathf.FloorToInt (hitDown.distance), 0);
+            transform.position = new Vector3 (camXPos + 1, 13 - Mathf.FloorToInt (hitDown.distance), 0);
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);
 
         } else if (Physics.Raycast (new Vector3 (camXPos - 1, 13, 0), -Vector3.up, out hitDown, Mathf.Infinity, layerMask) &&
                    hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
-            transform.position = new Vector3 (camXPos - 1, FIRE_FAST - Mathf.FloorToInt (hitDown.distance), 0);
+            transform.position = new Vector3 (camXPos - 1, 13 - Mathf.FloorToInt (hitDown.distance), 0);
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);
 
         } else if (Physics.Raycast (new Vector3 (camXPos + 2, 13, 0), -Vector3.up, out hitDown, Mathf.Infinity, layerMask) &&
                    hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
-            transform.position = new Vector3 (camXPos + 2, FIRE_FAST - Mathf.FloorToInt (hitDown.distance), 0);
+            transform.position = new Vector3 (camXPos + 2, 13 - Mathf.FloorToInt (hitDown.distance), 0);
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);
 
         } else if (Physics.Raycast (new Vector3 (camXPos - 2, 13, 0), -Vector3.up, out hitDown, Mathf.Infinity, layerMask) &&
                    hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
-            transform.position = new Vector3 (camXPos - 2, FIRE_FAST - Mathf.FloorToInt (hitDown.distance), 0);
+            transform.position = new Vector3 (camXPos - 2, 13 - Mathf.FloorToInt (hitDown.distance), 0);
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);
 
         } else if (Physics.Raycast (new Vector3 (camXPos + 3, 13, 0), -Vector3.up, out hitDown, Mathf.Infinity, layerMask) &&
                    hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
-            transform.position = new Vector3 (camXPos + 3, FIRE_FAST - Mathf.FloorToInt (hitDown.distance), 0);
+            transform.position = new Vector3 (camXPos + 3, 13 - Mathf.FloorToInt (hitDown.distance), 0);
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);
 
         } else if (Physics.Raycast (new Vector3 (camXPos - 3, 13, 0), -Vector3.up, out hitDown, Mathf.Infinity, layerMask) &&
                    hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
-            transform.position = new Vector3 (camXPos - 3, FIRE_FAST - Mathf.FloorToInt (hitDown.distance), 0);
+            transform.position = new Vector3 (camXPos - 3, 13 - Mathf.FloorToInt (hitDown.distance), 0);
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);
 
         } else if (Physics.Raycast (new Vector3 (camXPos + 4, 13, 0), -Vector3.up, out hitDown, Mathf.Infinity, layerMask) &&
                    hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
-            transform.position = new Vector3 (camXPos + 4, FIRE_FAST - Mathf.FloorToInt (hitDown.distance), 0);
+            transform.position = new Vector3 (camXPos + 4, 13 - Mathf.FloorToInt (hitDown.distance), 0);
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);
 
         } else if (Physics.Raycast (new Vector3 (camXPos - 4, 13, 0), -Vector3.up, out hitDown, Mathf.Infinity, layerMask) &&
                    hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
-            transform.position = new Vector3 (camXPos - 4, FIRE_FAST - Mathf.FloorToInt (hitDown.distance), 0);
+            transform.position = new Vector3 (camXPos - 4, 13 - Mathf.FloorToInt (hitDown.distance), 0);
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);
 
@@ -943,16 +942,15 @@ public class HeroControl : MonoBehaviour {
     }
 
     public Vector3 AssistCheck(){ // find free space for assist placement
-        // The value used here equals 10, so the roll is 0 to 9. The roll is never read, so the
-        // scan order does not depend on it.
-        int randomNumber = Rand.Range(0,FIRE_DOUBLE_PRO);
+        // The roll is 0 to 9. It is never read, so the scan order does not depend on it.
+        int randomNumber = Rand.Range(0,10);
         int counter = 0;
         // Slots are checked in the order 1 to 9, then 0, because the counter is bumped before it
         // is read. The first slot still marked true is taken and set to false. When all ten are
         // taken, the last chosen position is returned again.
         for (int i = 0; i <= 9; i++) {            
             counter++;
-            if (counter >= FIRE_DOUBLE_PRO) {
+            if (counter >= 10) {
                 counter = 0;
             }
             if (AssistPosOccupied [counter] == true) {                
