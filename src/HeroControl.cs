@@ -205,15 +205,15 @@ public class HeroControl : MonoBehaviour {
         // Input methods only set these flags. The velocity changes are applied here, on the
         // physics step, and each one-shot flag is cleared once used.
         if (HeroRigidJump) {
-            Vector3 temp = thisRigid.velocity;
-            temp.y = gameDataRef.HeroJumpHeight;
-            thisRigid.velocity = temp;
+            Vector3 velocity = thisRigid.velocity;
+            velocity.y = gameDataRef.HeroJumpHeight;
+            thisRigid.velocity = velocity;
             HeroRigidJump = false;
         }
         if (HeroRigidJet) {
-            Vector3 temp = thisRigid.velocity;
-            temp.y = 12f;
-            thisRigid.velocity = temp;
+            Vector3 velocity = thisRigid.velocity;
+            velocity.y = 12f;
+            thisRigid.velocity = velocity;
             HeroRigidJet = false;
         }
         if (HeroRigidStomp) {
@@ -221,17 +221,17 @@ public class HeroControl : MonoBehaviour {
             HeroRigidStomp = false;
         }
         if (HeroRigidStatic) {
-            Vector3 temp = thisRigid.velocity;
-            temp.y = 0;
-            thisRigid.velocity = temp;
+            Vector3 velocity = thisRigid.velocity;
+            velocity.y = 0;
+            thisRigid.velocity = velocity;
             HeroRigidStatic = false;
         }
         // This runs every physics step unless a knockback clears it. It forces horizontal speed to
         // the base speed plus any catch-up or dash bonus.
         if (HeroRigidSpeedVar) {
-            Vector3 temp = thisRigid.velocity;
-            temp.x = gameDataRef.HeroSpeed + HeroSpeedLimit;
-            thisRigid.velocity = temp;
+            Vector3 velocity = thisRigid.velocity;
+            velocity.x = gameDataRef.HeroSpeed + HeroSpeedLimit;
+            thisRigid.velocity = velocity;
         }
         if (HeroKnockBack) {
             Timing.RunCoroutine (knockBack ().CancelWith (gameObject));
@@ -245,9 +245,9 @@ public class HeroControl : MonoBehaviour {
     /// </summary>
     private IEnumerator<float> knockBack () {
         HeroRigidSpeedVar = false;
-        Vector3 temp = thisRigid.velocity;
-        temp.x = 0f;
-        thisRigid.velocity = temp;
+        Vector3 velocity = thisRigid.velocity;
+        velocity.x = 0f;
+        thisRigid.velocity = velocity;
         thisRigid.AddForce (-0.00004f, 0f, 0f);        
         yield return Timing.WaitForSeconds (0.07f);
         HeroRigidSpeedVar = true;
@@ -508,8 +508,6 @@ public class HeroControl : MonoBehaviour {
         transform.DOScaleY (0, 0.2f).SetEase (Ease.InElastic);
         yield return Timing.WaitForSeconds(.3f);
 
-        // currentXPos is not read afterwards.
-        int currentXPos = Mathf.CeilToInt (transform.position.x);
         int camXPos = Mathf.FloorToInt (cameraRef.transform.position.x) + 2;        
         // Candidate columns are tried in the order 0, +1, -1, +2, -2, +3, -3, +4, -4 around two
         // units ahead of the camera. The first column with a Platform less than 12 units below y
@@ -805,7 +803,7 @@ public class HeroControl : MonoBehaviour {
                     MasterAudio.PlaySound ("Reflect");
 					Timing.RunCoroutine (PauseBlock ().CancelWith (gameObject));
                     heroShieldRef.GetComponent<HeroShield>().IESpriteFlash();
-                    GameObject ReflectedFireRef = ReflectedFire.Spawn(transform.position + Vector3.right * 0.5f, Quaternion.Euler (0, 0, Rand.Range (-30, 30)));
+                    ReflectedFire.Spawn(transform.position + Vector3.right * 0.5f, Quaternion.Euler (0, 0, Rand.Range (-30, 30)));
                     ReflectedSpark.Spawn(transform.position + Vector3.right * 0.2f, Quaternion.Euler (0, 0, 270));
                     other.gameObject.Recycle();
                 }else if (other.CompareTag ("BulletEnemy") || other.CompareTag ("BulletSlash") || other.CompareTag ("BulletCommon")) {
