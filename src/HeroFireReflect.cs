@@ -32,7 +32,7 @@ public class HeroFireReflect : MonoBehaviour
         // The same value sets both the tilt, from minus 30 to 30 degrees, and the sideways drift
         // per second.
         fireRotate = Random.Range(-3f, 3f);
-        transform.rotation = Quaternion.AngleAxis(fireRotate * 10f, Vector3.forward); ;
+        transform.rotation = Quaternion.AngleAxis(fireRotate * 10f, Vector3.forward);
     }
 
     private void OnDisable()

@@ -63,8 +63,8 @@ public class HeroFireWide : MonoBehaviour
         yield return Timing.WaitForSeconds(.08f);
         // Children spawn at +30 and -30 degrees; each moves along its own right vector, so the
         // angle sets its spread.
-        var sFire = specialFire.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0f, 0f, 30));
-        var sFire2 = specialFire.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0f, 0f, -30));
+        specialFire.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0f, 0f, 30));
+        specialFire.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0f, 0f, -30));
 
         yield return Timing.WaitForSeconds(.02f);
         // Recycle after the children exist, so they take the position before this object leaves

@@ -63,10 +63,10 @@ public class HeroFireWidePro : MonoBehaviour
 
         yield return Timing.WaitForSeconds(.08f);
         // Four angles make a symmetric fan, two children above the firing line and two below.
-        var sFire = specialFire.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0f, 0f, 15));
-        var sFire2 = specialFire.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0f, 0f, -15));
-        var sFire3 = specialFire.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0f, 0f, 30));
-        var sFire4 = specialFire.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0f, 0f, -30));
+        specialFire.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0f, 0f, 15));
+        specialFire.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0f, 0f, -15));
+        specialFire.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0f, 0f, 30));
+        specialFire.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0f, 0f, -30));
 
         yield return Timing.WaitForSeconds(.02f);
         gameObject.Recycle();
