@@ -152,7 +152,6 @@ public class PowerUpPlane : MonoBehaviour
         int chanceToFire = Random.Range(0, 15);
         if (chanceToFire <= 2 && canFire)
 		{
-			List<GameObject>enemiesInRenge = new List<GameObject>();
 			GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
 			if(enemies.Length > 0)
 			{ 
@@ -161,7 +160,6 @@ public class PowerUpPlane : MonoBehaviour
 		}
         if (chanceToFire == 3 && canFire)
         {
-            List<GameObject> enemiesInRenge = new List<GameObject>();
             GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
             if (enemies.Length > 0)
             {
