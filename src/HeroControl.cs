@@ -205,15 +205,15 @@ public class HeroControl : MonoBehaviour {
         // Input methods only set these flags. The velocity changes are applied here, on the
         // physics step, and each one-shot flag is cleared once used.
         if (HeroRigidJump) {
-            Vector3 temp = thisRigid.velocity;
-            temp.y = gameDataRef.HeroJumpHeight;
-            thisRigid.velocity = temp;
+            Vector3 velocity = thisRigid.velocity;
+            velocity.y = gameDataRef.HeroJumpHeight;
+            thisRigid.velocity = velocity;
             HeroRigidJump = false;
         }
         if (HeroRigidJet) {
-            Vector3 temp = thisRigid.velocity;
-            temp.y = 12f;
-            thisRigid.velocity = temp;
+            Vector3 velocity = thisRigid.velocity;
+            velocity.y = 12f;
+            thisRigid.velocity = velocity;
             HeroRigidJet = false;
         }
         if (HeroRigidStomp) {
@@ -221,17 +221,17 @@ public class HeroControl : MonoBehaviour {
             HeroRigidStomp = false;
         }
         if (HeroRigidStatic) {
-            Vector3 temp = thisRigid.velocity;
-            temp.y = 0;
-            thisRigid.velocity = temp;
+            Vector3 velocity = thisRigid.velocity;
+            velocity.y = 0;
+            thisRigid.velocity = velocity;
             HeroRigidStatic = false;
         }
         // This runs every physics step unless a knockback clears it. It forces horizontal speed to
         // the base speed plus any catch-up or dash bonus.
         if (HeroRigidSpeedVar) {
-            Vector3 temp = thisRigid.velocity;
-            temp.x = gameDataRef.HeroSpeed + HeroSpeedLimit;
-            thisRigid.velocity = temp;
+            Vector3 velocity = thisRigid.velocity;
+            velocity.x = gameDataRef.HeroSpeed + HeroSpeedLimit;
+            thisRigid.velocity = velocity;
         }
         if (HeroKnockBack) {
             Timing.RunCoroutine (knockBack ().CancelWith (gameObject));
@@ -245,9 +245,9 @@ public class HeroControl : MonoBehaviour {
     /// </summary>
     private IEnumerator<float> knockBack () {
         HeroRigidSpeedVar = false;
-        Vector3 temp = thisRigid.velocity;
-        temp.x = 0f;
-        thisRigid.velocity = temp;
+        Vector3 velocity = thisRigid.velocity;
+        velocity.x = 0f;
+        thisRigid.velocity = velocity;
         thisRigid.AddForce (-0.00004f, 0f, 0f);        
         yield return Timing.WaitForSeconds (0.07f);
         HeroRigidSpeedVar = true;
@@ -508,8 +508,6 @@ public class HeroControl : MonoBehaviour {
         transform.DOScaleY (0, 0.2f).SetEase (Ease.InElastic);
         yield return Timing.WaitForSeconds(.3f);
 
-        // currentXPos is not read afterwards.
-        int currentXPos = Mathf.CeilToInt (transform.position.x);
         int camXPos = Mathf.FloorToInt (cameraRef.transform.position.x) + 2;        
         // Candidate columns are tried in the order 0, +1, -1, +2, -2, +3, -3, +4, -4 around two
         // units ahead of the camera. The first column with a Platform less than 12 units below y
@@ -518,57 +516,56 @@ public class HeroControl : MonoBehaviour {
            hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
             // The landing height is 13 minus the whole-unit distance to the platform top, since
             // the ray starts at y 13. Example: a hit at distance 9.4 gives y = 13 - 9 = 4, up to
-            // one unit above the surface so the hero drops onto it. The constant used here equals
-            // 13 as a number only.
-            transform.position = new Vector3 (camXPos, FIRE_FAST - Mathf.FloorToInt (hitDown.distance), 0);
+            // one unit above the surface so the hero drops onto it.
+            transform.position = new Vector3 (camXPos, 13 - Mathf.FloorToInt (hitDown.distance), 0);
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);
 
         } else if (Physics.Raycast (new Vector3 (camXPos + 1, 13, 0), -Vector3.up, out hitDown, Mathf.Infinity, layerMask) &&
                   hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
-            transform.position = new Vector3 (camXPos + 1, FIRE_FAST - Mathf.FloorToInt (hitDown.distance), 0);
+            transform.position = new Vector3 (camXPos + 1, 13 - Mathf.FloorToInt (hitDown.distance), 0);
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);
 
         } else if (Physics.Raycast (new Vector3 (camXPos - 1, 13, 0), -Vector3.up, out hitDown, Mathf.Infinity, layerMask) &&
                    hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
-            transform.position = new Vector3 (camXPos - 1, FIRE_FAST - Mathf.FloorToInt (hitDown.distance), 0);
+            transform.position = new Vector3 (camXPos - 1, 13 - Mathf.FloorToInt (hitDown.distance), 0);
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);
 
         } else if (Physics.Raycast (new Vector3 (camXPos + 2, 13, 0), -Vector3.up, out hitDown, Mathf.Infinity, layerMask) &&
                    hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
-            transform.position = new Vector3 (camXPos + 2, FIRE_FAST - Mathf.FloorToInt (hitDown.distance), 0);
+            transform.position = new Vector3 (camXPos + 2, 13 - Mathf.FloorToInt (hitDown.distance), 0);
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);
 
         } else if (Physics.Raycast (new Vector3 (camXPos - 2, 13, 0), -Vector3.up, out hitDown, Mathf.Infinity, layerMask) &&
                    hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
-            transform.position = new Vector3 (camXPos - 2, FIRE_FAST - Mathf.FloorToInt (hitDown.distance), 0);
+            transform.position = new Vector3 (camXPos - 2, 13 - Mathf.FloorToInt (hitDown.distance), 0);
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);
 
         } else if (Physics.Raycast (new Vector3 (camXPos + 3, 13, 0), -Vector3.up, out hitDown, Mathf.Infinity, layerMask) &&
                    hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
-            transform.position = new Vector3 (camXPos + 3, FIRE_FAST - Mathf.FloorToInt (hitDown.distance), 0);
+            transform.position = new Vector3 (camXPos + 3, 13 - Mathf.FloorToInt (hitDown.distance), 0);
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);
 
         } else if (Physics.Raycast (new Vector3 (camXPos - 3, 13, 0), -Vector3.up, out hitDown, Mathf.Infinity, layerMask) &&
                    hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
-            transform.position = new Vector3 (camXPos - 3, FIRE_FAST - Mathf.FloorToInt (hitDown.distance), 0);
+            transform.position = new Vector3 (camXPos - 3, 13 - Mathf.FloorToInt (hitDown.distance), 0);
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);
 
         } else if (Physics.Raycast (new Vector3 (camXPos + 4, 13, 0), -Vector3.up, out hitDown, Mathf.Infinity, layerMask) &&
                    hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
-            transform.position = new Vector3 (camXPos + 4, FIRE_FAST - Mathf.FloorToInt (hitDown.distance), 0);
+            transform.position = new Vector3 (camXPos + 4, 13 - Mathf.FloorToInt (hitDown.distance), 0);
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);
 
         } else if (Physics.Raycast (new Vector3 (camXPos - 4, 13, 0), -Vector3.up, out hitDown, Mathf.Infinity, layerMask) &&
                    hitDown.collider.gameObject.CompareTag ("Platform") && hitDown.distance < 12f) {
-            transform.position = new Vector3 (camXPos - 4, FIRE_FAST - Mathf.FloorToInt (hitDown.distance), 0);
+            transform.position = new Vector3 (camXPos - 4, 13 - Mathf.FloorToInt (hitDown.distance), 0);
             transform.DOScaleX (1, 0.2f).SetEase (Ease.OutElastic);
             transform.DOScaleY (1, 0.2f).SetEase (Ease.OutElastic);
 
@@ -806,7 +803,7 @@ public class HeroControl : MonoBehaviour {
                     MasterAudio.PlaySound ("Reflect");
 					Timing.RunCoroutine (PauseBlock ().CancelWith (gameObject));
                     heroShieldRef.GetComponent<HeroShield>().IESpriteFlash();
-                    GameObject ReflectedFireRef = ReflectedFire.Spawn(transform.position + Vector3.right * 0.5f, Quaternion.Euler (0, 0, Rand.Range (-30, 30)));
+                    ReflectedFire.Spawn(transform.position + Vector3.right * 0.5f, Quaternion.Euler (0, 0, Rand.Range (-30, 30)));
                     ReflectedSpark.Spawn(transform.position + Vector3.right * 0.2f, Quaternion.Euler (0, 0, 270));
                     other.gameObject.Recycle();
                 }else if (other.CompareTag ("BulletEnemy") || other.CompareTag ("BulletSlash") || other.CompareTag ("BulletCommon")) {
@@ -943,16 +940,15 @@ public class HeroControl : MonoBehaviour {
     }
 
     public Vector3 AssistCheck(){ // find free space for assist placement
-        // The value used here equals 10, so the roll is 0 to 9. The roll is never read, so the
-        // scan order does not depend on it.
-        int randomNumber = Rand.Range(0,FIRE_DOUBLE_PRO);
+        // The roll is 0 to 9. It is never read, so the scan order does not depend on it.
+        int randomNumber = Rand.Range(0,10);
         int counter = 0;
         // Slots are checked in the order 1 to 9, then 0, because the counter is bumped before it
         // is read. The first slot still marked true is taken and set to false. When all ten are
         // taken, the last chosen position is returned again.
         for (int i = 0; i <= 9; i++) {            
             counter++;
-            if (counter >= FIRE_DOUBLE_PRO) {
+            if (counter >= 10) {
                 counter = 0;
             }
             if (AssistPosOccupied [counter] == true) {                
