@@ -374,7 +374,7 @@ public class HeroControl : MonoBehaviour {
         yield return 0;
     }
     public void HeroFire(){   
-        Timing.RunCoroutine(HeroFireCo().CancelWith(gameObject).CancelWith(gameObject));
+        Timing.RunCoroutine(HeroFireCo().CancelWith(gameObject));
     }
 
     /// <summary>
@@ -439,7 +439,7 @@ public class HeroControl : MonoBehaviour {
     }
 
     public void HeroWarp(){   
-        Timing.RunCoroutine(HeroWarpCo().CancelWith(gameObject).CancelWith(gameObject));
+        Timing.RunCoroutine(HeroWarpCo().CancelWith(gameObject));
     }
 
     /// <summary>
@@ -486,7 +486,7 @@ public class HeroControl : MonoBehaviour {
     }
 
     public void HeroTeleport(){
-        Timing.RunCoroutine (HeroTeleportCo().CancelWith (gameObject).CancelWith (gameObject));
+        Timing.RunCoroutine (HeroTeleportCo().CancelWith (gameObject));
     }
 
     /// <summary>
