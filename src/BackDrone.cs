@@ -39,26 +39,26 @@ public class BackDrone : MonoBehaviour
             // early; at least one drone is always spawned.
             for (int i = 1; i < Random.Range(2, 6); i++)
             {
-                GameObject BackDroneRefRef = BackDroneRef.Spawn(new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 0f, 0f));
-                BackDroneRefRef.transform.SetParent(gameObject.transform);
-                BackDroneRefRef.transform.localPosition = new Vector3(i, 0f, 0f);
+                GameObject drone = BackDroneRef.Spawn(new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 0f, 0f));
+                drone.transform.SetParent(gameObject.transform);
+                drone.transform.localPosition = new Vector3(i, 0f, 0f);
             }
         }
         else
         {
             for(int i = 1; i < Random.Range(2, 6); i++)
             {
-                GameObject BackDroneRefRef = BackDroneRef.Spawn(new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 0f, 0f));
-                BackDroneRefRef.transform.SetParent(gameObject.transform);
+                GameObject drone = BackDroneRef.Spawn(new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 0f, 0f));
+                drone.transform.SetParent(gameObject.transform);
                 if (i % 2 != 0)
                 {
                     // Odd indices sit at y 0 and even ones at y -1, with 0.7 units between drones;
                     // e.g. i=2 lands at (1.4, -1).
-                    BackDroneRefRef.transform.localPosition = new Vector3(i * 0.7f, 1f - 1f, 0f);
+                    drone.transform.localPosition = new Vector3(i * 0.7f, 1f - 1f, 0f);
                 }
                 else
                 {
-                    BackDroneRefRef.transform.localPosition = new Vector3(i * 0.7f, 0f - 1f, 0f);
+                    drone.transform.localPosition = new Vector3(i * 0.7f, 0f - 1f, 0f);
                 }
             }
         }

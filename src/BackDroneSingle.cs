@@ -41,9 +41,9 @@ public class BackDroneSingle : MonoBehaviour
         {
             // Each drone appears just left of and below the carrier, with 0.3 s between them so
             // they come out one by one.
-            GameObject BackDroneRefRef = 
+            GameObject drone = 
                 BackDroneRef.Spawn(transform.position + Vector3.left * 0.5f - Vector3.up * 0.2f, Quaternion.Euler(0f, 0f, 0f));
-            BackDroneRefRef.transform.SetParent(gameObject.transform);
+            drone.transform.SetParent(gameObject.transform);
             yield return Timing.WaitForSeconds(0.3f);
         }
         yield return 0f;

@@ -107,7 +107,7 @@ public class Coin : MonoBehaviour {
 				// and this throws.
 				tweener.Pause();
 
-				GameObject go2 = getCoinSpark.Spawn(new Vector3(transform.position.x,  
+				getCoinSpark.Spawn(new Vector3(transform.position.x,  
 				                                                transform.position.y, 
 				                                                transform.position.z), Quaternion.Euler(0f, 0f, 0f));
 

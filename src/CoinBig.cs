@@ -103,7 +103,7 @@ public class CoinBig : MonoBehaviour {
 				invinsible = true;	
 				tweener.Pause();
 				
-				GameObject go2 = getCoinSpark.Spawn(new Vector3(transform.position.x,  
+				getCoinSpark.Spawn(new Vector3(transform.position.x,  
 				                                                transform.position.y, 
 				                                                transform.position.z), Quaternion.Euler(0f, 0f, 0f));
 				
