@@ -30,17 +30,17 @@ public class CameraView : MonoBehaviour {
 	}
 
 	void FixedUpdate () {
-		Vector3 temp = Vector3.zero;
+		Vector3 velocity = Vector3.zero;
 		// Same end of run as PlatformSpawner: the camera stays where the hero fell.
 		if (heroControlRef.HeroHealthPointRef > 0.2f) {
 			float runSpeed = gameDataRef.HeroSpeed;
 			float offPlace = heroRigid.position.x + CamHeroGap - thisRigid.position.x;
-			temp.x = runSpeed + offPlace * CatchUpRate;
+			velocity.x = runSpeed + offPlace * CatchUpRate;
 			if (!IsFightingBoss) {
-				temp.x = Mathf.Max (temp.x, runSpeed);
+				velocity.x = Mathf.Max (velocity.x, runSpeed);
 			}
-			temp.x = Mathf.Max (temp.x, 0f);
+			velocity.x = Mathf.Max (velocity.x, 0f);
 		}
-		thisRigid.velocity = temp;
+		thisRigid.velocity = velocity;
 	}
 }

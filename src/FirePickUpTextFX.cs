@@ -47,50 +47,50 @@ public class FirePickUpTextFX : MonoBehaviour
         textFlash.Kill();
     }
 
-    public void CheckFirePickUpNo(int firePickUpNoRefRef)
+    public void CheckFirePickUpNo(int firePickUpNo)
     {
         // Only 1, 3, 5, 7, 9 and 11 show a label; any other value does nothing and leaves the
         // object active.
-        switch (firePickUpNoRefRef)
+        switch (firePickUpNo)
         {
             //Fire V
             case 3:
                 thisRender.sprite = FireVTextSprite;
-                firePickUpNoRef = firePickUpNoRefRef;
+                firePickUpNoRef = firePickUpNo;
                 Timing.RunCoroutine(PopUpFX().CancelWith(gameObject));
                 break;
             //Fire Short
             case 5:
                 thisRender.sprite = FireShortTextSprite;
-                firePickUpNoRef = firePickUpNoRefRef;
+                firePickUpNoRef = firePickUpNo;
                 Timing.RunCoroutine(PopUpFX().CancelWith(gameObject));
                 break;
 
             //Fire Laser
             case 7:
                 thisRender.sprite = FireLaserTextSprite;
-                firePickUpNoRef = firePickUpNoRefRef;
+                firePickUpNoRef = firePickUpNo;
                 Timing.RunCoroutine(PopUpFX().CancelWith(gameObject));
                 break;
 
             //Fire Double
             case 9:
                 thisRender.sprite = FireDoubleTextSprite;
-                firePickUpNoRef = firePickUpNoRefRef;
+                firePickUpNoRef = firePickUpNo;
                 Timing.RunCoroutine(PopUpFX().CancelWith(gameObject));
                 break;
 
             //Fire Wide
             case 11:
                 thisRender.sprite = FireWideTextSprite;
-                firePickUpNoRef = firePickUpNoRefRef;
+                firePickUpNoRef = firePickUpNo;
                 Timing.RunCoroutine(PopUpFX().CancelWith(gameObject));
                 break;
 
             //Fire Basic
             case 1:
                 thisRender.sprite = FireBasicTextSprite;
-                firePickUpNoRef = firePickUpNoRefRef;
+                firePickUpNoRef = firePickUpNo;
                 Timing.RunCoroutine(PopUpFX().CancelWith(gameObject));
                 break;
         }

@@ -11,7 +11,7 @@ public class Flash : MonoBehaviour
     }
     void Start()
     {
-        Timing.RunCoroutine(Blink().CancelWith(gameObject).CancelWith(gameObject));
+        Timing.RunCoroutine(Blink().CancelWith(gameObject));
     }
 
 

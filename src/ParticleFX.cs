@@ -32,7 +32,7 @@ public class ParticleFX : MonoBehaviour {
 		for(int i = 1 ; i < Size ; i ++)
 		{
 			// create at this thisTransform point
-			WhiteBoxChild[i] = Instantiate(WhiteBoxRef, this.transform.position, Quaternion.Euler(0f,0f,0f)) as GameObject;
+			WhiteBoxChild[i] = Instantiate(WhiteBoxRef, this.transform.position, Quaternion.Euler(0f,0f,0f));
 			// set parent
 			WhiteBoxChild[i].transform.parent = this.transform;
 			

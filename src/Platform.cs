@@ -309,8 +309,8 @@ public class Platform : MonoBehaviour {
 			// The falling particle is raised one unit for each sibling, so it starts that many
 			// units above the tile.
 			int children = transform.parent.childCount - 1;
-			GameObject FP = FallParticle.Spawn (transform.position + (Vector3.up * children), Quaternion.Euler (270, 180, 0));
-			FP.transform.DOLocalMoveY (-10f, randTime, false).SetEase (Ease.Linear);
+			GameObject particle = FallParticle.Spawn (transform.position + (Vector3.up * children), Quaternion.Euler (270, 180, 0));
+			particle.transform.DOLocalMoveY (-10f, randTime, false).SetEase (Ease.Linear);
 			CancelInvoke ("MoveDown");
 		}
 	}

@@ -48,14 +48,14 @@ public class RockSpawner : MonoBehaviour
             var NextRockPos = Random.Range(0, rockArrayList.Count);
 
             //Spawn object from gameobject pool
-            var temp = rockArrayList[NextRockPos].Spawn(new Vector3(
+            var rock = rockArrayList[NextRockPos].Spawn(new Vector3(
                     transform.position.x
                     + RandomDistance * i,
                     transform.position.y,
                     0.1f * (i + 1)),
                  Quaternion.Euler(0, 0, 0));
 
-            temp.transform.SetParent(gameObject.transform);
+            rock.transform.SetParent(gameObject.transform);
 
             //remove out of the list so it will not be spawn infinite 
             rockArrayList.RemoveAt(NextRockPos);

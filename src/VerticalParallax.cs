@@ -58,13 +58,13 @@ public class VerticalParallax : MonoBehaviour
     void Speed()
     {
 
-        Vector3 v = thisRigid.velocity;
+        Vector3 velocity = thisRigid.velocity;
 		// Subtracting the layer speed makes nearer layers lag more. With HeroSpeed 10, layer 1
 		// moves at 8.5 and layer 5 at 9.9. Changes in hero speed show up with up to 0.5 s delay.
-		v.x = gameDataRef.HeroSpeed - speed;
+		velocity.x = gameDataRef.HeroSpeed - speed;
 
 		//ajuste pq o parallax na vdd nao e tao parallax assim
-        thisRigid.velocity = v;
+        thisRigid.velocity = velocity;
     }
 
     void OnDisable()
@@ -74,9 +74,9 @@ public class VerticalParallax : MonoBehaviour
 
 	void Update()
 	{
-        Vector3 v = GameObject.Find("Hero").transform.position;
+        Vector3 heroPos = GameObject.Find("Hero").transform.position;
         // The layer drops 0.02 units per unit of hero height, so a hero at y = 10 puts it 0.2
         // below its base.
-        transform.position = new Vector3(transform.position.x, 5.0809965f - (v.y * 0.02f), transform.position.z);
+        transform.position = new Vector3(transform.position.x, 5.0809965f - (heroPos.y * 0.02f), transform.position.z);
 	}
 }
