@@ -100,10 +100,10 @@ public class PlatformRandomParent : MonoBehaviour {
 	public void SpawnRandomGround (int fullLength)
 	{
 		// Ground with holes
-		int width = Random.Range (1,100);
-		// Random.Range with int arguments excludes the max, so width is 1..99 and this branch is
+		int layoutRoll = Random.Range (1,100);
+		// Random.Range with int arguments excludes the max, so layoutRoll is 1..99 and this branch is
 		// taken with 49 of 99 values.
-		if (width < 50) 
+		if (layoutRoll < 50) 
 		{
 
 			// For loop length with vertical height
@@ -243,7 +243,7 @@ public class PlatformRandomParent : MonoBehaviour {
 
 
 		// Ground with stack of big ground
-		if (width >= 50) 
+		if (layoutRoll >= 50) 
 		{
 			
 			// For loop length with vertical height
@@ -421,8 +421,8 @@ public class PlatformRandomParent : MonoBehaviour {
 	public void SpawnRandomGroundCarrier(int fullLength)
 	{
 		// Ground with holes
-		int width = Random.Range (1,100);
-		if (width < 50) 
+		int layoutRoll = Random.Range (1,100);
+		if (layoutRoll < 50) 
 		{
 			
 			// For loop length with vertical height
@@ -555,7 +555,7 @@ public class PlatformRandomParent : MonoBehaviour {
 
 
 		// Ground with stack of big ground
-		if (width >= 50) 
+		if (layoutRoll >= 50) 
 		{
 			
 			// For loop length with vertical height
@@ -765,9 +765,9 @@ public class PlatformRandomParent : MonoBehaviour {
 		{
 			// The piece is taken before the stack is unparented, since the child order has not
 			// changed yet.
-			Rigidbody tempObject = transform.GetChild(gameObject.transform.childCount-1).GetComponent<Rigidbody>();
-			tempObject.isKinematic = false;
-			tempObject.useGravity = true;
+			Rigidbody topPiece = transform.GetChild(gameObject.transform.childCount-1).GetComponent<Rigidbody>();
+			topPiece.isKinematic = false;
+			topPiece.useGravity = true;
 			// The puff is placed 0.4 units above the dropped piece.
 			ObjectPoolExtensions.Spawn(puff, transform.GetChild(gameObject.transform.childCount-1).position + Vector3.up * 0.4f, Quaternion.Euler(0, 0, 0));
 			// Unparenting frees this stack from whatever transform was carrying it.
@@ -794,13 +794,13 @@ public class PlatformRandomParent : MonoBehaviour {
 
 			// Raycast Variables
 			RaycastHit leftbackground,groundbackground;
-			// Despite the name, this mask makes the raycasts hit only layer 9.
-			int ignoreLayers =  (1<<9);
+			// This mask makes the raycasts hit only layer 9.
+			int hitLayers =  (1<<9);
 
 			// Looks 1 unit ahead to the left and 0.8 units down. A hit in either direction counts
 			// as an obstacle.
-			Physics.Raycast(transform.position, Vector3.left, out leftbackground, 1.0f, ignoreLayers);
-			Physics.Raycast(transform.position, -Vector3.up, out groundbackground, 0.8f, ignoreLayers);
+			Physics.Raycast(transform.position, Vector3.left, out leftbackground, 1.0f, hitLayers);
+			Physics.Raycast(transform.position, -Vector3.up, out groundbackground, 0.8f, hitLayers);
 			// A RaycastHit that found nothing has a null transform, so both unused results can be
 			// tested the same way.
 			if (leftbackground.transform != null || groundbackground.transform != null) 

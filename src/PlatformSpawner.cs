@@ -300,15 +300,15 @@ public class PlatformSpawner : MonoBehaviour {
 		int chance = Random.Range (1,5);
 		if (chance == 1) {
 			cloudSpawn = cloudArrayList [Random.Range (0, cloudArrayList.Count)];
-			float tempRandomRange = Random.Range (5f, 30f);
+			float depth = Random.Range (5f, 30f);
 			// Brightness falls with depth: z 5 gives 1.0 and z 30 gives 0.775, so farther clouds
 			// look darker grey.
-			float colorCloud1 = -0.009f * tempRandomRange + 1.045f;
+			float brightness = -0.009f * depth + 1.045f;
 
 			// This caps the number of live objects tagged Cloud at 20.
 			if(GameObject.FindGameObjectsWithTag("Cloud").Length < 20) {
-				GameObject tempCloud = cloudSpawn.Spawn (new Vector3 (lastPos + spawnDistance, Random.Range (6f, 9f), tempRandomRange), Quaternion.Euler (0, 0, 0));
-				tempCloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0, 0, colorCloud1);
+				GameObject cloud = cloudSpawn.Spawn (new Vector3 (lastPos + spawnDistance, Random.Range (6f, 9f), depth), Quaternion.Euler (0, 0, 0));
+				cloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0, 0, brightness);
 			}
 		}
 	}
@@ -320,10 +320,10 @@ public class PlatformSpawner : MonoBehaviour {
 			// Far clouds use the same tag with a lower cap of 12, so they stop first when the sky
 			// is crowded.
 			if(GameObject.FindGameObjectsWithTag("Cloud").Length < 12) {
-				float tempRandomRange = Random.Range (5f, 30f);
-				float colorCloud1 = -0.009f * tempRandomRange + 1.045f;
-				GameObject tempCloud = cloudFarSpawn.Spawn (new Vector3 (lastPos + spawnDistance, Random.Range (10f, 13f), tempRandomRange), Quaternion.Euler (0, 0, 0));
-				tempCloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0, 0, colorCloud1);
+				float depth = Random.Range (5f, 30f);
+				float brightness = -0.009f * depth + 1.045f;
+				GameObject cloud = cloudFarSpawn.Spawn (new Vector3 (lastPos + spawnDistance, Random.Range (10f, 13f), depth), Quaternion.Euler (0, 0, 0));
+				cloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0, 0, brightness);
 			}
 		}
 	}
@@ -495,11 +495,11 @@ public class PlatformSpawner : MonoBehaviour {
 			// Each height band gives a random y that overlaps the bands next to it, so the pieces
 			// climb or fall gradually.
 			if (lastHeight < 2) {
-				GameObject piece = ground.Spawn (new Vector3 (lastPos + spawnDistance, Random.Range(0, 4), 0), Quaternion.Euler (0, 0, 0));
+				ground.Spawn (new Vector3 (lastPos + spawnDistance, Random.Range(0, 4), 0), Quaternion.Euler (0, 0, 0));
 			} else if (lastHeight >= 2 && lastHeight < 5) {
-				GameObject piece = ground.Spawn (new Vector3 (lastPos + spawnDistance, Random.Range(2, 7), 0), Quaternion.Euler (0, 0, 0));
+				ground.Spawn (new Vector3 (lastPos + spawnDistance, Random.Range(2, 7), 0), Quaternion.Euler (0, 0, 0));
 			} else if (lastHeight >= 5 && lastHeight <= 8) {
-				GameObject piece = ground.Spawn (new Vector3 (lastPos + spawnDistance, Random.Range(4, 10), 0), Quaternion.Euler (0, 0, 0));
+				ground.Spawn (new Vector3 (lastPos + spawnDistance, Random.Range(4, 10), 0), Quaternion.Euler (0, 0, 0));
 			}
 			lastPos++;
 			afterGap = false;
@@ -680,60 +680,50 @@ public class PlatformSpawner : MonoBehaviour {
 		if (randomSpawnChance <= 0*GameTime + 35) {
 			int randomSpawnChance3 = Random.Range (0, 101);
 			if (randomSpawnChance3 <= EnemyHumanChance) {
-				int spawnHeight = lastHeight;
-				EnemyHuman.Spawn (new Vector3 (lastPos + spawnDistance-1, spawnHeight, -0.3f), Quaternion.Euler (0, 180, 0));
+				EnemyHuman.Spawn (new Vector3 (lastPos + spawnDistance-1, lastHeight, -0.3f), Quaternion.Euler (0, 180, 0));
 			}
 			// Warriors share the 21 to 40 band. EnemyWarriorChance is set but is not used in this
 			// check.
 			if (randomSpawnChance3 >= 21 && randomSpawnChance3 <= 40 && GameTime >= 200) {
-				int spawnHeight = lastHeight;
-				EnemyHumanWarrior.Spawn (new Vector3 (lastPos + spawnDistance-1, spawnHeight, -0.3f), Quaternion.Euler (0, 180, 0));
+				EnemyHumanWarrior.Spawn (new Vector3 (lastPos + spawnDistance-1, lastHeight, -0.3f), Quaternion.Euler (0, 180, 0));
 			}
 			if (randomSpawnChance3 >= 41 && randomSpawnChance3 <= 55) {
-				int spawnHeight = lastHeight;
-				EnemyHumanUnarmed.Spawn (new Vector3 (lastPos + spawnDistance-1, spawnHeight, -0.3f), Quaternion.Euler (0, 180, 0));
+				EnemyHumanUnarmed.Spawn (new Vector3 (lastPos + spawnDistance-1, lastHeight, -0.3f), Quaternion.Euler (0, 180, 0));
 			}
 			if (randomSpawnChance3 >= 56 && GameTime >= 100 && randomSpawnChance3 <= EnemyGrenadierChance && randomSpawnChance3 <= 65) {
-				int spawnHeight = lastHeight;
-				EnemyHumanGrenadier.Spawn (new Vector3 (lastPos + spawnDistance - 1, spawnHeight, -0.3f), Quaternion.Euler (0, 180, 0));
+				EnemyHumanGrenadier.Spawn (new Vector3 (lastPos + spawnDistance - 1, lastHeight, -0.3f), Quaternion.Euler (0, 180, 0));
 			}
 			// The Find on the clone name allows only one live spider at a time. The carrier,
 			// senior, tile and float checks below work the same way.
 			if (randomSpawnChance3 >= 66 && GameTime >= 500 && randomSpawnChance3 <= EnemySpiderChance && randomSpawnChance3 <= 75 && !GameObject.Find ("Enemy Spider(Clone)")) {
-				int spawnHeight = lastHeight;
-				EnemySpider.Spawn (new Vector3 (lastPos + spawnDistance - 1, spawnHeight, -0.3f), Quaternion.Euler (0, 180, 0));
+				EnemySpider.Spawn (new Vector3 (lastPos + spawnDistance - 1, lastHeight, -0.3f), Quaternion.Euler (0, 180, 0));
 			}
 			// The needle trap value is 75.6 + 0.002 * GameTime. At 200m it is 76, so only roll 76
 			// passes, and the band widens up to 79 with distance.
 			if (randomSpawnChance3 >= 76 && GameTime >= 200 && randomSpawnChance3 <= NeedleTrapChance && randomSpawnChance3 <= 79) {
-				int spawnHeight = lastHeight;
-				NeedleTrap.Spawn (new Vector3 (lastPos + spawnDistance - 1, spawnHeight + 1, -0.3f), Quaternion.Euler (0, 0, 0));
+				NeedleTrap.Spawn (new Vector3 (lastPos + spawnDistance - 1, lastHeight + 1, -0.3f), Quaternion.Euler (0, 0, 0));
 			}
 			if (randomSpawnChance3 >= 80 && GameTime >= 500 && randomSpawnChance3 <= CannonTrapChance && randomSpawnChance3 <= 83) {
-				int spawnHeight = lastHeight;
-				CannonTrap.Spawn (new Vector3 (lastPos + spawnDistance - 1, spawnHeight + 1, -0.3f), Quaternion.Euler (0, 0, 0));
+				CannonTrap.Spawn (new Vector3 (lastPos + spawnDistance - 1, lastHeight + 1, -0.3f), Quaternion.Euler (0, 0, 0));
 			}
 			if (randomSpawnChance3 >= (84) && GameTime >= 1100 && randomSpawnChance3 <= FireTrapChance && randomSpawnChance3 <= (87 )) {
-				int spawnHeight = lastHeight;
-				FireTrap.Spawn(new Vector3 (lastPos + spawnDistance-1, spawnHeight+1, -0.3f), Quaternion.Euler (0,0,0));
+				FireTrap.Spawn(new Vector3 (lastPos + spawnDistance-1, lastHeight+1, -0.3f), Quaternion.Euler (0,0,0));
 			}
 			if (randomSpawnChance3 >= (88)  && GameTime >= 1100 && randomSpawnChance3 <= LaserBarrierChance && randomSpawnChance3 <= (91 )) {
 				SpawnLaserBarrier ();
 			}
 			if (randomSpawnChance3 >= 92 && randomSpawnChance3 <= 94) {
-				int spawnHeight = lastHeight;
-				HeroFirePickup.Spawn (new Vector3 (lastPos + spawnDistance - 1, spawnHeight, -0.3f), Quaternion.Euler(0, 0, 0));
+				HeroFirePickup.Spawn (new Vector3 (lastPos + spawnDistance - 1, lastHeight, -0.3f), Quaternion.Euler(0, 0, 0));
 			}
 			if (randomSpawnChance3 >= 95 && randomSpawnChance3 <= 97) {
 				//Assistant
-				int spawnHeight = lastHeight;
 				int randomAssist = Random.Range (1, 4);
 				if (randomAssist == 1) {
-					AssistDrone.Spawn (new Vector3 (lastPos + spawnDistance - 1, spawnHeight, -0.3f), Quaternion.Euler(0, 0, 0));
+					AssistDrone.Spawn (new Vector3 (lastPos + spawnDistance - 1, lastHeight, -0.3f), Quaternion.Euler(0, 0, 0));
 				} else if (randomAssist == 2) {
-					AssistPlane.Spawn (new Vector3 (lastPos + spawnDistance - 1, spawnHeight, -0.3f), Quaternion.Euler(0, 0, 0));
+					AssistPlane.Spawn (new Vector3 (lastPos + spawnDistance - 1, lastHeight, -0.3f), Quaternion.Euler(0, 0, 0));
 				} else if (randomAssist == 3) {
-					AssistLaser.Spawn (new Vector3 (lastPos + spawnDistance - 1, spawnHeight, -0.3f), Quaternion.Euler(0, 0, 0));
+					AssistLaser.Spawn (new Vector3 (lastPos + spawnDistance - 1, lastHeight, -0.3f), Quaternion.Euler(0, 0, 0));
 				}
 			}
 		}
@@ -751,8 +741,7 @@ public class PlatformSpawner : MonoBehaviour {
 						EnemyDroneCarrier.Spawn (new Vector3 (lastPos + spawnDistance, 11, -0.3f), Quaternion.Euler (0, 180, 0));
 				}
 			if (randomSpawnChance4 >= 41 && GameTime >= 400 && randomSpawnChance4 <= EnemySeniorChance && randomSpawnChance4 <= 60 && !GameObject.Find ("Enemy Human Senior(Clone)")) {
-				int spawnHeight = lastHeight;
-				EnemyHumanSenior.Spawn (new Vector3 (lastPos + spawnDistance - 1, spawnHeight + Random.Range(1f, 3f), -0.3f), Quaternion.Euler (0, 180, 0));
+				EnemyHumanSenior.Spawn (new Vector3 (lastPos + spawnDistance - 1, lastHeight + Random.Range(1f, 3f), -0.3f), Quaternion.Euler (0, 180, 0));
 			}
 			if (randomSpawnChance4 >= 61 && GameTime >= 400 && randomSpawnChance4 <= EnemyTileChance && randomSpawnChance4 <= 80 && !GameObject.Find ("Enemy Tile(Clone)")) {
 				int randomHeight = Random.Range (1, 4);
@@ -775,34 +764,34 @@ public class PlatformSpawner : MonoBehaviour {
 		for (int i = 1; i < 6; i++) {
 			int random = Random.Range (0, 2);
 			if (i==1 && random == 1) {
-				float tempRandomRange = Random.Range (5f, 30f);
-				float colorCloud1 = -0.009f * tempRandomRange + 1.045f;
-				GameObject tempCloud = Cloud1.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(6f,12f), tempRandomRange), Quaternion.Euler (0,0,0));
-				tempCloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, colorCloud1);
+				float depth = Random.Range (5f, 30f);
+				float brightness = -0.009f * depth + 1.045f;
+				GameObject cloud = Cloud1.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(6f,12f), depth), Quaternion.Euler (0,0,0));
+				cloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, brightness);
 			}
 			if (i==2 && random == 1) {
-				float tempRandomRange = Random.Range (5f, 30f);
-				float colorCloud1 = -0.009f * tempRandomRange + 1.045f;
-				GameObject tempCloud = Cloud2.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(6f,12f), tempRandomRange), Quaternion.Euler (0,0,0));
-				tempCloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, colorCloud1);
+				float depth = Random.Range (5f, 30f);
+				float brightness = -0.009f * depth + 1.045f;
+				GameObject cloud = Cloud2.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(6f,12f), depth), Quaternion.Euler (0,0,0));
+				cloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, brightness);
 			}
 			if (i==3 && random == 1) {
-				float tempRandomRange = Random.Range (5f, 30f);
-				float colorCloud1 = -0.009f * tempRandomRange + 1.045f;
-				GameObject tempCloud = Cloud3.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(6f,12f), tempRandomRange), Quaternion.Euler (0,0,0));
-				tempCloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, colorCloud1);
+				float depth = Random.Range (5f, 30f);
+				float brightness = -0.009f * depth + 1.045f;
+				GameObject cloud = Cloud3.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(6f,12f), depth), Quaternion.Euler (0,0,0));
+				cloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, brightness);
 			}
 			if (i==4 && random == 1) {
-				float tempRandomRange = Random.Range (5f, 30f);
-				float colorCloud1 = -0.009f * tempRandomRange + 1.045f;
-				GameObject tempCloud = Cloud4.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(6f,12f), tempRandomRange), Quaternion.Euler (0,0,0));
-				tempCloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, colorCloud1);
+				float depth = Random.Range (5f, 30f);
+				float brightness = -0.009f * depth + 1.045f;
+				GameObject cloud = Cloud4.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(6f,12f), depth), Quaternion.Euler (0,0,0));
+				cloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, brightness);
 			}
 			if (i==5 && random == 1) {
-				float tempRandomRange = Random.Range (5f, 30f);
-				float colorCloud1 = -0.009f * tempRandomRange + 1.045f;
-				GameObject tempCloud = Cloud5.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(6f,12f), tempRandomRange), Quaternion.Euler (0,0,0));
-				tempCloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, colorCloud1);
+				float depth = Random.Range (5f, 30f);
+				float brightness = -0.009f * depth + 1.045f;
+				GameObject cloud = Cloud5.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(6f,12f), depth), Quaternion.Euler (0,0,0));
+				cloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, brightness);
 			}
 		}
 
@@ -811,34 +800,34 @@ public class PlatformSpawner : MonoBehaviour {
 		for (int i = 1; i < 6; i++) {
 			int random = Random.Range (0, 2);
 			if (i==1 && random == 1) {
-				float tempRandomRange = Random.Range (5f, 30f);
-				float colorCloud1 = -0.009f * tempRandomRange + 1.045f;
-				GameObject tempCloud = CloudFar1.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(10f,13f), tempRandomRange), Quaternion.Euler (0,0,0));
-				tempCloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, colorCloud1);
+				float depth = Random.Range (5f, 30f);
+				float brightness = -0.009f * depth + 1.045f;
+				GameObject cloud = CloudFar1.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(10f,13f), depth), Quaternion.Euler (0,0,0));
+				cloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, brightness);
 			}
 			if (i==2 && random == 1) {
-				float tempRandomRange = Random.Range (5f, 30f);
-				float colorCloud1 = -0.009f * tempRandomRange + 1.045f;
-				GameObject tempCloud = CloudFar2.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(10f,13f), tempRandomRange), Quaternion.Euler (0,0,0));
-				tempCloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, colorCloud1);
+				float depth = Random.Range (5f, 30f);
+				float brightness = -0.009f * depth + 1.045f;
+				GameObject cloud = CloudFar2.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(10f,13f), depth), Quaternion.Euler (0,0,0));
+				cloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, brightness);
 			}
 			if (i==3 && random == 1) {
-				float tempRandomRange = Random.Range (5f, 30f);
-				float colorCloud1 = -0.009f * tempRandomRange + 1.045f;
-				GameObject tempCloud = CloudFar3.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(10f,13f), tempRandomRange), Quaternion.Euler (0,0,0));
-				tempCloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, colorCloud1);
+				float depth = Random.Range (5f, 30f);
+				float brightness = -0.009f * depth + 1.045f;
+				GameObject cloud = CloudFar3.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(10f,13f), depth), Quaternion.Euler (0,0,0));
+				cloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, brightness);
 			}
 			if (i==4 && random == 1) {
-				float tempRandomRange = Random.Range (5f, 30f);
-				float colorCloud1 = -0.009f * tempRandomRange + 1.045f;
-				GameObject tempCloud = CloudFar4.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(10f,13f), tempRandomRange), Quaternion.Euler (0,0,0));
-				tempCloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, colorCloud1);
+				float depth = Random.Range (5f, 30f);
+				float brightness = -0.009f * depth + 1.045f;
+				GameObject cloud = CloudFar4.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(10f,13f), depth), Quaternion.Euler (0,0,0));
+				cloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, brightness);
 			}
 			if (i==5 && random == 1) {
-				float tempRandomRange = Random.Range (5f, 30f);
-				float colorCloud1 = -0.009f * tempRandomRange + 1.045f;
-				GameObject tempCloud = CloudFar5.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(10f,13f), tempRandomRange), Quaternion.Euler (0,0,0));
-				tempCloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, colorCloud1);
+				float depth = Random.Range (5f, 30f);
+				float brightness = -0.009f * depth + 1.045f;
+				GameObject cloud = CloudFar5.Spawn(new Vector3(Random.Range(1.5f,10f), Random.Range(10f,13f), depth), Quaternion.Euler (0,0,0));
+				cloud.GetComponent<SpriteRenderer> ().color = Color.HSVToRGB (0f, 0f, brightness);
 			}
 		}
 
@@ -867,7 +856,7 @@ public class PlatformSpawner : MonoBehaviour {
 
 		if (!Gap) {
 			for (int i = 1; i < spawnCount2; i++) {
-				GameObject groundSpawn = ground.Spawn (new Vector3 (lastPos + spawnDistance, 0, 0), Quaternion.Euler (0, 0, 0));
+				ground.Spawn (new Vector3 (lastPos + spawnDistance, 0, 0), Quaternion.Euler (0, 0, 0));
 				lastPos++;
 			}
 		}

@@ -75,7 +75,7 @@ public class TowerSpawner : MonoBehaviour
                             temB3.transform.parent = gameObject.transform;
                             if (UnityEngine.Random.Range(1, 10) > 1)
                             {
-                                float maxStep = (float)size - (float)(l + n) * 0.1f - 1;
+                                float maxStep = size - (l + n) * 0.1f - 1;
                                 float currStep = UnityEngine.Random.Range(2, maxStep);
                                 // selection doubles as a countdown of floors to skip ledges on and
                                 // as the pillar height; it drops by one after each floor and stops
@@ -86,10 +86,10 @@ public class TowerSpawner : MonoBehaviour
                                 // pillar spawns.
                                 for (int g = 0; g < UnityEngine.Random.Range(1, Math.Abs(size / 2)); g++)
                                 {
-                                    var temp = WhiteCube.Spawn(gameObject.transform.position + Vector3.up * (l * 1f + n) + Vector3.right * ((l + n) * 0.05f + 1 + currStep) + Vector3.back * 0.3f, Quaternion.Euler(0, 0, 0));
-                                    temp.transform.localScale = new Vector3(UnityEngine.Random.Range(0.25f, 1), selection, 1);
-                                    temp.GetComponent<SpriteRenderer>().color = c1;
-                                    temp.transform.parent = gameObject.transform;
+                                    var pillar = WhiteCube.Spawn(gameObject.transform.position + Vector3.up * (l * 1f + n) + Vector3.right * ((l + n) * 0.05f + 1 + currStep) + Vector3.back * 0.3f, Quaternion.Euler(0, 0, 0));
+                                    pillar.transform.localScale = new Vector3(UnityEngine.Random.Range(0.25f, 1), selection, 1);
+                                    pillar.GetComponent<SpriteRenderer>().color = c1;
+                                    pillar.transform.parent = gameObject.transform;
                                     // Mirrors the next pillar across the width, e.g. maxStep 8.5
                                     // and currStep 3 alternate between 3 and 5.5.
                                     currStep = maxStep - currStep;
