@@ -332,13 +332,13 @@ public class ParticleCustom : MonoBehaviour
 		{rot = Random.Range(0,2) * 180;}
 		
 		GameObject myHead = EnemyWarriorHead.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(Random.Range(0,2) * 180, Random.Range(0,2) * 180,Random.Range(-1,2) * 90));
-		GameObject myGun = EnemyWarriorBlade.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(Random.Range(0,2) * 180, Random.Range(0,2) * 180,rot));
+		GameObject myBlade = EnemyWarriorBlade.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(Random.Range(0,2) * 180, Random.Range(0,2) * 180,rot));
 		GameObject myLegs = EnemyLegs.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(Random.Range(0,2) * 180, Random.Range(0,2) * 180,Random.Range(-1,2) * 90));
 		
 		if(damageType == 1)
 		{
 			myHead.GetComponent<Rigidbody>().AddForce(Random.Range(magx  * 2, magx *4  ),Random.Range(magy,magy*1.5f  ), 0);
-			myGun.GetComponent<Rigidbody>().AddForce(Random.Range(magx * 2, magx *4  ),Random.Range(magy,magy*1.5f  ), 0);
+			myBlade.GetComponent<Rigidbody>().AddForce(Random.Range(magx * 2, magx *4  ),Random.Range(magy,magy*1.5f  ), 0);
 			myLegs.GetComponent<Rigidbody>().AddForce(Random.Range(magx * 2, magx *4  ),Random.Range(magy,magy*1.5f  ), 0);
 			 Coin.Spawn(new Vector3(transform.position.x, transform.position.y,-0.5f), Quaternion.Euler(0, 0,0 ));
 			MasterAudio.PlaySound("Punch");
@@ -348,14 +348,14 @@ public class ParticleCustom : MonoBehaviour
 		else if(damageType == 2)
 		{
 			myHead.GetComponent<Rigidbody>().AddForce(Random.Range(-1 * magx,magx),Random.Range(magy,magy), 0);
-			myGun.GetComponent<Rigidbody>().AddForce(Random.Range(-1 * magx,magx),Random.Range(magy,magy), 0);
+			myBlade.GetComponent<Rigidbody>().AddForce(Random.Range(-1 * magx,magx),Random.Range(magy,magy), 0);
 			myLegs.GetComponent<Rigidbody>().AddForce(Random.Range(-1 * magx,magx),Random.Range(magy,magy), 0);
 			
 		}
 		else if(damageType == 3)
 		{
 			myHead.GetComponent<Rigidbody>().AddForce(Random.Range(magx ,magx * 2 ),Random.Range(magy * 2,magy * 4 ), 0);
-			myGun.GetComponent<Rigidbody>().AddForce(Random.Range(magx ,magx * 2 ),Random.Range(magy * 2,magy * 4 ), 0);
+			myBlade.GetComponent<Rigidbody>().AddForce(Random.Range(magx ,magx * 2 ),Random.Range(magy * 2,magy * 4 ), 0);
 			myLegs.GetComponent<Rigidbody>().AddForce(Random.Range(magx ,magx * 2),Random.Range(magy * 2,magy * 4), 0);
 			 Coin.Spawn(new Vector3(transform.position.x, transform.position.y,-0.5f), Quaternion.Euler(0, 0,0 ));
 			MasterAudio.PlaySound("Punch");
@@ -376,19 +376,19 @@ public class ParticleCustom : MonoBehaviour
 		else
 		{rot = Random.Range(0,2) * 180;}
 		
-		GameObject myGun = EnemyFloatBody1.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0, Random.Range(0,2) * 180,Random.Range(-1,2) * 90));
-		GameObject myLegs = EnemyFloatBody2.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0, Random.Range(0,2) * 180,Random.Range(-1,2) * 90));
-		GameObject myLegs2 = EnemyFloatBody1.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0, Random.Range(0,2) * 180,Random.Range(-1,2) * 90));
-		GameObject myLegs3 = EnemyFloatBody2.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0, Random.Range(0,2) * 180,Random.Range(-1,2) * 90));
+		GameObject myBody1 = EnemyFloatBody1.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0, Random.Range(0,2) * 180,Random.Range(-1,2) * 90));
+		GameObject myBody2 = EnemyFloatBody2.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0, Random.Range(0,2) * 180,Random.Range(-1,2) * 90));
+		GameObject myBody3 = EnemyFloatBody1.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0, Random.Range(0,2) * 180,Random.Range(-1,2) * 90));
+		GameObject myBody4 = EnemyFloatBody2.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(0, Random.Range(0,2) * 180,Random.Range(-1,2) * 90));
 		
 		if(damageType == 1)
 		{
 			// Float bounds select the inclusive float overload. x falls in 400..800 and y in
 			// 300..900, a taller spread than the other units get.
-			myGun.GetComponent<Rigidbody>().AddForce(Random.Range(magx  * 2f, magx *4f  ),Random.Range(magy,magy*3f  ), 0);
-			myLegs.GetComponent<Rigidbody>().AddForce(Random.Range(magx * 2f, magx *4f  ),Random.Range(magy,magy*3f  ), 0);
-			myLegs2.GetComponent<Rigidbody>().AddForce(Random.Range(magx * 2f, magx *4f  ),Random.Range(magy,magy*3f  ), 0);
-			myLegs3.GetComponent<Rigidbody>().AddForce(Random.Range(magx * 2f, magx *4f  ),Random.Range(magy,magy*3f  ), 0);
+			myBody1.GetComponent<Rigidbody>().AddForce(Random.Range(magx  * 2f, magx *4f  ),Random.Range(magy,magy*3f  ), 0);
+			myBody2.GetComponent<Rigidbody>().AddForce(Random.Range(magx * 2f, magx *4f  ),Random.Range(magy,magy*3f  ), 0);
+			myBody3.GetComponent<Rigidbody>().AddForce(Random.Range(magx * 2f, magx *4f  ),Random.Range(magy,magy*3f  ), 0);
+			myBody4.GetComponent<Rigidbody>().AddForce(Random.Range(magx * 2f, magx *4f  ),Random.Range(magy,magy*3f  ), 0);
 			for (int i = 1; i <= 3; i++) {
 			 Coin.Spawn(new Vector3(transform.position.x, transform.position.y,-0.5f), Quaternion.Euler(0, 0,0 ));
 			}
@@ -401,19 +401,19 @@ public class ParticleCustom : MonoBehaviour
 		{
 			// A mixed float and int call promotes to float. x falls in -600..600 and y in
 			// 300..900, so type 2 here gets a random vertical push instead of a fixed one.
-			myGun.GetComponent<Rigidbody>().AddForce(Random.Range(-3f * magx ,magx * 3 ),Random.Range(magy,magy*3f  ), 0);
-			myLegs.GetComponent<Rigidbody>().AddForce(Random.Range(-3f * magx ,magx * 3  ),Random.Range(magy,magy*3f ), 0);
-			myLegs2.GetComponent<Rigidbody>().AddForce(Random.Range(-3f * magx ,magx * 3 ),Random.Range(magy,magy*3f  ), 0);
-			myLegs3.GetComponent<Rigidbody>().AddForce(Random.Range(-3f * magx ,magx *  3 ),Random.Range(magy,magy*3f  ), 0);
+			myBody1.GetComponent<Rigidbody>().AddForce(Random.Range(-3f * magx ,magx * 3 ),Random.Range(magy,magy*3f  ), 0);
+			myBody2.GetComponent<Rigidbody>().AddForce(Random.Range(-3f * magx ,magx * 3  ),Random.Range(magy,magy*3f ), 0);
+			myBody3.GetComponent<Rigidbody>().AddForce(Random.Range(-3f * magx ,magx * 3 ),Random.Range(magy,magy*3f  ), 0);
+			myBody4.GetComponent<Rigidbody>().AddForce(Random.Range(-3f * magx ,magx *  3 ),Random.Range(magy,magy*3f  ), 0);
 			
 		}
 		else if(damageType == 3)
 		{
 			// x falls in 200..400 and y in 600..1200.
-			myGun.GetComponent<Rigidbody>().AddForce(Random.Range(magx * 1f ,magx * 2f ),Random.Range(magy * 2f,magy * 4f ), 0);
-			myLegs.GetComponent<Rigidbody>().AddForce(Random.Range(magx * 1f ,magx * 2f ),Random.Range(magy * 2f,magy * 4f ), 0);
-			myLegs2.GetComponent<Rigidbody>().AddForce(Random.Range(magx * 1f ,magx * 2f ),Random.Range(magy * 2f,magy * 4f ), 0);
-			myLegs3.GetComponent<Rigidbody>().AddForce(Random.Range(magx * 1f ,magx * 2f),Random.Range(magy * 2f,magy * 4f), 0);
+			myBody1.GetComponent<Rigidbody>().AddForce(Random.Range(magx * 1f ,magx * 2f ),Random.Range(magy * 2f,magy * 4f ), 0);
+			myBody2.GetComponent<Rigidbody>().AddForce(Random.Range(magx * 1f ,magx * 2f ),Random.Range(magy * 2f,magy * 4f ), 0);
+			myBody3.GetComponent<Rigidbody>().AddForce(Random.Range(magx * 1f ,magx * 2f ),Random.Range(magy * 2f,magy * 4f ), 0);
+			myBody4.GetComponent<Rigidbody>().AddForce(Random.Range(magx * 1f ,magx * 2f),Random.Range(magy * 2f,magy * 4f), 0);
 			for (int i = 1; i <= 3; i++) {
 			 Coin.Spawn(new Vector3(transform.position.x, transform.position.y,-0.5f), Quaternion.Euler(0, 0,0 ));
 			}
@@ -485,18 +485,18 @@ public class ParticleCustom : MonoBehaviour
 	/// </summary>
 	public void ExplodeAssistFX()
 	{
-		GameObject myArm = AssistBody1.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(Random.Range(0,2) * 180, Random.Range(0,2) * 180,Random.Range(-1,2) * 90));
-		GameObject myLegs = AssistBody2.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(Random.Range(0,2) * 180, Random.Range(0,2) * 180,Random.Range(-1,2) * 90));
-		GameObject myLegs2 = AssistBody4.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(Random.Range(0,2) * 180, Random.Range(0,2) * 180,Random.Range(-1,2) * 90));
-		GameObject myLegs3 = AssistBody5.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(Random.Range(0,2) * 180, Random.Range(0,2) * 180,Random.Range(-1,2) * 90));
+		GameObject myBody1 = AssistBody1.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(Random.Range(0,2) * 180, Random.Range(0,2) * 180,Random.Range(-1,2) * 90));
+		GameObject myBody2 = AssistBody2.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(Random.Range(0,2) * 180, Random.Range(0,2) * 180,Random.Range(-1,2) * 90));
+		GameObject myBody3 = AssistBody4.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(Random.Range(0,2) * 180, Random.Range(0,2) * 180,Random.Range(-1,2) * 90));
+		GameObject myBody4 = AssistBody5.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(Random.Range(0,2) * 180, Random.Range(0,2) * 180,Random.Range(-1,2) * 90));
 		
 		
 		
 		// x falls in -200..199 and y is always 300.
-		myArm.GetComponent<Rigidbody>().AddForce(Random.Range(-1 * magx,magx),Random.Range(magy,magy), 0);
-		myLegs.GetComponent<Rigidbody>().AddForce(Random.Range(-1 * magx,magx),Random.Range(magy,magy), 0);
-		myLegs2.GetComponent<Rigidbody>().AddForce(Random.Range(-1 * magx,magx),Random.Range(magy,magy), 0);
-		myLegs3.GetComponent<Rigidbody>().AddForce(Random.Range(-1 * magx,magx),Random.Range(magy,magy), 0);
+		myBody1.GetComponent<Rigidbody>().AddForce(Random.Range(-1 * magx,magx),Random.Range(magy,magy), 0);
+		myBody2.GetComponent<Rigidbody>().AddForce(Random.Range(-1 * magx,magx),Random.Range(magy,magy), 0);
+		myBody3.GetComponent<Rigidbody>().AddForce(Random.Range(-1 * magx,magx),Random.Range(magy,magy), 0);
+		myBody4.GetComponent<Rigidbody>().AddForce(Random.Range(-1 * magx,magx),Random.Range(magy,magy), 0);
 		
 		// Destroying a helper can still produce pickups.
 		SpawnPickUp();

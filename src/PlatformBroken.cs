@@ -19,7 +19,7 @@ public class PlatformBroken : MonoBehaviour {
 
 	void OnTriggerEnter (Collider other) {
 		
-		// fallStarted is never set in the code shown, so every hero contact starts another
+		// fallStarted is never set to true, so every hero contact starts another
 		// BodyFall.
 		if (other.CompareTag ("Hero") && !fallStarted) {
 			Timing.RunCoroutine (BodyFall ().CancelWith (gameObject));
