@@ -45,10 +45,10 @@ public class RockSpawner : MonoBehaviour
         for (var i = 0; i < 3; i++)
         {
             //get a random object 
-            var NextRockPos = Random.Range(0, rockArrayList.Count);
+            var nextRockIndex = Random.Range(0, rockArrayList.Count);
 
             //Spawn object from gameobject pool
-            var rock = rockArrayList[NextRockPos].Spawn(new Vector3(
+            var rock = rockArrayList[nextRockIndex].Spawn(new Vector3(
                     transform.position.x
                     + RandomDistance * i,
                     transform.position.y,
@@ -58,7 +58,7 @@ public class RockSpawner : MonoBehaviour
             rock.transform.SetParent(gameObject.transform);
 
             //remove out of the list so it will not be spawn infinite 
-            rockArrayList.RemoveAt(NextRockPos);
+            rockArrayList.RemoveAt(nextRockIndex);
         }
     }
 }
