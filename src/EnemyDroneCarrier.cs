@@ -102,32 +102,32 @@ public class EnemyDroneCarrier : MonoBehaviour
 
 	private void FixedUpdate()
 	{
-		Vector3 vector = this.thisRigid.velocity;
+		Vector3 velocity = this.thisRigid.velocity;
 		// Moving 3 units per second slower than the hero makes the carrier drift back across the
 		// screen.
-		vector.x = this.gameDataRef.HeroSpeed - 3f;
-		vector.y = this.yValue;
-		this.thisRigid.velocity = vector;
+		velocity.x = this.gameDataRef.HeroSpeed - 3f;
+		velocity.y = this.yValue;
+		this.thisRigid.velocity = velocity;
 	}
 
 	private void Update()
 	{
 		// Distance ahead of the camera, less the random offset; the vertical speed below is a
 		// function of it.
-		float num = base.transform.position.x - this.cam.transform.position.x - this.distanceAdd;
-		if (num < 6f && num >= 0f)
+		float distanceAhead = base.transform.position.x - this.cam.transform.position.x - this.distanceAdd;
+		if (distanceAhead < 6f && distanceAhead >= 0f)
 		{
 			// Over 0 to 6 this runs from -2 at 0 to 0.4 at 6, so the carrier dips as it nears the
-			// drop point. At num 3 the speed is -0.8.
-			this.yValue = 0.4f * num - 2f;
+			// drop point. At distanceAhead 3 the speed is -0.8.
+			this.yValue = 0.4f * distanceAhead - 2f;
 		}
-		if (num < 0f && num >= -6f)
+		if (distanceAhead < 0f && distanceAhead >= -6f)
 		{
 			// Behind the drop point it rises again, from 0 at 0 to 2.4 at -6.
-			this.yValue = -0.4f * num;
+			this.yValue = -0.4f * distanceAhead;
 		}
-		// DropObject runs on every frame while num stays in this half-unit window, not once.
-		if (num < 1f && num >= 0.5f)
+		// DropObject runs on every frame while distanceAhead stays in this half-unit window, not once.
+		if (distanceAhead < 1f && distanceAhead >= 0.5f)
 		{
 			if (this.dropType == 1)
 			{
@@ -142,24 +142,24 @@ public class EnemyDroneCarrier : MonoBehaviour
 
 	private void SpawnPlatform()
 	{
-		GameObject gameObject = this.RandomPlatform.Spawn(base.transform.position, Quaternion.Euler(0f, 0f, 0f));
-		PlatformRandomParent component = gameObject.GetComponent<PlatformRandomParent>();
-		component.SpawnRandomGroundCarrier(Random.Range(2, 6));
-		component.CheckVelocity();
-		component.CheckCollision();
-		gameObject.transform.SetParent(base.gameObject.transform);
+		GameObject platform = this.RandomPlatform.Spawn(base.transform.position, Quaternion.Euler(0f, 0f, 0f));
+		PlatformRandomParent platformParent = platform.GetComponent<PlatformRandomParent>();
+		platformParent.SpawnRandomGroundCarrier(Random.Range(2, 6));
+		platformParent.CheckVelocity();
+		platformParent.CheckCollision();
+		platform.transform.SetParent(base.gameObject.transform);
 		// Child 0 is taken as the spawned object, so this relies on the carrier having no other
 		// children at spawn time.
 		this.randomPlatformChild = base.gameObject.transform.GetChild(0).gameObject;
 		// The platform hangs one unit lower per child it has; with 3 children its local y is -2.9.
-		this.randomPlatformChild.transform.localPosition = new Vector3(-0.1f, (float)(-1 * this.randomPlatformChild.transform.childCount) + 0.1f, 0f);
+		this.randomPlatformChild.transform.localPosition = new Vector3(-0.1f, -1 * this.randomPlatformChild.transform.childCount + 0.1f, 0f);
 	}
 
 	private void SpawnBomb()
 	{
 		// The bomb starts one unit below the carrier.
-		GameObject gameObject = this.Bomb.Spawn(base.transform.position - Vector3.up, Quaternion.Euler(0f, 0f, 0f));
-		gameObject.transform.SetParent(base.gameObject.transform);
+		GameObject bomb = this.Bomb.Spawn(base.transform.position - Vector3.up, Quaternion.Euler(0f, 0f, 0f));
+		bomb.transform.SetParent(base.gameObject.transform);
 		this.bombRef = base.gameObject.transform.GetChild(0).gameObject;
 	}
 
@@ -276,8 +276,8 @@ public class EnemyDroneCarrier : MonoBehaviour
 			this.canKill = false;
 			this.particleCustomRef.ExplodeDroneFX(this.damageType);
 			this.thisRender.material = this.AtlasMaterial;
-			GameObject gameObject = this.ExplosionFlash.Spawn(new Vector3(base.transform.position.x, base.transform.position.y, -0.5f), Quaternion.Euler(0f, 0f, 0f));
-			gameObject.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+			GameObject flash = this.ExplosionFlash.Spawn(new Vector3(base.transform.position.x, base.transform.position.y, -0.5f), Quaternion.Euler(0f, 0f, 0f));
+			flash.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 			for (int i = 1; i <= 3; i++)
 			{
 				this.GoldCoin.Spawn(new Vector3(base.transform.position.x, base.transform.position.y, -0.5f), Quaternion.Euler(0f, 0f, 0f));
