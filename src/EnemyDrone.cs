@@ -111,10 +111,10 @@ GameObject cam;
 		// and is reused. The check assumes the drone has no other children.
 		if (transform.childCount == 0)
 		{
-			GameObject go2 = SmokeFX.Spawn(new Vector3(gameObject.transform.position.x,
+			GameObject smoke = SmokeFX.Spawn(new Vector3(gameObject.transform.position.x,
 		                                           	   gameObject.transform.position.y, 
 		                                           	   gameObject.transform.position.z), Quaternion.Euler(0f, 0f, 0f));
-			go2.transform.SetParent(gameObject.transform);
+			smoke.transform.SetParent(gameObject.transform);
 			SmokeFXChild = gameObject.transform.GetChild(0).gameObject;
 			SmokeFXChild.gameObject.GetComponent<ParticleSystem>().enableEmission = false;
 			// EnemyHealth sets this to 0 on death, so it is restored here.
@@ -193,16 +193,16 @@ GameObject cam;
 					{
 						shakeCount--;
 						
-						int left;
+						int side;
 						
 						// Random.Range(1, 3) returns 1 or 2, so this is a 50/50 left or right.
 						if (Random.Range(1, 3) == 1)
-						{left = -1;}
+						{side = -1;}
 						else
-						{left = 1;}
+						{side = 1;}
 						
 						// Large upward kick, 8000 to 14999, against gravity while falling.
-						thisRigid.AddForce(Random.Range(1000, 3000) * left, 
+						thisRigid.AddForce(Random.Range(1000, 3000) * side, 
 						                   Random.Range(8000, 15000), 0);
 					}
 					
@@ -213,8 +213,6 @@ GameObject cam;
 	
 	void EnemyTilt()
 	{
-		Quaternion 		rotation = Quaternion.identity;
-		
 		if (canTilt)
 		{
 			// Values 1 to 14; only 2 triggers a tilt, about 1 in 14 per tick.
@@ -592,7 +590,7 @@ GameObject cam;
 				                        transform.position.y - 0.08f, 
 				                        transform.position.z), Quaternion.Euler(0f, 180, transform.rotation.eulerAngles.z));
 				
-				GameObject go2 = FireSpark.Spawn(new Vector3(transform.position.x - 0.6f, 
+				FireSpark.Spawn(new Vector3(transform.position.x - 0.6f, 
 				                                             transform.position.y - 0.08f, 
 				                                             transform.position.z), 
 				                                 Quaternion.Euler(0f, 0f, Random.Range(0, 90)));

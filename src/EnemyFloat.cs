@@ -650,7 +650,7 @@ public class EnemyFloat : MonoBehaviour {
 		BigCoin.Spawn(new Vector3(transform.position.x, transform.position.y, -0.5f), Quaternion.Euler (0, 0, 0));
 
 
-		GameObject ExplosionFlashRef = ExplosionFlash.Spawn(new Vector3(transform.position.x, transform.position.y, -0.5f), Quaternion.Euler(0, 0, 0));
+		ExplosionFlash.Spawn(new Vector3(transform.position.x, transform.position.y, -0.5f), Quaternion.Euler(0, 0, 0));
 
 		BombCollider.Spawn(new Vector3(transform.position.x, transform.position.y, -0.5f), Quaternion.Euler(0, 0, 0));
 		BombCollider.Spawn(new Vector3(transform.position.x, transform.position.y, -0.5f), Quaternion.Euler(0, 0, 0));
