@@ -104,9 +104,9 @@ public class EnemyHuman : MonoBehaviour
     private void EnemyFire()
     {
         // Every 0.3 seconds there is a 1 in 20 chance to shoot.
-        int randomLunch = Random.Range(0, 20);
+        int randomFire = Random.Range(0, 20);
 
-        if (randomLunch == 1)
+        if (randomFire == 1)
         {
             if (transform.position.x - heroRef.transform.position.x < 7)
             {
@@ -123,7 +123,7 @@ public class EnemyHuman : MonoBehaviour
             }
         }
 
-        if (randomLunch == 1)
+        if (randomFire == 1)
         {
             if (transform.position.x - heroRef.transform.position.x < 7)
             {
@@ -132,7 +132,7 @@ public class EnemyHuman : MonoBehaviour
                     Fire1.Spawn(new Vector3(transform.position.x + -0.85f, transform.position.y - 0.08f, transform.position.z),
                         Quaternion.Euler(0, 180, 0));
                     // The spark is rotated by a random angle from 0 to 89 degrees.
-                    GameObject FireSparkRef = FireSpark.Spawn(
+                    FireSpark.Spawn(
                         new Vector3(transform.position.x - 0.6f, transform.position.y - 0.08f, transform.position.z),
                         Quaternion.Euler(0, 0, Random.Range(0, 90)));
                 }
@@ -284,8 +284,8 @@ public class EnemyHuman : MonoBehaviour
     {
         while (true)
         {
-            Vector3 velocity = thisRigid.velocity;
-            Vector3 velocity2 = thisRigid.velocity;
+            Vector3 jumpVelocity = thisRigid.velocity;
+            Vector3 runVelocity = thisRigid.velocity;
 
             if (transform.position.x - heroRef.transform.position.x < 6f && !standStill)
             {
@@ -308,8 +308,8 @@ public class EnemyHuman : MonoBehaviour
 
                 thisAnimator.SetBool("Walk", true);
                 transform.rotation = Quaternion.AngleAxis(0f, Vector3.right);
-                velocity2.x = 2.5f;
-                thisRigid.velocity = velocity2;
+                runVelocity.x = 2.5f;
+                thisRigid.velocity = runVelocity;
 
                 RaycastHit hitGroundNext;
                 if (Physics.Raycast(transform.position + Vector3.right * 0.5f, -Vector3.up, out hitGroundNext, float.PositiveInfinity, layerMask) &&
@@ -321,9 +321,9 @@ public class EnemyHuman : MonoBehaviour
                     if (Physics.Raycast(transform.position + Vector3.right * 2f, -Vector3.up, out hitGroundEnd, 1f, layerMask) &&
                         hitGroundEnd.collider.gameObject.CompareTag("Platform") && hitGroundNext.distance > 1f && !standStill && canJump)
                     {
-                        velocity.y = 10f;
-                        velocity.x = 2;
-                        thisRigid.velocity = velocity;
+                        jumpVelocity.y = 10f;
+                        jumpVelocity.x = 2;
+                        thisRigid.velocity = jumpVelocity;
                     }
                 }
 
@@ -342,9 +342,9 @@ public class EnemyHuman : MonoBehaviour
                     }
                     else if (canJump && !standStill)
                     {
-                        velocity.y = 10f;
-                        velocity.x = 2;
-                        thisRigid.velocity = velocity;
+                        jumpVelocity.y = 10f;
+                        jumpVelocity.x = 2;
+                        thisRigid.velocity = jumpVelocity;
                     }
                 }
             }
@@ -355,8 +355,8 @@ public class EnemyHuman : MonoBehaviour
             {
                 thisAnimator.SetBool("Walk", false);
                 transform.rotation = Quaternion.AngleAxis(180f, Vector3.up);
-                velocity2.x = 0;
-                thisRigid.velocity = velocity2;
+                runVelocity.x = 0;
+                thisRigid.velocity = runVelocity;
                 escape = false;
             }
 
