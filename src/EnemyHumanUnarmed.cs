@@ -135,17 +135,17 @@ public class EnemyHumanUnarmed : MonoBehaviour
         {
             // Random.Range(0, 50) gives 0 to 49, so on average about one frame in fifty while
             // fleeing reverses direction.
-            int chanceToShoot = Random.Range(0, 50);
+            int chanceToTurn = Random.Range(0, 50);
 
-            if (escape && chanceToShoot == 1)
+            if (escape && chanceToTurn == 1)
             {
                 // Escape is killed first so that it cannot overwrite this velocity during the 0.5
                 // s reversal. It is restarted afterwards under the same tag.
                 Timing.KillCoroutines("EscapeCoroutines" + GetHashCode());
                 transform.localEulerAngles = new Vector3(0f, 180f, 0f);
-                Vector3 v = thisRigid.velocity;
-                v.x = 2;
-                thisRigid.velocity = v;
+                Vector3 velocity = thisRigid.velocity;
+                velocity.x = 2;
+                thisRigid.velocity = velocity;
                 yield return Timing.WaitForSeconds(0.5f);
                 Timing.RunCoroutine(Escape().CancelWith(gameObject), "EscapeCoroutines" + GetHashCode());
                 // Setting randomEscape to 1 guarantees that the restarted Escape is able to flee
@@ -183,7 +183,7 @@ public class EnemyHumanUnarmed : MonoBehaviour
         while (true)
         {
             int randomMove = Random.Range(0, 10);
-            Vector3 temp = thisRigid.velocity;
+            Vector3 velocity = thisRigid.velocity;
             // The mask holds only layer 9. Ground and wall probes below ignore every other layer.
             int layerMask = 1 << 9;
 
@@ -199,18 +199,18 @@ public class EnemyHumanUnarmed : MonoBehaviour
                     if (!Physics.Raycast(transform.position, Vector3.left, 1.0f, layerMask))
                     {
                         transform.localEulerAngles = new Vector3(0, 180, 0);
-                        temp.x = -1;
+                        velocity.x = -1;
 
                         Timing.RunCoroutine(changeState(STATE_WALK));
-                        thisRigid.velocity = temp;
+                        thisRigid.velocity = velocity;
                         // Each walk lasts 0 to 2 s and is followed by a pause of 0 to 2 s at zero
                         // x velocity. The loop does not pick another move until both waits have
                         // finished.
                         yield return Timing.WaitForSeconds(Random.Range(0f, 2f));
-                        temp.x = 0;
+                        velocity.x = 0;
 
                         Timing.RunCoroutine(changeState(STATE_WALK));
-                        thisRigid.velocity = temp;
+                        thisRigid.velocity = velocity;
                         yield return Timing.WaitForSeconds(Random.Range(0f, 2f));
                     }
                 }
@@ -223,15 +223,15 @@ public class EnemyHumanUnarmed : MonoBehaviour
                     if (!Physics.Raycast(transform.position, Vector3.right, 1f, layerMask))
                     {
                         transform.localEulerAngles = new Vector3(0, 0, 0);
-                        temp.x = 1;
+                        velocity.x = 1;
 
                         Timing.RunCoroutine(changeState(STATE_WALK));
-                        thisRigid.velocity = temp;
+                        thisRigid.velocity = velocity;
                         yield return Timing.WaitForSeconds(Random.Range(0f, 2f));
-                        temp.x = 0;
+                        velocity.x = 0;
 
                         Timing.RunCoroutine(changeState(STATE_WALK));
-                        thisRigid.velocity = temp;
+                        thisRigid.velocity = velocity;
                         yield return Timing.WaitForSeconds(Random.Range(0f, 2f));
                     }
                 }
@@ -245,8 +245,8 @@ public class EnemyHumanUnarmed : MonoBehaviour
     {
         while (true)
         {
-            Vector3 temp = thisRigid.velocity;
-            Vector3 temp1 = thisRigid.velocity;
+            Vector3 jumpVelocity = thisRigid.velocity;
+            Vector3 runVelocity = thisRigid.velocity;
 
             // The hero check is one-sided. Any position left of the hero, or less than 6 units to
             // its right, counts as close.
@@ -274,8 +274,8 @@ public class EnemyHumanUnarmed : MonoBehaviour
                 Timing.RunCoroutine(changeState(STATE_RUN));
 
                 transform.rotation = Quaternion.AngleAxis(0, Vector3.right);
-                temp1.x = 2.5f;
-                thisRigid.velocity = temp1;
+                runVelocity.x = 2.5f;
+                thisRigid.velocity = runVelocity;
 
                 // The ground is sampled just ahead. If there is a platform under the feet more
                 // than 1 unit down and another one within 1 unit of a point 2 units ahead, the
@@ -290,9 +290,9 @@ public class EnemyHumanUnarmed : MonoBehaviour
                             // the 2.5 run speed.
                             if (nextRightPlatform.collider.gameObject.CompareTag("Platform") && hitGroundR1.distance > 1f && !standStill && canJump)
                             {
-                                temp.y = 10;
-                                temp.x = 2;
-                                thisRigid.velocity = temp;
+                                jumpVelocity.y = 10;
+                                jumpVelocity.x = 2;
+                                thisRigid.velocity = jumpVelocity;
                             }
                         }
                     }
@@ -318,9 +318,9 @@ public class EnemyHumanUnarmed : MonoBehaviour
                         }
                         else if (canJump && !standStill)
                         {
-                            temp.y = 10;
-                            temp.x = 2;
-                            thisRigid.velocity = temp;
+                            jumpVelocity.y = 10;
+                            jumpVelocity.x = 2;
+                            thisRigid.velocity = jumpVelocity;
                         }
                     }
                 }
@@ -329,8 +329,8 @@ public class EnemyHumanUnarmed : MonoBehaviour
             if (standStill)
             {
                 transform.rotation = Quaternion.AngleAxis(180, Vector3.up);
-                temp1.x = -2;
-                thisRigid.velocity = temp1;
+                runVelocity.x = -2;
+                thisRigid.velocity = runVelocity;
                 escape = false;
             }
 
