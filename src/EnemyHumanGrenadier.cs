@@ -142,12 +142,10 @@ public class EnemyHumanGrenadier : MonoBehaviour {
 
 		switch (state) 
 		{
-		// The parameter is matched against raw numbers; these cases must stay in step with the
-		// STATE_ constants.
-		case 2: thisAnimator.SetInteger("State", STATE_RUN); break;
-		case 1: thisAnimator.SetInteger("State", STATE_IDLE); break;
-		case 3: thisAnimator.SetInteger("State", STATE_ATTACK); break;
-		case 4: thisAnimator.SetInteger("State", STATE_STAND); break;
+		case STATE_RUN: thisAnimator.SetInteger("State", STATE_RUN); break;
+		case STATE_IDLE: thisAnimator.SetInteger("State", STATE_IDLE); break;
+		case STATE_ATTACK: thisAnimator.SetInteger("State", STATE_ATTACK); break;
+		case STATE_STAND: thisAnimator.SetInteger("State", STATE_STAND); break;
 		}
 
 		yield return 0f;

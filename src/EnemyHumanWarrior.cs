@@ -93,10 +93,10 @@ public class EnemyHumanWarrior : MonoBehaviour
 
       // Pooled objects keep their last velocity, so it is cleared on every reuse before the idle
       // state is set.
-      Vector3 heroVel2 = thisRigid.velocity;
-      heroVel2.y = 0;
-      heroVel2.x = 0;
-      thisRigid.velocity = heroVel2;
+      Vector3 warriorVel = thisRigid.velocity;
+      warriorVel.y = 0;
+      warriorVel.x = 0;
+      thisRigid.velocity = warriorVel;
       Timing.RunCoroutine(changeState(STATE_IDLE, 0));
       canJump = false;
       canSlash = false;
@@ -156,37 +156,37 @@ public class EnemyHumanWarrior : MonoBehaviour
       switch (state)
       {
          //Slash
-         case 3:
-            thisAnimator.SetInteger("State", 3);
+         case STATE_SLASH:
+            thisAnimator.SetInteger("State", STATE_SLASH);
             break;
 
-         case 7:
-            thisAnimator.SetInteger("State", 7);
+         case STATE_SLASH2:
+            thisAnimator.SetInteger("State", STATE_SLASH2);
             break;
 
          //Run
-         case 2:
-            thisAnimator.SetInteger("State", 2);
+         case STATE_RUN:
+            thisAnimator.SetInteger("State", STATE_RUN);
             break;
 
          //Chase
-         case 6:
-            thisAnimator.SetInteger("State", 6);
+         case STATE_CHASE:
+            thisAnimator.SetInteger("State", STATE_CHASE);
             break;
 
          //Idle
-         case 1:
-            thisAnimator.SetInteger("State", 1);
+         case STATE_IDLE:
+            thisAnimator.SetInteger("State", STATE_IDLE);
             break;
 
          //Defend
-         case 4:
+         case STATE_DEFEND:
 
-            thisAnimator.SetInteger("State", 4);
+            thisAnimator.SetInteger("State", STATE_DEFEND);
             break;
 
-         case 5:
-            thisAnimator.SetInteger("State", 5);
+         case STATE_END_DEFEND:
+            thisAnimator.SetInteger("State", STATE_END_DEFEND);
             break;
 
       }
@@ -216,21 +216,21 @@ public class EnemyHumanWarrior : MonoBehaviour
             if (Physics.Raycast(transform.position + Vector3.left * hitWall.distance, Vector3.up, out hitWall2, Mathf.Infinity, layerMask)
                 && hitWall2.collider.gameObject.CompareTag("Platform") && hitWall2.distance > 0 && canJump == true)
             {
-               Vector3 heroVel = thisRigid.velocity;
-               heroVel.x = 0;
-               thisRigid.velocity = heroVel;
+               Vector3 warriorVel = thisRigid.velocity;
+               warriorVel.x = 0;
+               thisRigid.velocity = warriorVel;
                Timing.RunCoroutine(changeState(STATE_IDLE, 0.0f).CancelWith(gameObject));
                canSlash = false;
             }
 
             else
             {
-               Vector3 heroVel = thisRigid.velocity;
+               Vector3 warriorVel = thisRigid.velocity;
                // The jump sets y to 10 and x to -3 together, carrying the warrior up and leftward
                // over the wall.
-               heroVel.y = 10f;
-               heroVel.x = -3f;
-               thisRigid.velocity = heroVel;
+               warriorVel.y = 10f;
+               warriorVel.x = -3f;
+               thisRigid.velocity = warriorVel;
             }
 
 
