@@ -76,7 +76,7 @@ public class EnemyHumanSenior : MonoBehaviour
 	public GameObject Fire1, FireSpark, Missile, SlashParticle, SmokeFX;
 	GameObject SmokeFXChild;
 	public GameObject Coin, BigCoin, RedChargeSpark, BlueChargeSpark, LaserBladeRef, PuffSpark, GroundFire, ExplosionFlash;
-	GameObject LaserBladeRefRef;
+	GameObject LaserBladeChild;
 	bool canFire;
 	bool isVulnerable;
 	WaitForSeconds shortWait, longWait;
@@ -282,8 +282,8 @@ public class EnemyHumanSenior : MonoBehaviour
 		yield return longWait;
 
 		MasterAudio.PlaySound ("Enemy Senior Laser Blade");
-		LaserBladeRefRef = ObjectPoolExtensions.Spawn (LaserBladeRef, new Vector3 (transform.position.x - .65f, transform.position.y, -.4f), Quaternion.Euler (0f, 0f, 0f));
-		LaserBladeRefRef.transform.SetParent (gameObject.transform);
+		LaserBladeChild = ObjectPoolExtensions.Spawn (LaserBladeRef, new Vector3 (transform.position.x - .65f, transform.position.y, -.4f), Quaternion.Euler (0f, 0f, 0f));
+		LaserBladeChild.transform.SetParent (gameObject.transform);
 
 		yield return longWait;
 
@@ -302,7 +302,7 @@ public class EnemyHumanSenior : MonoBehaviour
 		// The blade sound loops, so it is paused here and again in KnockBack. Without this, a
 		// cut-short dash would leave it playing.
 		MasterAudio.PauseSoundGroup ("Enemy Senior Laser Blade");
-		ObjectPoolExtensions.Recycle (LaserBladeRefRef);
+		ObjectPoolExtensions.Recycle (LaserBladeChild);
 		canFire = true; 
 		canRaycast = true;
 		InvokeRepeating ("ChaseCo", 0, 0.4f);
@@ -590,7 +590,7 @@ public class EnemyHumanSenior : MonoBehaviour
 		CancelInvoke ("ChaseCo");
 		myTween.Kill();
 		// A laser blade cut short is put away as LaserBlade would have.
-		if (LaserBladeRefRef != null && LaserBladeRefRef.transform.parent == transform) ObjectPoolExtensions.Recycle (LaserBladeRefRef);
+		if (LaserBladeChild != null && LaserBladeChild.transform.parent == transform) ObjectPoolExtensions.Recycle (LaserBladeChild);
 		// The knockback pushes the enemy 5 units right over 0.5 s. ChaseCo is not restarted here,
 		// and chasing resumes only through a later attack, which canFire allows again.
 		myTween = thisRigid.DOMove (gameObject.transform.position + Vector3.right * 5, .5f);
@@ -623,7 +623,7 @@ public class EnemyHumanSenior : MonoBehaviour
 			// recycled.
 			SmokeFXChild.transform.parent = null;
 			// A laser blade still out is put away, or it would come back on this enemy's next life.
-			if (LaserBladeRefRef != null && LaserBladeRefRef.transform.parent == transform) ObjectPoolExtensions.Recycle (LaserBladeRefRef);
+			if (LaserBladeChild != null && LaserBladeChild.transform.parent == transform) ObjectPoolExtensions.Recycle (LaserBladeChild);
 
 			thisRender.material = AtlasMaterial;
 
