@@ -21,9 +21,8 @@ public class EnemyFireGround : MonoBehaviour
 
 	private void OnEnable()
 	{
-		AnimatorStateInfo currentAnimatorStateInfo = this.thisAnimator.GetCurrentAnimatorStateInfo(0);
 		// Starting the current animation at a random point keeps several shots out of sync.
-		this.thisAnimator.Play(currentAnimatorStateInfo.fullPathHash, -1, UnityEngine.Random.Range(0f, 1f));
+		this.thisAnimator.Play(this.thisAnimator.GetCurrentAnimatorStateInfo(0).fullPathHash, -1, UnityEngine.Random.Range(0f, 1f));
 		// Adds one full turn per second, looping until OnDisable kills it.
 		this.spinTween = base.transform.DOLocalRotate(Vector3.zero + new Vector3(0f, 0f, 360f), 1f, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetLoops(-1);
 		// CancelWith stops the timer if the object is destroyed or disabled first.
