@@ -126,7 +126,7 @@ public class EnemyDroneCarrier : MonoBehaviour
 			// Behind the drop point it rises again, from 0 at 0 to 2.4 at -6.
 			this.yValue = -0.4f * distanceAhead;
 		}
-		// DropObject runs on every frame while distanceAhead stays in this half-unit window, not once.
+		// DropObject runs every frame while distanceAhead stays in this half-unit window, not once.
 		if (distanceAhead < 1f && distanceAhead >= 0.5f)
 		{
 			if (this.dropType == 1)
