@@ -90,12 +90,12 @@ public class BossBodyCee : MonoBehaviour
         // later enables the earlier one is expected at child index 0.
         if (transform.childCount == 0)
         {
-            GameObject crossFire = SmokeFX.Spawn(new Vector3(gameObject.transform.position.x,
+            GameObject smokeRef = SmokeFX.Spawn(new Vector3(gameObject.transform.position.x,
                                                                 gameObject.transform.position.y,
                                                                 gameObject.transform.position.z),
                                                                 Quaternion.Euler(0, 0, 0));
 
-            crossFire.transform.SetParent(gameObject.transform);
+            smokeRef.transform.SetParent(gameObject.transform);
             // This reads child 0 rather than the spawned object, so it depends on the smoke being
             // the first child.
             SmokeFXChild = gameObject.transform.GetChild(0).gameObject;

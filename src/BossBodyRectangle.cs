@@ -586,33 +586,33 @@ public class BossBodyRectangle : MonoBehaviour
     {
         for (int i = 1; i <= 3; i++)
         {
-            var LifeRef = ObjectPoolExtensions.Spawn(BigLife, new Vector3(transform.position.x,
+            ObjectPoolExtensions.Spawn(BigLife, new Vector3(transform.position.x,
             transform.position.y, -0.5f),
             Quaternion.Euler(0, 0, 0));
 
-            var FuelRef = ObjectPoolExtensions.Spawn(BigFuel, new Vector3(transform.position.x,
+            ObjectPoolExtensions.Spawn(BigFuel, new Vector3(transform.position.x,
             transform.position.y, -0.5f),
             Quaternion.Euler(0, 0, 0));
         }
 
         for (int i = 1; i <= 3; i++)
         {
-            var CoinRef = ObjectPoolExtensions.Spawn(BigCoin, new Vector3(transform.position.x,
+            ObjectPoolExtensions.Spawn(BigCoin, new Vector3(transform.position.x,
             transform.position.y, -0.5f),
             Quaternion.Euler(0, 0, 0));
         }
 
         for (int i = 1; i <= 5; i++)
         {
-            var FuelRef = ObjectPoolExtensions.Spawn(Fuel, new Vector3(transform.position.x,
+            ObjectPoolExtensions.Spawn(Fuel, new Vector3(transform.position.x,
             transform.position.y, -0.5f),
             Quaternion.Euler(0, 0, 0));
 
-            var LifeRef = ObjectPoolExtensions.Spawn(Life, new Vector3(transform.position.x,
+            ObjectPoolExtensions.Spawn(Life, new Vector3(transform.position.x,
             transform.position.y, -0.5f),
             Quaternion.Euler(0, 0, 0));
 
-            var CoinRef = ObjectPoolExtensions.Spawn(Coin, new Vector3(transform.position.x,
+            ObjectPoolExtensions.Spawn(Coin, new Vector3(transform.position.x,
             transform.position.y, -0.5f),
             Quaternion.Euler(0, 0, 0));
 

@@ -36,7 +36,7 @@ public class BossOuterDropper : MonoBehaviour
     public GameObject ExplosionBlast;
 
     public bool canAttack;
-    Sequence outerLaserAttackSequence;
+    Sequence outerDropperFireSequence;
     public GameObject FireSpark, OutDropperFire;
 
     private float timeCounter = 0;
@@ -234,7 +234,7 @@ public class BossOuterDropper : MonoBehaviour
         if (enemyLife <= 0)
         {
             thisColider.enabled = false;
-            outerLaserAttackSequence.Kill();
+            outerDropperFireSequence.Kill();
             ExplosionBlast.Spawn(SmokeFXChild.transform.position, Quaternion.Euler(0f, 0f, 0f));
             GameObject ExplosionFlashRef = ExplosionFlash.Spawn(SmokeFXChild.transform.position, Quaternion.Euler(0f, 0f, 0f));
             ExplosionFlashRef.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
@@ -255,9 +255,9 @@ public class BossOuterDropper : MonoBehaviour
         // The upper bound is exclusive for ints, so this always returns 1.
         int fireChance = UnityEngine.Random.Range(1, 2);
         if (canAttack && fireChance == 1)
-            Timing.RunCoroutine(EnemyStoneFire().CancelWith(gameObject));
+            Timing.RunCoroutine(EnemyDropperFire().CancelWith(gameObject));
     }
-    IEnumerator<float> EnemyStoneFire()
+    IEnumerator<float> EnemyDropperFire()
     {
         // Stops the orbit during the attack so the recoil tween owns the local position, then
         // resumes it after 0.6s.
@@ -266,10 +266,10 @@ public class BossOuterDropper : MonoBehaviour
         yield return Timing.WaitForSeconds(.3f);
         OutDropperFire.Spawn(new Vector3(transform.position.x + .2f, transform.position.y - .2f, transform.position.z), Quaternion.Euler(0f, 0f, transform.rotation.eulerAngles.z));
 
-        GameObject FireSparkRef = FireSpark.Spawn(new Vector3(transform.position.x + .2f, transform.position.y - .2f, transform.position.z), Quaternion.Euler(0f, 0f, UnityEngine.Random.Range(0, 90)));
+        FireSpark.Spawn(new Vector3(transform.position.x + .2f, transform.position.y - .2f, transform.position.z), Quaternion.Euler(0f, 0f, UnityEngine.Random.Range(0, 90)));
 
-        outerLaserAttackSequence = DOTween.Sequence();
-        outerLaserAttackSequence.Append(transform.DOLocalMoveX(1f, .2f)
+        outerDropperFireSequence = DOTween.Sequence();
+        outerDropperFireSequence.Append(transform.DOLocalMoveX(1f, .2f)
                 .SetEase(Ease.OutExpo)).
                 Append(transform.DOLocalMoveX(0f, .2f).SetEase(Ease.Linear));
         yield return Timing.WaitForSeconds(.6f);

@@ -126,11 +126,11 @@ public class BossParent : MonoBehaviour {
     /// Each part is added max times, so with both at 50 each part has an even chance; raising one
     /// count tilts the odds toward it.
     /// </summary>
-    void ChanceToAppear(GameObject bodyPart, int max, List<GameObject> ArrayList)
+    void ChanceToAppear(GameObject bodyPart, int max, List<GameObject> partList)
     {
         for (int i = 1; i <= max; i++) //add the body part max times to weight its random pick
         {
-            ArrayList.Add(bodyPart);
+            partList.Add(bodyPart);
         }
     }
 	
