@@ -241,8 +241,8 @@ public class CannonTrap : MonoBehaviour {
 	}
 
 	void PartsExploded(){
-		int min1 = 200;
-		int max1 = 300;
+		int forceRange = 200;
+		int forceHeight = 300;
 		int rotate;
 
 		if (Random.Range (0, 2) == 1) {
@@ -285,14 +285,14 @@ public class CannonTrap : MonoBehaviour {
 		// Sideways force is random within ±200; upward force is always 300, because the Y range is
 		// 300 to 300.
 		body1.GetComponent <Rigidbody> ().AddForce (
-			Random.Range (-1 * min1, min1),
-			Random.Range (max1, max1), 0);
+			Random.Range (-1 * forceRange, forceRange),
+			Random.Range (forceHeight, forceHeight), 0);
 		body2.GetComponent <Rigidbody> ().AddForce (
-			Random.Range (-1 * min1, min1),
-			Random.Range (max1, max1), 0);
+			Random.Range (-1 * forceRange, forceRange),
+			Random.Range (forceHeight, forceHeight), 0);
 		body3.GetComponent <Rigidbody> ().AddForce (
-			Random.Range (-1 * min1, min1),
-			Random.Range (max1, max1), 0);
+			Random.Range (-1 * forceRange, forceRange),
+			Random.Range (forceHeight, forceHeight), 0);
 
 		// Always drops 2 coins.
 		for (int i = 1; i <= 2; i ++) {

@@ -156,7 +156,7 @@ public class FireTrap : MonoBehaviour
         yield return 0f;
     }
 
-    IEnumerator<float> Fire(int direction, Vector3 location, int number)
+    IEnumerator<float> Fire(int direction, Vector3 location, int state)
     {
         MasterAudio.PlaySound("Fire");
         // An X rotation of -90 points the flame up and 0 points it left.
@@ -164,7 +164,7 @@ public class FireTrap : MonoBehaviour
         // Parenting to the trap keeps the fire at child index 2 or higher, which the cleanup loops
         // depend on.
         burningFireRef.transform.SetParent(thisParent.transform);
-        if (number == FIRE_LEFT)
+        if (state == FIRE_LEFT)
         {
             burningFireChildLeft = burningFireRef;
         }
@@ -190,11 +190,11 @@ public class FireTrap : MonoBehaviour
             fireSequence.Kill(false);
             MasterAudio.FadeOutAllOfSound("Fire", 0.5f);
             // The first two children are not fires, so fires run from index 2 to the last child.
-            // Example: with 4 children, temp is 2 and the loop stops children 2 and 3.
-            int temp = thisParent.transform.childCount - 2;
-            if (temp > 0)
+            // Example: with 4 children, fireCount is 2 and the loop stops children 2 and 3.
+            int fireCount = thisParent.transform.childCount - 2;
+            if (fireCount > 0)
             {
-                for (int i=1; i<=temp; i++)
+                for (int i=1; i<=fireCount; i++)
                 {
                     thisParent.transform.GetChild(i+1).GetComponent<BurningFire>().FireTrailStop();
                 }
@@ -312,21 +312,21 @@ public class FireTrap : MonoBehaviour
     {
         // X force falls in [-200, 200). Y uses Random.Range(300, 300), which with ints always
         // returns 300.
-        int force1 = 200;
-        int force2 = 300;
-        int a;
+        int forceRange = 200;
+        int forceHeight = 300;
+        int angleRandom;
         if (Random.Range(0, 2) == 1) {
-            a = Random.Range(-1, 2) * 90;
+            angleRandom = Random.Range(-1, 2) * 90;
         } else {
-            a = Random.Range(0, 2) * 180;
+            angleRandom = Random.Range(0, 2) * 180;
         }
         // Each debris piece gets a random rotation of 0 or 180 on X and Y, and -90, 0 or 90 on Z.
-        GameObject spawnRef = TrapSmallBody.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(Random.Range(0, 2) * 180, Random.Range(0, 2) * 180, Random.Range(-1, 2) * 90)) as GameObject;
-        GameObject spawnRef2 = TrapBigBody.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(Random.Range(0, 2) * 180, Random.Range(0, 2) * 180, Random.Range(-1, 2) * 90)) as GameObject;
-        GameObject spawnRef3 = TrapOrangeBody.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(Random.Range(0, 2) * 180, Random.Range(0, 2) * 180, Random.Range(-1, 2) * 90)) as GameObject;
-        spawnRef.GetComponent<Rigidbody>().AddForce(Random.Range(-1 * force1, force1), Random.Range(force2, force2), 0);
-        spawnRef2.GetComponent<Rigidbody>().AddForce(Random.Range(-1 * force1, force1), Random.Range(force2, force2), 0);
-        spawnRef3.GetComponent<Rigidbody>().AddForce(Random.Range(-1 * force1, force1), Random.Range(force2, force2), 0);
+        GameObject spawnRef = TrapSmallBody.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(Random.Range(0, 2) * 180, Random.Range(0, 2) * 180, Random.Range(-1, 2) * 90));
+        GameObject spawnRef2 = TrapBigBody.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(Random.Range(0, 2) * 180, Random.Range(0, 2) * 180, Random.Range(-1, 2) * 90));
+        GameObject spawnRef3 = TrapOrangeBody.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler(Random.Range(0, 2) * 180, Random.Range(0, 2) * 180, Random.Range(-1, 2) * 90));
+        spawnRef.GetComponent<Rigidbody>().AddForce(Random.Range(-1 * forceRange, forceRange), Random.Range(forceHeight, forceHeight), 0);
+        spawnRef2.GetComponent<Rigidbody>().AddForce(Random.Range(-1 * forceRange, forceRange), Random.Range(forceHeight, forceHeight), 0);
+        spawnRef3.GetComponent<Rigidbody>().AddForce(Random.Range(-1 * forceRange, forceRange), Random.Range(forceHeight, forceHeight), 0);
         // Always drops exactly two coins.
         for (int i =1; i<=2; i++)
         {
@@ -341,10 +341,10 @@ public class FireTrap : MonoBehaviour
         if (transform.position.x < cam.transform.position.x - 10f || transform.position.y < cam.transform.position.y - 10f)
         {
             MasterAudio.FadeOutAllOfSound("Fire", 0.5f);
-            int temp = thisParent.transform.childCount - 2;
-            if (temp > 0)
+            int fireCount = thisParent.transform.childCount - 2;
+            if (fireCount > 0)
             {
-                for (int i = 1; i <= temp; i++)
+                for (int i = 1; i <= fireCount; i++)
                 {
                     thisParent.transform.GetChild(i + 1).GetComponent<BurningFire>().FireTrailStop();
                 }
@@ -358,14 +358,12 @@ public class FireTrap : MonoBehaviour
         // The integer max is exclusive. There is a 1 in 4 chance of any drop, then 1 to 3 pickups,
         // each evenly life or fuel. Random.Range(1, 20) gives 1 to 19, so the big version comes 1
         // time in 19.
-        int rand1 = Random.Range(1, 5);
-        if (rand1 == 1)
+        if (Random.Range(1, 5) == 1)
         {
-            int rand2 = Random.Range(1,4);
-            for (int i = 1; i <= rand2; i++)
+            int pickUpCount = Random.Range(1,4);
+            for (int i = 1; i <= pickUpCount; i++)
             {
-                int rand3 = Random.Range(1, 3);
-                if (rand3 == 1)
+                if (Random.Range(1, 3) == 1)
                 {
                     if (Random.Range(1, 20) == 1)
                     {

@@ -227,22 +227,22 @@ public class NeedleTrap : MonoBehaviour
         else
             angleRandom = Random.Range(0, 2) * 180;
 
-        var bodyPart01 = TrapSmallBody.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z),
+        var bodyPart1 = TrapSmallBody.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z),
             Quaternion.Euler(Random.Range(0, 2) * 180, Random.Range(0, 2) * 180, Random.Range(-1, 2) * 90));
-        var bodyPart21 = TrapBigBody.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z),
+        var bodyPart2 = TrapBigBody.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z),
             Quaternion.Euler(Random.Range(0, 2) * 180, Random.Range(0, 2) * 180, Random.Range(-1, 2) * 90));
-        var bodyPart12 = TrapSmallBody.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z),
+        var bodyPart3 = TrapSmallBody.Spawn(new Vector3(transform.position.x, transform.position.y, transform.position.z),
             Quaternion.Euler(Random.Range(0, 2) * 180, Random.Range(0, 2) * 180, Random.Range(-1, 2) * 90));
 
-        bodyPart01.GetComponent<Rigidbody>().AddForce(
+        bodyPart1.GetComponent<Rigidbody>().AddForce(
                 Random.Range(-1 * forceRange, forceRange),
                 Random.Range(forceHeight, forceHeight),
                 0);
-        bodyPart21.GetComponent<Rigidbody>().AddForce(
+        bodyPart2.GetComponent<Rigidbody>().AddForce(
                 Random.Range(-1 * forceRange, forceRange),
                 Random.Range(forceHeight, forceHeight),
                 0);
-        bodyPart12.GetComponent<Rigidbody>().AddForce(
+        bodyPart3.GetComponent<Rigidbody>().AddForce(
                 Random.Range(-1 * forceRange, forceRange),
                 Random.Range(forceHeight, forceHeight),
                 0);
