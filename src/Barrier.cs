@@ -64,10 +64,10 @@ public class Barrier : MonoBehaviour {
 			thisParticleSystem.enableEmission = false;
 		}
 	}
-	void Spark(float xPos, float yPos)
+	void Spark(float xOffset, float yOffset)
 	{
 		// The two offsets cancel, placing the spark at the hero's position with the barrier's z.
-		BlockLaserSparkRef.transform.position = new Vector3 (transform.position.x - xPos, transform.position.y - yPos, transform.position.z);
+		BlockLaserSparkRef.transform.position = new Vector3 (transform.position.x - xOffset, transform.position.y - yOffset, transform.position.z);
 		BlockLaserSparkRef.transform.eulerAngles = new Vector3(transform.eulerAngles.z,-90,0);
 		thisParticleSystem.enableEmission = true;
 	}

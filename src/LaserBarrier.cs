@@ -32,12 +32,12 @@ public class LaserBarrier : MonoBehaviour
     }
 
     /// <summary>
-    /// randomInt 1 lays the pair out horizontally, going left by length; any other value lays it
+    /// layout 1 lays the pair out horizontally, going left by length; any other value lays it
     /// out vertically, going up by length.
     /// </summary>
-    public void SpawnBarrierChild(int randomInt, int length)
+    public void SpawnBarrierChild(int layout, int length)
     {
-        arrangement = randomInt;
+        arrangement = layout;
 
         if (arrangement == 1) {
             gap = length; // length = how many wide shielding space
@@ -146,7 +146,7 @@ public class LaserBarrier : MonoBehaviour
     /// Acts only while both emitters are still children, so a second emitter death does not recycle
     /// the laser twice. The surviving emitter is the other index and is forced to fall.
     /// </summary>
-    public void DestroyLaser(int getChildNumber)
+    public void DestroyLaser(int childNumber)
     {
         if (this.transform.childCount == 2)
         {
@@ -159,7 +159,7 @@ public class LaserBarrier : MonoBehaviour
             laserBarrierSpark2.Recycle();
             laserRef.Recycle();
 
-            if (getChildNumber == 1)
+            if (childNumber == 1)
             {
                 // Child index 1 is the second emitter here only if the children keep their spawn
                 // order.
