@@ -108,10 +108,10 @@ public class TestScript : MonoBehaviour {
 		//Instantiate of child if has no child
 		if (transform.childCount == 0)
 		{
-			GameObject obj = SmokeFX.Spawn(new Vector3 (gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z), Quaternion.Euler(Vector3.zero));
+			GameObject smokeRef = SmokeFX.Spawn(new Vector3 (gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z), Quaternion.Euler(Vector3.zero));
 
 			//set child from parent
-			obj.transform.SetParent (gameObject.transform);
+			smokeRef.transform.SetParent (gameObject.transform);
 
 			// This reads back the object just parented; it holds only while the smoke is the sole
 			// child.
@@ -291,13 +291,13 @@ public class TestScript : MonoBehaviour {
 
 			//call explosion flash
 			thisRender.material = AtlasMaterial;
-			GameObject obj = ExplosionFlash.Spawn(new Vector3(transform.position.x, transform.position.y, -0.5f), Quaternion.Euler(Vector3.zero));
-			obj.transform.localScale = new Vector3 (0.1f, 0.1f, 0.1f);
+			GameObject ExplosionFlashRef = ExplosionFlash.Spawn(new Vector3(transform.position.x, transform.position.y, -0.5f), Quaternion.Euler(Vector3.zero));
+			ExplosionFlashRef.transform.localScale = new Vector3 (0.1f, 0.1f, 0.1f);
 
 			//GoldCoins
 			for (int i = 1; i <= 3; i++)
 			{
-				GameObject ParticleGoldRef = GoldCoin.Spawn (new Vector3 (transform.position.x, transform.position.y, -0.5f), Quaternion.Euler (Vector3.zero));
+				GoldCoin.Spawn (new Vector3 (transform.position.x, transform.position.y, -0.5f), Quaternion.Euler (Vector3.zero));
 			}
 				
 			// The object is recycled before the sounds play; the static MasterAudio calls do not
@@ -402,7 +402,7 @@ public class TestScript : MonoBehaviour {
 		for (int i = 1; i <= 3; i++)
 		{
 
-			GameObject ParticleGoldRef = GoldCoin.Spawn (new Vector3 (transform.position.x, transform.position.y, -0.5f), Quaternion.Euler (Vector3.zero));
+			GoldCoin.Spawn (new Vector3 (transform.position.x, transform.position.y, -0.5f), Quaternion.Euler (Vector3.zero));
 		}
 
 		DestroyThis ();
@@ -446,9 +446,9 @@ public class TestScript : MonoBehaviour {
 
 	void SpawnExplosionFlash()
 	{
-		GameObject obj = ExplosionFlash.Spawn(new Vector3(gameObject.transform.position.x + Random.Range(-1f, 1f), gameObject.transform.position.y + Random.Range(-1f, 1f), gameObject.transform.position.z - 0.2f), Quaternion.Euler(Vector3.zero));
+		GameObject ExplosionFlashRef = ExplosionFlash.Spawn(new Vector3(gameObject.transform.position.x + Random.Range(-1f, 1f), gameObject.transform.position.y + Random.Range(-1f, 1f), gameObject.transform.position.z - 0.2f), Quaternion.Euler(Vector3.zero));
 		// The flashes are scaled at about 0.06 to 0.10 and scattered within plus or minus 1 of the
 		// centre, just in front on z.
-		obj.transform.localScale = new Vector3 (0.08f + Random.Range(-0.02f, 0.02f), 0.08f + Random.Range(-0.02f, 0.02f), 1);
+		ExplosionFlashRef.transform.localScale = new Vector3 (0.08f + Random.Range(-0.02f, 0.02f), 0.08f + Random.Range(-0.02f, 0.02f), 1);
 	}
 }

@@ -293,9 +293,9 @@ public class TestScript2 : MonoBehaviour {
     /// One in three chance to fire per call, and only when no attack is running.
     /// </summary>
     void EnemyFire() {
-        int ways = Random.Range(0, 3);
+        int fireChance = Random.Range(0, 3);
 
-        if (canAttack && ways == 1) {
+        if (canAttack && fireChance == 1) {
             Timing.RunCoroutine(EnemyCeeFire().CancelWith(gameObject));
         }
     }
