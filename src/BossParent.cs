@@ -164,7 +164,6 @@ public class BossParent : MonoBehaviour {
 	//doRotate + Enable fire
 	void EnemyTilt()
 	{
-        Quaternion enemyTilt = Quaternion.identity;
         //tilt chance
         if (canTilt)
         {
